@@ -1,0 +1,43 @@
+/// <summary>
+/// Numbers are set explicitly, in one block from 0 and another from 1000. Reordering members keeps
+/// their values; renumbering changes them.
+/// </summary>
+public enum AnimationType
+{
+    Wash = 0,
+    Yawn = 1,
+    Scratch = 2,
+    Read = 3,
+    ReadStop = 4,
+    LookAround = 5,
+    Sigh = 6,
+    ShiftWeight = 7,
+    ScratchFace = 8,
+    Zap = 9,
+    Tickle = 10,
+    PushOver = 11,
+    Hint = 12,
+    Hug = 13,
+    Wave = 14,
+    LootDragging = 15,
+    LootCancel = 16,
+    SpawnRun = 17,
+    SpawnSplat = 18,
+    TickleMinkus = 19,
+    PigTickle = 1000,
+    PigFlip = 1001,
+    PigJump = 1002,
+    PigChew = 1003,
+    Laugh = 1004,
+    PieThrow = 1005,
+    PieIdle = 1006,
+    PigJumpHStack = 1007,
+    PigMudBath = 1008,
+    PigYumYum = 1009,
+    PigSleep = 1010,
+    SpylingSmash = 1011,
+    SpylingGetHit = 1012,
+    SpylingShootGround = 1013,
+    SpylingShoot = 1014,
+    JumpHayStack = 1015,
+}

@@ -1,0 +1,7 @@
+namespace EZData
+{
+	/// <summary>
+	/// Takes no arguments; handlers must query the current selection themselves.
+	/// </summary>
+	public delegate void SelectionChangeDelegate();
+}

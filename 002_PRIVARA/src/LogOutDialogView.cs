@@ -1,0 +1,14 @@
+using PRIVARA.Common.UnityUISystem.Core;
+using PRIVARA.Common.UnityUISystem.UIComponents.Dialog;
+using PRIVARA.iBook;
+using UnityEngine;
+
+public class LogOutDialogView : CommonDialogView<LogOutDialogViewModel>
+{
+    protected void OnEnable()
+    {
+        // The username is refilled from the session e-mail on each enable.
+        base.Awake();
+        ViewModel.UsernameText = NewAccountSession.Instance.Email;
+    }
+}

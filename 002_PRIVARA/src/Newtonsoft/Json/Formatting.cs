@@ -1,0 +1,14 @@
+namespace Newtonsoft.Json
+{
+	public enum Formatting
+	{
+
+		None,
+
+		/// <summary>
+		/// Indented adds line breaks and indentation; None writes compact JSON with no extra
+		/// whitespace.
+		/// </summary>
+		Indented
+	}
+}

@@ -1,0 +1,9 @@
+using System.Security.Cryptography;
+using System.Linq.Expressions;
+namespace Newtonsoft.Json.Utilities
+{
+	/// <summary>
+	/// Takes no arguments and returns object.
+	/// </summary>
+	public delegate object D1();
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// TwoWay is 0 and the value of an unset field.
+/// </summary>
+public enum NguiBindingDirection
+{
+    TwoWay,
+    ModelToViewOnly,
+    ViewToModelOnly,
+}

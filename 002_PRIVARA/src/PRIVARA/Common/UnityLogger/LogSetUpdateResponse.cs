@@ -1,0 +1,10 @@
+namespace PRIVARA.Common.UnityLogger
+{
+    /// <summary>
+    /// Has no fields; it only marks a reply.
+    /// </summary>
+    public class LogSetUpdateResponse
+    {
+        public LogSetUpdateResponse() {}
+    }
+}

@@ -1,0 +1,9 @@
+namespace PRIVARA.Common.UnityUISystem.UIComponents.Dialog
+{
+	/// <summary>
+	/// Dialog view bound to the input-dialog model.
+	/// </summary>
+	public class InputDialogView : CommonDialogView<InputDialogViewModel>
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace PRIVARA.iBook.Client.Networking
+{
+	/// <summary>
+	/// Takes no arguments, so session details must be read from elsewhere.
+	/// </summary>
+	public delegate void LoggedInEvent();
+}
