@@ -1,0 +1,256 @@
+// Plain stand-in for the Unity engine's Application, Debug, PlayerPrefs, Resources and TextAsset:
+// the log goes to standard output, PlayerPrefs persist to a file in the data folder, and
+// Resources.Load reads the Resources folder next to the program.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+
+    public enum RuntimePlatform
+    {
+        LinuxPlayer = 13,
+        IPhonePlayer = 8,
+        Android = 11
+    }
+
+    public sealed class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        internal static LogCallback logCallback;
+
+        public static string dataPath
+        {
+            get { return Path.Combine(Engine.DataFolder, "Data"); }
+        }
+
+        public static string persistentDataPath
+        {
+            get { return Directory.CreateDirectory(Path.Combine(Engine.DataFolder, "Persistent")).FullName; }
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.LinuxPlayer; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static void RegisterLogCallback(LogCallback handler)
+        {
+            logCallback = handler;
+        }
+
+        public static void Quit()
+        {
+            Engine.Quit();
+        }
+    }
+
+    public static class SystemInfo
+    {
+        public static string operatingSystem
+        {
+            get { return Environment.OSVersion.ToString(); }
+        }
+
+        public static string deviceModel
+        {
+            get { return Environment.MachineName; }
+        }
+    }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild
+        {
+            get { return false; }
+        }
+
+        public static void Log(object message)
+        {
+            Write(message, LogType.Log);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Write(message, LogType.Warning);
+        }
+
+        public static void LogError(object message)
+        {
+            Write(message, LogType.Error);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Write(exception, LogType.Exception);
+        }
+
+        private static void Write(object message, LogType type)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            Console.Out.WriteLine(type == LogType.Log ? text : type + ": " + text);
+            var callback = Application.logCallback;
+            if (callback != null)
+            {
+                callback(text, string.Empty, type);
+            }
+        }
+    }
+
+    /// <summary>Keys and values kept in PlayerPrefs.json in the persistent data folder, written on each change.</summary>
+    public static class PlayerPrefs
+    {
+        private static Dictionary<string, JsonElement> _values;
+
+        private static string FilePath
+        {
+            get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); }
+        }
+
+        private static Dictionary<string, JsonElement> Values
+        {
+            get
+            {
+                if (_values == null)
+                {
+                    _values = File.Exists(FilePath)
+                        ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath))
+                        : new Dictionary<string, JsonElement>();
+                }
+
+                return _values;
+            }
+        }
+
+        internal static void Reload()
+        {
+            _values = null;
+        }
+
+        public static bool HasKey(string key)
+        {
+            return Values.ContainsKey(key);
+        }
+
+        public static void DeleteKey(string key)
+        {
+            Values.Remove(key);
+            Save();
+        }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            JsonElement value;
+            return Values.TryGetValue(key, out value) && value.ValueKind == JsonValueKind.Number ? value.GetInt32() : defaultValue;
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            JsonElement value;
+            return Values.TryGetValue(key, out value) && value.ValueKind == JsonValueKind.String ? value.GetString() : defaultValue;
+        }
+
+        public static void SetInt(string key, int value)
+        {
+            Values[key] = JsonSerializer.SerializeToElement(value);
+            Save();
+        }
+
+        public static void SetString(string key, string value)
+        {
+            Values[key] = JsonSerializer.SerializeToElement(value);
+            Save();
+        }
+
+        public static void Save()
+        {
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        private readonly byte[] _bytes;
+
+        public TextAsset(string name, byte[] bytes)
+        {
+            this.name = name;
+            _bytes = bytes;
+        }
+
+        public string text
+        {
+            get { return Encoding.UTF8.GetString(_bytes); }
+        }
+
+        public byte[] bytes
+        {
+            get { return _bytes; }
+        }
+    }
+
+    /// <summary>Reads the Resources folder copied next to the program; a path names a file without its extension.</summary>
+    public static class Resources
+    {
+        public static string Folder
+        {
+            get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string file = FindFile(path);
+            if (file == null)
+            {
+                return null;
+            }
+
+            return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+        }
+
+        private static string FindFile(string path)
+        {
+            string full = Path.Combine(Folder, path);
+            string directory = Path.GetDirectoryName(full);
+            if (!Directory.Exists(directory))
+            {
+                return null;
+            }
+
+            return Directory.GetFiles(directory, Path.GetFileName(full) + ".*").OrderBy(f => f).FirstOrDefault();
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Reflection;
+using PRIVARA.Common.UnitySettings;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PRIVARA.Tests
+{
+    /// <summary>
+    /// Starts each test from an empty engine with its own data folder and settings read afresh.
+    /// </summary>
+    public abstract class TestEngine : IDisposable
+    {
+        private readonly TextWriter _console = Console.Out;
+
+        protected readonly StringWriter Output = new StringWriter();
+
+        protected TestEngine()
+        {
+            Engine.DataFolder = Directory.CreateTempSubdirectory("privara").FullName;
+            Engine.Reset();
+            typeof(PRIVARASettings).GetField("_settingsParser", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Console.SetOut(Output);
+        }
+
+        protected static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Engine.Step();
+            }
+        }
+
+        public virtual void Dispose()
+        {
+            Engine.Reset();
+            Console.SetOut(_console);
+        }
+    }
+}
