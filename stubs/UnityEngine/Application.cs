@@ -5,8 +5,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace UnityEngine
 {
@@ -37,6 +39,11 @@ namespace UnityEngine
             get { return Path.Combine(Engine.DataFolder, "Data"); }
         }
 
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(dataPath, "StreamingAssets"); }
+        }
+
         public static string persistentDataPath
         {
             get { return Directory.CreateDirectory(Path.Combine(Engine.DataFolder, "Persistent")).FullName; }
@@ -55,6 +62,11 @@ namespace UnityEngine
         public static bool isPlaying
         {
             get { return true; }
+        }
+
+        public static int loadedLevel
+        {
+            get { return 0; }
         }
 
         public static void RegisterLogCallback(LogCallback handler)
@@ -78,6 +90,21 @@ namespace UnityEngine
         public static string deviceModel
         {
             get { return Environment.MachineName; }
+        }
+
+        public static bool supportsImageEffects
+        {
+            get { return false; }
+        }
+
+        public static bool supportsRenderTextures
+        {
+            get { return false; }
+        }
+
+        public static bool SupportsRenderTextureFormat(RenderTextureFormat format)
+        {
+            return false;
         }
     }
 
@@ -212,9 +239,19 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Reads the Resources folder copied next to the program; a path names a file without its extension.</summary>
+    /// <summary>
+    /// Reads the Resources folder copied next to the program; a path names a file without its
+    /// extension. A ScriptableObject type is read from a JSON file of its fields; anything else
+    /// is a TextAsset.
+    /// </summary>
     public static class Resources
     {
+        private static readonly JsonSerializerOptions Options = new JsonSerializerOptions
+        {
+            IncludeFields = true,
+            Converters = { new JsonStringEnumConverter(), new AssetReferenceConverter() }
+        };
+
         public static string Folder
         {
             get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
@@ -225,20 +262,57 @@ namespace UnityEngine
             return Load(path, typeof(Object));
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             string file = FindFile(path);
-            if (file == null)
+            return file == null ? null : LoadFile(file, systemTypeInstance);
+        }
+
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            string directory = Path.Combine(Folder, path);
+            if (!Directory.Exists(directory))
             {
-                return null;
+                return new Object[0];
             }
 
-            return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+            return Directory.GetFiles(directory, "*", SearchOption.AllDirectories).OrderBy(f => f)
+                .Select(f => LoadFile(f, systemTypeInstance)).Where(o => o != null).ToArray();
+        }
+
+        private static Object LoadFile(string file, Type type)
+        {
+            string name = Path.GetFileNameWithoutExtension(file);
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+            {
+                var asset = ScriptableObject.CreateInstance(type);
+                asset.name = name;
+                using (var document = JsonDocument.Parse(File.ReadAllText(file)))
+                {
+                    Populate(asset, document.RootElement);
+                }
+
+                return asset;
+            }
+
+            return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(name, File.ReadAllBytes(file)) : null;
+        }
+
+        /// <summary>Sets the public and [SerializeField] fields that the JSON object names.</summary>
+        private static void Populate(object target, JsonElement json)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (var type = target.GetType(); type != typeof(ScriptableObject); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(flags).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                {
+                    JsonElement value;
+                    if (json.TryGetProperty(field.Name, out value))
+                    {
+                        field.SetValue(target, JsonSerializer.Deserialize(value.GetRawText(), field.FieldType, Options));
+                    }
+                }
+            }
         }
 
         private static string FindFile(string path)
@@ -251,6 +325,39 @@ namespace UnityEngine
             }
 
             return Directory.GetFiles(directory, Path.GetFileName(full) + ".*").OrderBy(f => f).FirstOrDefault();
+        }
+
+        /// <summary>An asset field is written as the Resources path of the asset it refers to.</summary>
+        private class AssetReferenceConverter : JsonConverter<Object>
+        {
+            public override bool CanConvert(Type typeToConvert)
+            {
+                return typeof(Object).IsAssignableFrom(typeToConvert);
+            }
+
+            public override Object Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+            {
+                return reader.TokenType == JsonTokenType.String ? Load(reader.GetString(), typeToConvert) : null;
+            }
+
+            public override void Write(Utf8JsonWriter writer, Object value, JsonSerializerOptions options)
+            {
+                writer.WriteStringValue(value.name);
+            }
+        }
+    }
+
+    public class MissingComponentException : Exception
+    {
+        public MissingComponentException(string message) : base(message)
+        {
+        }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
         }
     }
 }

@@ -1,11 +1,131 @@
-// Plain stand-in for the Unity engine's asset types: nothing is rendered, they only hold names.
+// Plain stand-in for the Unity engine's asset and rendering types. Nothing is rendered: materials,
+// shaders, textures and renderers hold their names and values, and a camera renders no images.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
+    public enum HideFlags
+    {
+        None = 0,
+        DontSave = 52
+    }
+
+    public enum PrimitiveType
+    {
+        Plane = 4
+    }
+
+    public enum RenderTextureFormat
+    {
+        Default = 7,
+        RGB565 = 4
+    }
+
+    public sealed class Shader : Object
+    {
+        /// <summary>No shader can be compiled here, so none is found.</summary>
+        public static Shader Find(string name)
+        {
+            return null;
+        }
+
+        public bool isSupported
+        {
+            get { return false; }
+        }
+    }
+
     public class Material : Object
     {
+        private readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Shader shader { get; set; }
+
+        public void SetFloat(string propertyName, float value)
+        {
+            _properties[propertyName] = value;
+        }
+
+        public void SetVector(string propertyName, Vector4 vector)
+        {
+            _properties[propertyName] = vector;
+        }
+
+        public void SetTexture(string propertyName, Texture texture)
+        {
+            _properties[propertyName] = texture;
+        }
     }
 
     public class Texture : Object
     {
+        public virtual int width { get; set; }
+
+        public virtual int height { get; set; }
+    }
+
+    public sealed class RenderTexture : Texture
+    {
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
+        {
+            return new RenderTexture { width = width, height = height };
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+        }
+
+        public void DiscardContents()
+        {
+        }
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
+        {
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public Material sharedMaterial { get; set; }
+
+        /// <summary>Nothing is drawn, so a renderer takes no room: its bounds sit at its position.</summary>
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public sealed class Camera : Behaviour
+    {
+    }
+
+    public class ParticleSystem : Component
+    {
+    }
+
+    /// <summary>A data asset; Resources.Load reads one from a JSON file of its fields.</summary>
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)CreateInstance(typeof(T));
+        }
+
+        public static ScriptableObject CreateInstance(System.Type type)
+        {
+            return (ScriptableObject)System.Activator.CreateInstance(type, true);
+        }
     }
 }

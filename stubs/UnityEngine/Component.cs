@@ -19,6 +19,11 @@ namespace UnityEngine
             get { return attachedTo.transform; }
         }
 
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
         public string tag
         {
             get { return attachedTo.tag; }

@@ -202,6 +202,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A primitive holds a renderer with the default material; it has no mesh here.</summary>
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var primitive = new GameObject(type.ToString());
+            primitive.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { name = "Default-Diffuse" };
+            return primitive;
+        }
+
         /// <summary>An active object by name.</summary>
         public static GameObject Find(string name)
         {

@@ -97,6 +97,13 @@ namespace UnityEngine
             this = Normalize(this);
         }
 
+        public void Set(float newX, float newY, float newZ)
+        {
+            x = newX;
+            y = newY;
+            z = newZ;
+        }
+
         public static Vector3 Normalize(Vector3 value)
         {
             float m = value.magnitude;

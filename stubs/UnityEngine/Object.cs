@@ -15,6 +15,8 @@ namespace UnityEngine
 
         internal bool destroyed;
 
+        public HideFlags hideFlags { get; set; }
+
         public string name
         {
             get { return this is Component ? ((Component)this).gameObject.name : _name; }

@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 namespace Uniject
 {
 	public interface IResourceLoader

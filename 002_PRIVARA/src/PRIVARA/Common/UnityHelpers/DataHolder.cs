@@ -29,7 +29,7 @@ namespace PRIVARA.Common.UnityHelpers
 			}
 			else
 			{
-				PRIVARADebug.Log("DataHolder()", LogLevel.Warn, string.Format("DataHolder Type has no serializers defined - db functions will fail"));
+				PRIVARADebug.Log("DataHolder()", LogLevel.Warning, string.Format("DataHolder Type has no serializers defined - db functions will fail"));
 			}
 		}
 		
