@@ -16,6 +16,11 @@ public static class Program
         var bootstrap = new GameObject("Bootstrap");
         bootstrap.AddComponent<PRIVARASettings>();
         bootstrap.AddComponent<PRIVARADebug>();
+        bootstrap.AddComponent<HidePlayMakerLabels>();
+        bootstrap.AddComponent<CheatKey>();
+        bootstrap.AddComponent<DebugStats>();
+        bootstrap.AddComponent<FeedbackController>();
+        bootstrap.AddComponent<CustomUniRateGUI>();
 
         Engine.RealTime = true;
         Engine.Run(frames);

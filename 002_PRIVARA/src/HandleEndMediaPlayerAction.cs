@@ -41,7 +41,7 @@ public class HandleEndMediaPlayerAction : FsmStateAction
 
     if (_mediaPlayer == null)
     {
-      PRIVARADebug.Log("StopMediaPlayerAction.OnEnter", LogLevel.Warn, "No media player controller component found.");
+      PRIVARADebug.Log("StopMediaPlayerAction.OnEnter", LogLevel.Warning, "No media player controller component found.");
       return;
     }
 

@@ -58,14 +58,14 @@ public class LoadMediaPlayerAction : FsmStateAction
 
     if (player == null)
     {
-      PRIVARADebug.Log("LoadMediaPlayerAction.OnEnter", LogLevel.Warn, "No media player controller component found.");
+      PRIVARADebug.Log("LoadMediaPlayerAction.OnEnter", LogLevel.Warning, "No media player controller component found.");
       return;
     }
 
     // Checked here because Load throws ArgumentNullException on an empty movie URL.
     if (string.IsNullOrEmpty(MovieURL))
     {
-      PRIVARADebug.Log("LoadMediaPlayerAction.OnEnter", LogLevel.Warn, "The movie URL is required.");
+      PRIVARADebug.Log("LoadMediaPlayerAction.OnEnter", LogLevel.Warning, "The movie URL is required.");
       return;
     }
 
@@ -74,7 +74,7 @@ public class LoadMediaPlayerAction : FsmStateAction
     Finish();
   }
 
-  void OnReset()
+  public override void Reset()
   {
     loadingImageUrl = null;
     pcMovieUrl = null;

@@ -72,7 +72,7 @@ public abstract class MediaPlayer : MonoBehaviour
 
         if (_currentMediaPlayers > MAX_MEDIAPLAYERS)
         {
-            PRIVARADebug.Log("MediaPlayer.Awake", LogLevel.Warn, String.Format("There are more than {0} media players in the scene.", _currentMediaPlayers));
+            PRIVARADebug.Log("MediaPlayer.Awake", LogLevel.Warning, String.Format("There are more than {0} media players in the scene.", _currentMediaPlayers));
         }
 
         // A renderer is required because its bounds set the screen size and its material shows the
@@ -229,7 +229,7 @@ public abstract class MediaPlayer : MonoBehaviour
 
             if (!String.IsNullOrEmpty(www.error))
             {
-                PRIVARADebug.Log("MediaPlayer.SetLoadingTexture", LogLevel.Warn, "Error while downloading loading texture '{0}': {1}", _loadingTextureUrl, www.error);
+                PRIVARADebug.Log("MediaPlayer.SetLoadingTexture", LogLevel.Warning, "Error while downloading loading texture '{0}': {1}", _loadingTextureUrl, www.error);
                 yield break;
             }
 

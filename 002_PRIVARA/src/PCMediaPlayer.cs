@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Globalization;
-using Midnight;
-using PRIVARA.Common.UnityExtensions;
 using PRIVARA.Common.UnityLogger;
 using UnityEngine;
 using PRIVARA.Common.UnityHelpers;

@@ -42,7 +42,7 @@ public class PlayMediaPlayerAction : FsmStateAction
 
     if (player == null)
     {
-      PRIVARADebug.Log("PlayMediaPlayerAction.OnEnter", LogLevel.Warn, "No media player controller component found.");
+      PRIVARADebug.Log("PlayMediaPlayerAction.OnEnter", LogLevel.Warning, "No media player controller component found.");
       return;
     }
 
@@ -52,7 +52,7 @@ public class PlayMediaPlayerAction : FsmStateAction
     Finish();
   }
 
-  void OnReset()
+  public override void Reset()
   {
     loop = null;
     // Resets to a fixed full volume of 1 instead of a variable.

@@ -39,7 +39,7 @@ public class SetVolumeMediaPlayerAction : FsmStateAction
 
     if (player == null)
     {
-      PRIVARADebug.Log("SetVolumeMediaPlayerAction.OnEnter", LogLevel.Warn, "No media player controller component found.");
+      PRIVARADebug.Log("SetVolumeMediaPlayerAction.OnEnter", LogLevel.Warning, "No media player controller component found.");
       return;
     }
 
@@ -47,7 +47,7 @@ public class SetVolumeMediaPlayerAction : FsmStateAction
     Finish();
   }
 
-  void OnReset()
+  public override void Reset()
   {
     // Resets to a fixed full volume of 1 instead of a variable.
     volume = new FsmFloat { Value = 1f, UseVariable = false };

@@ -36,7 +36,7 @@ public class StopMediaPlayerAction : FsmStateAction
 
     if (player == null)
     {
-      PRIVARADebug.Log("StopMediaPlayerAction.OnEnter", LogLevel.Warn, "No media player controller component found.");
+      PRIVARADebug.Log("StopMediaPlayerAction.OnEnter", LogLevel.Warning, "No media player controller component found.");
       return;
     }
 

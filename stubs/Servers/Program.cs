@@ -1,4 +1,5 @@
-// Starts the stand-in servers on 127.0.0.1 (port 8765, or the one given) until Ctrl+C.
+// Starts the stand-in servers on 127.0.0.1 until Ctrl+C: HTTP on port 8765 and the UDP log target
+// on 8766, or the ports given.
 using System;
 using System.Threading;
 
@@ -9,10 +10,13 @@ namespace Servers
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8765;
-            using (var server = new StandInServer(port, new GateKeeper()))
+            int udpPort = args.Length > 1 ? int.Parse(args[1]) : 8766;
+            using (var server = new StandInServer(port, new GateKeeper(), new LogServer()))
+            using (var udpLogTarget = new UdpLogTarget(udpPort))
             {
                 server.Start();
-                Console.WriteLine("Stand-in servers listening on http://127.0.0.1:{0}/", port);
+                udpLogTarget.Start();
+                Console.WriteLine("Stand-in servers listening on http://127.0.0.1:{0}/ and udp://127.0.0.1:{1}", port, udpPort);
                 var stop = new ManualResetEventSlim();
                 Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
                 stop.Wait();

@@ -78,6 +78,12 @@ namespace UnityEngine
         {
             Engine.Quit();
         }
+
+        /// <summary>Nothing can be opened here, so the URL is written to the log.</summary>
+        public static void OpenURL(string url)
+        {
+            Debug.Log("Application.OpenURL: " + url);
+        }
     }
 
     public static class SystemInfo
@@ -278,6 +284,12 @@ namespace UnityEngine
 
             return Directory.GetFiles(directory, "*", SearchOption.AllDirectories).OrderBy(f => f)
                 .Select(f => LoadFile(f, systemTypeInstance)).Where(o => o != null).ToArray();
+        }
+
+        /// <summary>Every live object of the type, assets and inactive ones included.</summary>
+        public static Object[] FindObjectsOfTypeAll(Type type)
+        {
+            return Object.all.Select(o => o.Key).Where(o => !o.destroyed && type.IsInstanceOfType(o)).ToArray();
         }
 
         private static Object LoadFile(string file, Type type)

@@ -44,7 +44,19 @@ namespace UnityEngine
             this.shader = shader;
         }
 
+        /// <summary>A copy with the same shader and property values.</summary>
+        public Material(Material source) : this(source.shader)
+        {
+            _properties = new Dictionary<string, object>(source._properties);
+        }
+
         public Shader shader { get; set; }
+
+        public Texture mainTexture
+        {
+            get { object texture; return _properties.TryGetValue("_MainTex", out texture) ? (Texture)texture : null; }
+            set { _properties["_MainTex"] = value; }
+        }
 
         public void SetFloat(string propertyName, float value)
         {
@@ -94,7 +106,24 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
+        private Material _material;
+
         public Material sharedMaterial { get; set; }
+
+        /// <summary>This renderer's own copy of the shared material, made when first asked for.</summary>
+        public Material material
+        {
+            get
+            {
+                if (_material == null)
+                {
+                    _material = sharedMaterial == null ? new Material((Shader)null) : new Material(sharedMaterial);
+                    sharedMaterial = _material;
+                }
+
+                return _material;
+            }
+        }
 
         /// <summary>Nothing is drawn, so a renderer takes no room: its bounds sit at its position.</summary>
         public Bounds bounds

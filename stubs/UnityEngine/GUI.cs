@@ -139,6 +139,11 @@ namespace UnityEngine
             GUI.Record("Label", text);
         }
 
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
+        {
+            GUI.Record("Label", text);
+        }
+
         public static bool Button(string text, params GUILayoutOption[] options)
         {
             return GUI.Pressed("Button", text);

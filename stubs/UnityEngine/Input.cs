@@ -19,6 +19,7 @@ namespace UnityEngine
         None = 0,
         Return = 13,
         Space = 32,
+        BackQuote = 96,
         KeypadEnter = 271,
         RightArrow = 275,
         LeftArrow = 276

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -10,10 +11,18 @@ namespace UnityEngine
     {
         private static int _nextInstanceId;
 
+        /// <summary>Every object not yet collected, live or destroyed, for Resources.FindObjectsOfTypeAll.</summary>
+        internal static readonly ConditionalWeakTable<Object, object> all = new ConditionalWeakTable<Object, object>();
+
         private readonly int _instanceId = ++_nextInstanceId;
         private string _name;
 
         internal bool destroyed;
+
+        public Object()
+        {
+            all.Add(this, null);
+        }
 
         public HideFlags hideFlags { get; set; }
 

@@ -1,4 +1,3 @@
-using Uniject;
 namespace Unibill.Impl
 {
 	/// <summary>

@@ -1,5 +1,4 @@
 using Unibill;
-using Uniject;
 using UnityEngine;
 namespace Unibill.Impl
 {
