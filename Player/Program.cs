@@ -1,13 +1,18 @@
 // The start: does the engine's part for the app's first (Bootstrap) scene and no more. It builds
 // the objects that scene holds, with the project's own classes, then runs the engine stand-in's
 // frame loop until Application.Quit or for the number of frames given on the command line.
+using System;
 using PRIVARA.Common.UnityLogger;
 using PRIVARA.Common.UnitySettings;
 using UnityEngine;
+using Sounds = PRIVARA.MiniGames.Audio.Code.Tools.SoundNames;
 
 public static class Program
 {
     private const int DEFAULT_FRAMES = 300;
+
+    /// <summary>Sample rate of the silent placeholder clips.</summary>
+    private const int CLIP_FREQUENCY = 8000;
 
     public static void Main(string[] args)
     {
@@ -16,9 +21,60 @@ public static class Program
         var bootstrap = new GameObject("Bootstrap");
         bootstrap.AddComponent<PRIVARASettings>();
         bootstrap.AddComponent<PRIVARADebug>();
+        CreateAudioController();
 
         Engine.RealTime = true;
         Engine.Run(frames);
         Engine.Shutdown();
+    }
+
+    /// <summary>
+    /// The scene's AudioController: the audio object prefab it plays through (an inactive template)
+    /// and the categories and items the app plays by name, each with a silent placeholder clip.
+    /// </summary>
+    public static AudioController CreateAudioController()
+    {
+        var prefab = new GameObject("AudioObject");
+        prefab.SetActive(false);
+        prefab.AddComponent<AudioObject>();
+        prefab.AddComponent<PoolableObject>();
+
+        var gameObject = new GameObject("AudioController");
+        gameObject.SetActive(false);
+        prefab.transform.parent = gameObject.transform;
+        var audioController = gameObject.AddComponent<AudioController>();
+        audioController.AudioObjectPrefab = prefab;
+        audioController.AudioCategories = new[]
+        {
+            Category("VoiceOver", 5f, "textToSpeech"),
+            Category(Sounds.Category.Music, 60f, Sounds.Music.IN_GAME_MUSIC, Sounds.MediaPlayer.MOVIEAUDIO),
+            Category(Sounds.Category.Ambience, 30f),
+            Category(Sounds.Category.SoundFX, 1f, Sounds.Archeology.NOHIT, Sounds.BugCatching.NETSWISH, Sounds.Character.REGULAR_FOOTSTEP,
+                Sounds.Fishing.STRUGGLE, Sounds.Fishing.SUCCESS, Sounds.Fishing.FAIL, Sounds.Fishing.BOBBER_FAIL, Sounds.Fishing.FISHING_TIME_OUT,
+                Sounds.MoonShard.MOONSHARD_IDLE, Sounds.MoonShard.MOONSHARD_RANGED_ARM, Sounds.MoonShard.MOONSHARD_RANGED_SHOOT,
+                Sounds.PhraseChat.OPEN, Sounds.PhraseChat.CLOSE, Sounds.PhraseChat.SPEECH, Sounds.Robot.STOP, Sounds.Robot.START, Sounds.Robot.LOOP,
+                Sounds.Spyling.SPYLING_IDLE),
+            Category("MinkusSFX", 1f),
+            Category(Sounds.Category.UI, 0.5f, Sounds.UI.POSITIVE, Sounds.UI.NEGATIVE, Sounds.UI.INVALID, Sounds.UI.INVALID_3D),
+        };
+        gameObject.SetActive(true);
+        return audioController;
+    }
+
+    /// <summary>Music loops and is kept across scene loads; other sounds play once from the pool.</summary>
+    private static AudioCategory Category(string name, float clipLength, params string[] audioIDs)
+    {
+        bool music = name == Sounds.Category.Music;
+        return new AudioCategory
+        {
+            Name = name,
+            AudioItems = Array.ConvertAll(audioIDs, audioID => new AudioItem
+            {
+                Name = audioID,
+                Loop = music,
+                DestroyOnLoad = !music,
+                subItems = new[] { new AudioSubItem { Clip = AudioClip.Create(audioID, (int)(clipLength * CLIP_FREQUENCY), 1, CLIP_FREQUENCY, false, false) } }
+            })
+        };
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using PRIVARA.Common.UnityLogger;
-using PRIVARA.Common.UnityMediaHelpers.Audio;
+using AudioControllerHelpers = PRIVARA.Common.UnityMediaHelpers.Audio.AudioControllerHelpers;
 
 public class PlaySFXOnAudioPlayed : MonoBehaviour {
 
@@ -13,7 +13,7 @@ public class PlaySFXOnAudioPlayed : MonoBehaviour {
 
 	void OnEnable()
 	{
-		PRIVARADebug.Log(LogLevel.StackTrace, "EVENT ADDITION : PlaySFXFromTimedAudioPair");
+		PRIVARADebug.Log(LogLevel.Debug, "EVENT ADDITION : PlaySFXFromTimedAudioPair");
 		// Every audio object the controller creates is passed to PlaySFXFromTimedAudioPair until
 		// OnDisable unsubscribes.
 		AudioControllerHelpers.AudioObjectCreation.audioObjectCreated += PlaySFXFromTimedAudioPair;

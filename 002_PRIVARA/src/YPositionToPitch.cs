@@ -67,7 +67,7 @@ public class YPositionToPitch : MonoBehaviour
             // With minPitch 1, maxPitch 2, addition 0.5 and y halfway, the pitch is 2.0.
             var pitch = Mathf.Lerp(minPitch + pitchAddition, maxPitch + pitchAddition, currentParamenter);
 
-            AudioMixManager.ChangeAudioObjectPitch(_audioObject, fadeTime, pitch);
+            AudioMixManager.ChangeAudioObjectPitch(_audioObject, fadeTime, pitch, false);
 
             yield return new WaitForSeconds(UPDATE_TIME);
         }

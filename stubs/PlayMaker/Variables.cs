@@ -7,6 +7,9 @@ namespace HutongGames.PlayMaker
     public abstract class NamedVariable
     {
         public string Name { get; set; }
+
+        /// <summary>Whether the action reads a state machine variable or the value typed in.</summary>
+        public bool UseVariable { get; set; }
     }
 
     public class FsmFloat : NamedVariable

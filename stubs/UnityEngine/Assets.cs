@@ -109,6 +109,19 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get { return System.Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.CompareTag("MainCamera")); }
+        }
+
+        /// <summary>Through a perspective view of 60 degrees at 4:3: x and y run 0 to 1 across it, z is the distance ahead.</summary>
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float halfHeight = local.z * (float)System.Math.Tan(30f * Mathf.Deg2Rad);
+            return new Vector3(0.5f + local.x / (2f * halfHeight * 4f / 3f), 0.5f + local.y / (2f * halfHeight), local.z);
+        }
     }
 
     public class ParticleSystem : Component

@@ -24,6 +24,16 @@ namespace UnityEngine
             get { return GetComponent<Renderer>(); }
         }
 
+        public AudioSource audio
+        {
+            get { return GetComponent<AudioSource>(); }
+        }
+
+        public Collider collider
+        {
+            get { return GetComponent<Collider>(); }
+        }
+
         public string tag
         {
             get { return attachedTo.tag; }

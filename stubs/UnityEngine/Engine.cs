@@ -71,6 +71,7 @@ namespace UnityEngine
                 }
             }
 
+            Collider.SendTriggers();
             Send(Live().Where(b => b.started), "Update");
             RunInvokes();
             RunRoutines(false);
@@ -87,6 +88,7 @@ namespace UnityEngine
             }
 
             Input.EndFrame();
+            AudioSource.Mix(FrameTime);
             Time.Advance(FrameTime);
         }
 

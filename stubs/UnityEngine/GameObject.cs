@@ -42,6 +42,11 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
+        public AudioSource audio
+        {
+            get { return GetComponent<AudioSource>(); }
+        }
+
         public GameObject gameObject
         {
             get { return this; }
@@ -100,6 +105,12 @@ namespace UnityEngine
             Attach(component);
             Engine.Added(component);
             return component;
+        }
+
+        /// <summary>Adds the engine component or script class of that name.</summary>
+        public Component AddComponent(string className)
+        {
+            return AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className) ?? a.GetType("UnityEngine." + className)).First(t => t != null));
         }
 
         private void Attach(Component component)

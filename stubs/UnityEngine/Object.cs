@@ -49,6 +49,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A copy of the game object, its components and its children, at the root.</summary>
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Cloner.Instantiate((GameObject)original, position, rotation);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             var gameObject = target is Component ? ((Component)target).gameObject : target as GameObject;
@@ -92,7 +98,9 @@ namespace UnityEngine
                 found.AddRange(gameObject.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
             }
 
-            return found.ToArray();
+            var typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
 
         private static bool IsNull(Object obj)

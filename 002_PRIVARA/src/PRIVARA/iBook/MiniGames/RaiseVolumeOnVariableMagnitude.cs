@@ -53,7 +53,7 @@ namespace PRIVARA.iBook.MiniGames
                         {
                             // With volume 0.5 and multiplier 2, the target is 1.0; the fade to it
                             // runs over fadeTime seconds.
-                            AudioMixManager.FadeAudioObject(audioObject, _originalVolume * volumeMultiplier.Value, fadeTime.Value);
+                            AudioMixManager.FadeAudioObject(audioObject, _originalVolume * volumeMultiplier.Value, fadeTime.Value, false);
                         }
 
                         _volumeIsRaised = true;
@@ -63,7 +63,7 @@ namespace PRIVARA.iBook.MiniGames
                 {
                     foreach (AudioObject audioObject in _audioObjects)
                     {
-                            AudioMixManager.FadeAudioObject(audioObject, _originalVolume, fadeTime.Value);
+                            AudioMixManager.FadeAudioObject(audioObject, _originalVolume, fadeTime.Value, false);
                     }
 
                     _volumeIsRaised = false;
@@ -83,7 +83,7 @@ namespace PRIVARA.iBook.MiniGames
             {
                 foreach (AudioObject audioObject in _audioObjects)
                 {
-                    AudioMixManager.FadeAudioObject(audioObject, _originalVolume, fadeTime.Value);
+                    AudioMixManager.FadeAudioObject(audioObject, _originalVolume, fadeTime.Value, false);
                 }
             }
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
-using PRIVARA.Common.AudioAbstraction;
 using UnityEngine;
 using PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing.PitchAlteration;
 

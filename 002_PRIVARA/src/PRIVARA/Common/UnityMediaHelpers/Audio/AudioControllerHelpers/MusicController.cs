@@ -56,7 +56,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.AudioControllerHelpers
 		
 		internal bool _isPlaylistPlaying;
 		
-		internal List<int> _playlistPlayed;
+		internal List<int> _playlistPlayed = new List<int>();
 		
 		internal bool _musicEnabled;
 		

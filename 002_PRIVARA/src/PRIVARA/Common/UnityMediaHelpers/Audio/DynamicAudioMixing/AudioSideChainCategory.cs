@@ -108,7 +108,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing
                             {
                                 // Ducks only further down; if the target is above the current
                                 // volume the category is let back up at release speed.
-                                if (volumeToReach < AudioController.GetCategory(category.categoryName).Volume)
+                                if (volumeToReach <= AudioController.GetCategory(category.categoryName).Volume)
                                 {
                                     AudioMixManager.FadeCategory(category.categoryName, volumeToReach, _attack);
                                 }
