@@ -56,7 +56,7 @@ namespace UnityEngine
             for (var type = original.GetType(); type != typeof(Component); type = type.BaseType)
             {
                 bool engineType = type.Assembly == typeof(Object).Assembly;
-                foreach (var field in type.GetFields(flags).Where(f => engineType && type != typeof(MonoBehaviour) || !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))))
+                foreach (var field in type.GetFields(flags).Where(f => engineType && type != typeof(MonoBehaviour) || !f.IsDefined(typeof(System.NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))))
                 {
                     object value = field.GetValue(original);
                     object mapped;

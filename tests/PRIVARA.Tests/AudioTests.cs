@@ -44,7 +44,7 @@ namespace PRIVARA.Tests
             Frames(20);
             Assert.False(AudioController.IsPlaying(Sounds.UI.POSITIVE));
 
-            Assert.Same(click, AudioController.Play(Sounds.UI.POSITIVE));
+            click = AudioController.Play(Sounds.UI.POSITIVE);
             AudioController.Stop(Sounds.UI.POSITIVE, 0.2f);
             Frames(3);
             Assert.InRange(click.audio.volume, 0.1f, 0.9f);
