@@ -8,6 +8,7 @@ namespace HutongGames.PlayMaker
     {
         public string Name { get; set; }
 
+        /// <summary>Whether the action reads a state machine variable or the value typed in.</summary>
         public bool UseVariable { get; set; }
     }
 
