@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.Assertions.Must;
 
 public class AnimationRandomizator : MonoBehaviour
 {

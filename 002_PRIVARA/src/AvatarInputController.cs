@@ -48,6 +48,8 @@ public class AvatarInputController : MonoBehaviour
 	{
 		_speedInput = speedDirection.y;
 		_directionInput = speedDirection.x;
+		// Update reads the axes over these values, so the joystick's input is posted here.
+		this.PostEvent(new MoveInputEvent {direction = _directionInput, speed = _speedInput});
 	}
 	
 	private void ActionKeyPressed(bool isDown)

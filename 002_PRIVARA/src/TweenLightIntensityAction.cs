@@ -1,5 +1,4 @@
 using UnityEngine;
-using PRIVARA.Common.UnityAbstractionHelper;
 using PRIVARA.Common.UnityLogger;
 using System.Linq;
 

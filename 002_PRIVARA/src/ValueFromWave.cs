@@ -123,15 +123,15 @@ public static class ValueFromWave
     }
 
     /// <summary>
-    /// The target goes in as CurveWave's first value, which gives previous + sin(pi t) × (target −
-    /// previous): start, target at half time, start at the end. From 0 to 10, t 0.5 gives 10.
+    /// Gives previous + sin(pi t) × (target − previous): start, target at half time, start at the
+    /// end. From 0 to 10, t 0.5 gives 10.
     /// </summary>
     private static float GetValueFromSineWave(float elapsedTimeInSeconds, float duration, float previousValue, float targetValue)
     {
         // Normalize time for sine wave.
         float sineMultiplier = elapsedTimeInSeconds / duration;
 
-        return CurveWave(sineMultiplier, targetValue, previousValue);
+        return CurveWave(sineMultiplier, previousValue, targetValue);
     }
 
     #endregion
@@ -196,7 +196,7 @@ public static class ValueFromWave
 
         // Argument order as in the sine wave: the result is previous at 0 and 1 and the target at
         // 0.5.
-        return CurveWave(elapsedTimeQuarterModified, targetValue, previousValue);
+        return CurveWave(elapsedTimeQuarterModified, previousValue, targetValue);
     }
 
     #endregion

@@ -7,6 +7,8 @@ namespace HutongGames.PlayMaker
     public abstract class NamedVariable
     {
         public string Name { get; set; }
+
+        public bool UseVariable { get; set; }
     }
 
     public class FsmFloat : NamedVariable

@@ -280,6 +280,12 @@ namespace UnityEngine
                 .Select(f => LoadFile(f, systemTypeInstance)).Where(o => o != null).ToArray();
         }
 
+        /// <summary>Nothing is held in memory for the loaded assets here, so there is nothing to free.</summary>
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return new AsyncOperation { isDone = true };
+        }
+
         private static Object LoadFile(string file, Type type)
         {
             string name = Path.GetFileNameWithoutExtension(file);

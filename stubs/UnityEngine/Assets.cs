@@ -44,7 +44,29 @@ namespace UnityEngine
             this.shader = shader;
         }
 
+        /// <summary>A copy of the material, with its own property values.</summary>
+        public Material(Material source) : this(source.shader)
+        {
+            name = source.name;
+            foreach (var property in source._properties)
+            {
+                _properties[property.Key] = property.Value;
+            }
+        }
+
         public Shader shader { get; set; }
+
+        public Color color
+        {
+            get { return _properties.ContainsKey("_Color") ? (Color)_properties["_Color"] : Color.white; }
+            set { _properties["_Color"] = value; }
+        }
+
+        public Texture mainTexture
+        {
+            get { return _properties.ContainsKey("_MainTex") ? (Texture)_properties["_MainTex"] : null; }
+            set { SetTexture("_MainTex", value); }
+        }
 
         public void SetFloat(string propertyName, float value)
         {
@@ -94,7 +116,32 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material sharedMaterial { get; set; }
+        private bool _materialCopied;
+
+        public bool enabled { get; set; } = true;
+
+        public Material sharedMaterial
+        {
+            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+            set { sharedMaterials = new[] { value }; }
+        }
+
+        public Material[] sharedMaterials { get; set; } = new Material[0];
+
+        /// <summary>The renderer's own copy of its material, made on first use, as the engine does.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!_materialCopied && sharedMaterial != null)
+                {
+                    sharedMaterial = new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
+                    _materialCopied = true;
+                }
+
+                return sharedMaterial;
+            }
+        }
 
         /// <summary>Nothing is drawn, so a renderer takes no room: its bounds sit at its position.</summary>
         public Bounds bounds
@@ -107,7 +154,7 @@ namespace UnityEngine
     {
     }
 
-    public sealed class Camera : Behaviour
+    public sealed partial class Camera : Behaviour
     {
     }
 

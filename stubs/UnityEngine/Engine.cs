@@ -148,6 +148,12 @@ namespace UnityEngine
             Input.QueueKey(key, down);
         }
 
+        /// <summary>Holds an input axis (such as "Horizontal", "Vertical") at this value until changed.</summary>
+        public static void QueueAxis(string axisName, float value)
+        {
+            Input.SetAxis(axisName, value);
+        }
+
         /// <summary>Clicks the IMGUI button or toggle with this text on the next frame.</summary>
         public static void QueueClick(string text)
         {

@@ -51,6 +51,16 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
+        public Animation animation
+        {
+            get { return GetComponent<Animation>(); }
+        }
+
         public bool activeSelf
         {
             get { return _activeSelf; }

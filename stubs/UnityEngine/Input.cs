@@ -1,5 +1,6 @@
 // Plain stand-in for the Unity engine's Input: touches, the mouse and keys as a driver queued them
-// for the frame (Engine.QueueTouch, QueueMouse, QueueKey); nothing is read from a device.
+// for the frame (Engine.QueueTouch, QueueMouse, QueueKey) and axes held at a value (QueueAxis);
+// taps are counted as a device counts them. Nothing is read from a device.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -31,10 +32,19 @@ namespace UnityEngine
         public Vector2 position { get; internal set; }
 
         public TouchPhase phase { get; internal set; }
+
+        public int tapCount { get; internal set; }
+
+        public float deltaTime { get; internal set; }
     }
 
     public static class Input
     {
+        /// <summary>The most seconds from a tap's end to the next touch for the two to count as one multi-tap.</summary>
+        private const float TAP_INTERVAL = 0.3f;
+
+        private static readonly Dictionary<int, Finger> _fingers = new Dictionary<int, Finger>();
+        private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
         private static readonly List<Touch> _queuedTouches = new List<Touch>();
         private static readonly List<KeyValuePair<int, bool>> _queuedMouse = new List<KeyValuePair<int, bool>>();
         private static readonly List<KeyValuePair<KeyCode, bool>> _queuedKeys = new List<KeyValuePair<KeyCode, bool>>();
@@ -88,9 +98,49 @@ namespace UnityEngine
             return _keysUp.Contains(key);
         }
 
+        public static float GetAxis(string axisName)
+        {
+            float value;
+            return _axes.TryGetValue(axisName, out value) ? value : 0f;
+        }
+
+        internal static void SetAxis(string axisName, float value)
+        {
+            _axes[axisName] = value;
+        }
+
         internal static void Queue(Vector2 position, TouchPhase phase)
         {
-            _queuedTouches.Add(new Touch { fingerId = _queuedTouches.Count, position = position, phase = phase });
+            _queuedTouches.Add(Tracked(new Touch { fingerId = _queuedTouches.Count, position = position, phase = phase }));
+        }
+
+        /// <summary>Counts the finger's taps and the time since it last began or moved, as a device does.</summary>
+        private static Touch Tracked(Touch touch)
+        {
+            Finger finger;
+            if (!_fingers.TryGetValue(touch.fingerId, out finger))
+            {
+                _fingers[touch.fingerId] = finger = new Finger { endedAt = float.NegativeInfinity };
+            }
+
+            if (touch.phase == TouchPhase.Began)
+            {
+                finger.tapCount = Time.time - finger.endedAt <= TAP_INTERVAL ? finger.tapCount + 1 : 1;
+                finger.changedAt = Time.time;
+            }
+
+            touch.tapCount = finger.tapCount;
+            touch.deltaTime = Time.time - finger.changedAt;
+            if (touch.phase == TouchPhase.Moved)
+            {
+                finger.changedAt = Time.time;
+            }
+            else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+            {
+                finger.endedAt = Time.time;
+            }
+
+            return touch;
         }
 
         internal static void QueueMouse(Vector2 position, int button, bool down)
@@ -147,9 +197,18 @@ namespace UnityEngine
             _queuedTouches.Clear();
             _queuedMouse.Clear();
             _queuedKeys.Clear();
+            _fingers.Clear();
+            _axes.Clear();
             _mouseHeld.Clear();
             _queuedMousePosition = Vector3.zero;
             mousePosition = Vector3.zero;
+        }
+
+        private class Finger
+        {
+            public int tapCount;
+            public float changedAt;
+            public float endedAt;
         }
     }
 }

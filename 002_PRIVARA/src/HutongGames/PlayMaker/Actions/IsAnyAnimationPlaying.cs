@@ -58,7 +58,7 @@ namespace HutongGames.PlayMaker.Actions
 
 			if(go.animation == null)
 			{
-				PRIVARADebug.Log("IsAnyAnimationPlaying.DoIsAnimationPlaying", LogLevel.DEBUG, "Missing Animation component on GameObject: {0}", go.name);
+				PRIVARADebug.Log("IsAnyAnimationPlaying.DoIsAnimationPlaying", LogLevel.Debug, "Missing Animation component on GameObject: {0}", go.name);
 				storeValue.Value = false;
 				Finish();
 				return;

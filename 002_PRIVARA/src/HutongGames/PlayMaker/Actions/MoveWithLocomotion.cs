@@ -51,7 +51,7 @@ namespace HutongGames.PlayMaker.Actions {
 
         public override void OnEnter() {
             // Adds an Animator if the owner has none, so OnUpdate always has one to drive.
-            _animator = Owner.EnsureComponentAttached<Animator>();
+            _animator = Owner.transform.EnsureComponentAttached<Animator>();
         }
 
         public override void OnUpdate() {

@@ -1,0 +1,117 @@
+// Plain stand-in for the Unity engine's physics queries: no bodies move, but a ray cast hits the
+// nearest enabled collider on a chosen layer, measured against the collider's axis-aligned bounds.
+using System;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+
+        public Vector3 origin { get; set; }
+
+        public Vector3 direction { get; set; }
+
+        public Vector3 GetPoint(float distance)
+        {
+            return origin + direction * distance;
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; internal set; }
+
+        public float distance { get; internal set; }
+
+        public Collider collider { get; internal set; }
+    }
+
+    public struct LayerMask
+    {
+        public int value { get; set; }
+
+        public static implicit operator int(LayerMask mask)
+        {
+            return mask.value;
+        }
+
+        public static implicit operator LayerMask(int value)
+        {
+            return new LayerMask { value = value };
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+
+        public virtual Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+
+        public Vector3 size { get; set; } = Vector3.one;
+
+        public override Bounds bounds
+        {
+            get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size)); }
+        }
+    }
+
+    public static class Physics
+    {
+        /// <summary>The nearest hit within maxDistance on a collider whose layer is in layerMask.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit { distance = float.PositiveInfinity };
+            foreach (var collider in Object.FindObjectsOfType<Collider>())
+            {
+                float distance;
+                if (collider.enabled && (layerMask & (1 << collider.gameObject.layer)) != 0 &&
+                    Enter(ray, collider.bounds, out distance) && distance <= maxDistance && distance < hitInfo.distance)
+                {
+                    hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance, collider = collider };
+                }
+            }
+
+            return hitInfo.collider != null;
+        }
+
+        /// <summary>Where the ray enters the box (the slab method); false when it misses.</summary>
+        private static bool Enter(Ray ray, Bounds box, out float distance)
+        {
+            float[] origin = { ray.origin.x, ray.origin.y, ray.origin.z };
+            float[] direction = { ray.direction.x, ray.direction.y, ray.direction.z };
+            float[] min = { box.min.x, box.min.y, box.min.z };
+            float[] max = { box.max.x, box.max.y, box.max.z };
+            float near = 0f;
+            float far = float.PositiveInfinity;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                if (Math.Abs(direction[axis]) < 1e-8f)
+                {
+                    far = origin[axis] < min[axis] || origin[axis] > max[axis] ? -1f : far;
+                    continue;
+                }
+
+                float first = (min[axis] - origin[axis]) / direction[axis];
+                float second = (max[axis] - origin[axis]) / direction[axis];
+                near = Math.Max(near, Math.Min(first, second));
+                far = Math.Min(far, Math.Max(first, second));
+            }
+
+            distance = near;
+            return near <= far;
+        }
+    }
+}
