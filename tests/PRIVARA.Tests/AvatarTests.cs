@@ -353,19 +353,23 @@ namespace PRIVARA.Tests
             var body = Part("Body_combined", minkus, "Body", head);
             Part("HeadPart", minkus, "Head_Basic", head);
             Part("HandsPart", minkus, "Hands_Bare", head);
-            minkus.gameObject.AddComponent<CustomisationsControllerCommon>();
+            var shadow = Part("Shadow", minkus, "Shadow", head);
+            var dressUp = minkus.gameObject.AddComponent<DressUp>();
             var hat = new GameObject("Hat").transform;
             var hatMesh = Part("HatMesh", hat, "HEAD_hat", Bone("Head_Bone", Bone("Hips", hat)));
 
             CustomisationsProxy.AttachClothing(hat.gameObject, minkus.gameObject);
 
             var worn = minkus.GetComponentsInChildren<SkinnedMeshRenderer>().Select(r => r.sharedMesh.name).ToArray();
-            Assert.Equal(new[] { "Hands_Bare", "HEAD_hat" }, worn);
+            Assert.Equal(new[] { "Hands_Bare", "Shadow", "HEAD_hat" }, worn);
             var equipped = minkus.Find("HatMesh").GetComponent<SkinnedMeshRenderer>();
             Assert.Same(head, equipped.bones[0]);
             Assert.Same(hatMesh.sharedMesh, equipped.sharedMesh);
             Assert.False(body.gameObject.activeSelf);
             Assert.True(hatMesh.enabled);
+            dressUp.ShadowVisible = true;
+            dressUp.ShadowVisible = false;
+            Assert.False(shadow.gameObject.activeSelf);
 
             CustomisationsProxy.DetachClothing(hat.gameObject, minkus.gameObject);
             Assert.Equal(new[] { "Hands_Bare" }, minkus.GetComponentsInChildren<SkinnedMeshRenderer>().Select(r => r.sharedMesh.name));
