@@ -292,6 +292,12 @@ namespace UnityEngine
             return Object.all.Select(o => o.Key).Where(o => !o.destroyed && type.IsInstanceOfType(o)).ToArray();
         }
 
+        /// <summary>Nothing is held in memory for the loaded assets here, so there is nothing to free.</summary>
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return new AsyncOperation { isDone = true };
+        }
+
         private static Object LoadFile(string file, Type type)
         {
             string name = Path.GetFileNameWithoutExtension(file);

@@ -44,18 +44,28 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        /// <summary>A copy with the same shader and property values.</summary>
+        /// <summary>A copy of the material, with its own property values.</summary>
         public Material(Material source) : this(source.shader)
         {
-            _properties = new Dictionary<string, object>(source._properties);
+            name = source.name;
+            foreach (var property in source._properties)
+            {
+                _properties[property.Key] = property.Value;
+            }
         }
 
         public Shader shader { get; set; }
 
+        public Color color
+        {
+            get { return _properties.ContainsKey("_Color") ? (Color)_properties["_Color"] : Color.white; }
+            set { _properties["_Color"] = value; }
+        }
+
         public Texture mainTexture
         {
-            get { object texture; return _properties.TryGetValue("_MainTex", out texture) ? (Texture)texture : null; }
-            set { _properties["_MainTex"] = value; }
+            get { return _properties.ContainsKey("_MainTex") ? (Texture)_properties["_MainTex"] : null; }
+            set { SetTexture("_MainTex", value); }
         }
 
         public void SetFloat(string propertyName, float value)
@@ -106,22 +116,30 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        private Material _material;
+        private bool _materialCopied;
 
-        public Material sharedMaterial { get; set; }
+        public bool enabled { get; set; } = true;
 
-        /// <summary>This renderer's own copy of the shared material, made when first asked for.</summary>
+        public Material sharedMaterial
+        {
+            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+            set { sharedMaterials = new[] { value }; }
+        }
+
+        public Material[] sharedMaterials { get; set; } = new Material[0];
+
+        /// <summary>The renderer's own copy of its material, made on first use, as the engine does.</summary>
         public Material material
         {
             get
             {
-                if (_material == null)
+                if (!_materialCopied)
                 {
-                    _material = sharedMaterial == null ? new Material((Shader)null) : new Material(sharedMaterial);
-                    sharedMaterial = _material;
+                    sharedMaterial = sharedMaterial == null ? new Material((Shader)null) : new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
+                    _materialCopied = true;
                 }
 
-                return _material;
+                return sharedMaterial;
             }
         }
 
@@ -136,21 +154,8 @@ namespace UnityEngine
     {
     }
 
-    public sealed class Camera : Behaviour
+    public sealed partial class Camera : Behaviour
     {
-        /// <summary>The first enabled camera tagged MainCamera.</summary>
-        public static Camera main
-        {
-            get { return System.Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.CompareTag("MainCamera")); }
-        }
-
-        /// <summary>Through a perspective view of 60 degrees at 4:3: x and y run 0 to 1 across it, z is the distance ahead.</summary>
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float halfHeight = local.z * (float)System.Math.Tan(30f * Mathf.Deg2Rad);
-            return new Vector3(0.5f + local.x / (2f * halfHeight * 4f / 3f), 0.5f + local.y / (2f * halfHeight), local.z);
-        }
     }
 
     public class ParticleSystem : Component

@@ -1,68 +1,133 @@
-// Part of the plain stand-in for the Unity engine: Object.Instantiate copies a game object with its
-// components and children. Engine components keep all their state; scripts keep their serialized
-// fields (public or [SerializeField]). A reference to a part of the original points at the same part
-// of the copy. The copy's scripts wake once everything is copied.
+// Plain stand-in for the Unity engine's Instantiate: a game object (or a component's game object)
+// is copied with its children and their components. Engine components keep all their state;
+// scripts keep their serialized fields (public or [SerializeField], not [NonSerialized]); arrays,
+// lists and dictionaries are copied as new ones, and references into the copied hierarchy point at
+// the copies. The copies' scripts wake once everything is copied. A material is copied with its
+// values.
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
-    internal static class Cloner
+    public partial class Object
     {
-        internal static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            var copies = new Dictionary<object, object>();
-            var clone = Copy(original, copies);
-            clone.name = original.name + "(Clone)";
-            clone.transform.localPosition = position;
-            clone.transform.localRotation = rotation;
-            foreach (var pair in copies.Where(p => p.Key is Component && !(p.Key is Transform)))
-            {
-                CopyFields(pair.Key, pair.Value, copies);
-            }
-
-            clone.SetActive(original.activeSelf);
-            return clone;
+            var copy = Instantiate(original);
+            var transform = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
+            transform.position = position;
+            transform.rotation = rotation;
+            return copy;
         }
 
-        private static GameObject Copy(GameObject original, Dictionary<object, object> copies)
+        public static Object Instantiate(Object original)
         {
-            var copy = new GameObject(original.name) { tag = original.tag, layer = original.layer };
-            copy.SetActive(false);
-            copies[original] = copy;
-            copies[original.transform] = copy.transform;
-            copy.transform.localScale = original.transform.localScale;
-            foreach (var component in original.components.Where(c => !c.destroyed && !(c is Transform)).ToArray())
+            var material = original as Material;
+            if (material != null)
             {
-                copies[component] = copy.AddComponent(component.GetType());
+                return new Material(material) { name = material.name + "(Clone)" };
             }
 
-            foreach (var child in original.transform.children.ToArray())
+            var source = original as GameObject ?? ((Component)original).gameObject;
+            var copies = new Dictionary<Object, Object>();
+            var copy = Copy(source, null, copies);
+            copy.name = source.name + "(Clone)";
+
+            var components = copies.Where(pair => pair.Key is Component && !(pair.Key is Transform)).ToArray();
+            foreach (var pair in components)
             {
-                var childCopy = Copy(child.gameObject, copies);
-                childCopy.transform.SetParent(copy.transform, false);
-                childCopy.transform.localPosition = child.localPosition;
-                childCopy.transform.localRotation = child.localRotation;
-                childCopy.SetActive(child.gameObject.activeSelf);
+                bool script = pair.Key.GetType().Assembly != typeof(Object).Assembly;
+                for (var type = pair.Key.GetType(); type != typeof(Component); type = type.BaseType)
+                {
+                    const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                    foreach (var field in type == typeof(MonoBehaviour) ? new FieldInfo[0] : type.GetFields(flags))
+                    {
+                        if (!script || (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized)
+                        {
+                            field.SetValue(pair.Value, CopyValue(field.GetValue(pair.Key), copies));
+                        }
+                    }
+                }
+            }
+
+            foreach (var pair in components)
+            {
+                Engine.Added((Component)pair.Value);
+            }
+
+            return original is GameObject ? copy : copies[original];
+        }
+
+        private static GameObject Copy(GameObject source, Transform parent, Dictionary<Object, Object> copies)
+        {
+            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            copy.SetActive(source.activeSelf);
+            copy.transform.SetParent(parent, false);
+            copy.transform.localPosition = source.transform.localPosition;
+            copy.transform.localRotation = source.transform.localRotation;
+            copy.transform.localScale = source.transform.localScale;
+            copies[source] = copy;
+            copies[source.transform] = copy.transform;
+
+            foreach (var component in source.components.Where(c => !c.destroyed && !(c is Transform)))
+            {
+                var componentCopy = (Component)Activator.CreateInstance(component.GetType(), true);
+                componentCopy.attachedTo = copy;
+                copy.components.Add(componentCopy);
+                copies[component] = componentCopy;
+            }
+
+            foreach (var child in source.transform.children.ToArray())
+            {
+                Copy(child.gameObject, copy.transform, copies);
             }
 
             return copy;
         }
 
-        private static void CopyFields(object original, object copy, Dictionary<object, object> copies)
+        private static object CopyValue(object value, Dictionary<Object, Object> copies)
         {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (var type = original.GetType(); type != typeof(Component); type = type.BaseType)
+            var array = value as Array;
+            var list = value as IList;
+            if (array != null)
             {
-                bool engineType = type.Assembly == typeof(Object).Assembly;
-                foreach (var field in type.GetFields(flags).Where(f => engineType && type != typeof(MonoBehaviour) || !f.IsDefined(typeof(System.NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))))
+                var arrayCopy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++)
                 {
-                    object value = field.GetValue(original);
-                    object mapped;
-                    field.SetValue(copy, value != null && copies.TryGetValue(value, out mapped) ? mapped : value);
+                    arrayCopy.SetValue(CopyValue(array.GetValue(i), copies), i);
                 }
+
+                return arrayCopy;
             }
+
+            if (list != null)
+            {
+                var listCopy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (var item in list)
+                {
+                    listCopy.Add(CopyValue(item, copies));
+                }
+
+                return listCopy;
+            }
+
+            var dictionary = value as IDictionary;
+            if (dictionary != null)
+            {
+                var dictionaryCopy = (IDictionary)Activator.CreateInstance(value.GetType());
+                foreach (DictionaryEntry entry in dictionary)
+                {
+                    dictionaryCopy[entry.Key] = entry.Value;
+                }
+
+                return dictionaryCopy;
+            }
+
+            var obj = value as Object;
+            return obj != null && copies.ContainsKey(obj) ? copies[obj] : value;
         }
     }
 }

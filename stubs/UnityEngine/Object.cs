@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         private static int _nextInstanceId;
 
@@ -59,11 +59,6 @@ namespace UnityEngine
         }
 
         /// <summary>A copy of the game object, its components and its children, at the root.</summary>
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate((GameObject)original, position, rotation);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             var gameObject = target is Component ? ((Component)target).gameObject : target as GameObject;
