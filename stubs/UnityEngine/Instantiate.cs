@@ -45,7 +45,7 @@ namespace UnityEngine
                     const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
                     foreach (var field in type == typeof(MonoBehaviour) ? new FieldInfo[0] : type.GetFields(flags))
                     {
-                        if (!script || (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized)
+                        if (!script || (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false))
                         {
                             field.SetValue(pair.Value, CopyValue(field.GetValue(pair.Key), copies));
                         }
