@@ -2,11 +2,9 @@
 // References
 //========================================
 
-using Boomlagoon.JSON;
 
 using EZData;
 
-using LitJson;
 
 using UnityEngine;
 

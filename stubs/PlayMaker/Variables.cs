@@ -7,6 +7,12 @@ namespace HutongGames.PlayMaker
     public abstract class NamedVariable
     {
         public string Name { get; set; }
+
+        /// <summary>True when the action's field is bound to a named variable of the graph.</summary>
+        public bool UsesVariable
+        {
+            get { return !string.IsNullOrEmpty(Name); }
+        }
     }
 
     public class FsmFloat : NamedVariable

@@ -130,6 +130,11 @@ namespace UnityEngine
             Write(message, LogType.Error);
         }
 
+        public static void LogError(object message, Object context)
+        {
+            Write(message, LogType.Error);
+        }
+
         public static void LogException(Exception exception)
         {
             Write(exception, LogType.Exception);

@@ -107,10 +107,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class Camera : Behaviour
-    {
-    }
-
     public class ParticleSystem : Component
     {
     }

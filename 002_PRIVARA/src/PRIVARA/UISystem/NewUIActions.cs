@@ -12,12 +12,8 @@ namespace PRIVARA.UISystem {
 	using EZData;
 
 	using PRIVARA.Common.UnityUISystem.UIComponents;
-	using PRIVARA.Common.UnityUISystem.UIComponents.Content;
-	using PRIVARA.Common.UnityUISystem.UIComponents.Home;
-	using PRIVARA.Common.UnityUISystem.UIComponents.Settings;
 	using PRIVARA.Common.UnityUISystem.UIComponents.Slider;
 	using PRIVARA.Common.UnityUISystem.UIComponents.Timer;
-	using PolarBear;
 
 	/// <summary>
 	/// Create an overhead UI and show it (use UISystemObject to target different 3D objects in the scene).

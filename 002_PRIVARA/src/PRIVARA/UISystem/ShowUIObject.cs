@@ -11,12 +11,8 @@ namespace PRIVARA.UISystem {
 	using EZData;
 
 	using PRIVARA.Common.UnityUISystem.UIComponents;
-	using PRIVARA.Common.UnityUISystem.UIComponents.Content;
-	using PRIVARA.Common.UnityUISystem.UIComponents.Home;
-	using PRIVARA.Common.UnityUISystem.UIComponents.Settings;
 	using PRIVARA.Common.UnityUISystem.UIComponents.Slider;
 	using PRIVARA.Common.UnityUISystem.UIComponents.Timer;
-	using PolarBear;
 
 	[ActionCategory("PRIVARA - UI")]
 	[Tooltip("Show an UIObject (UIObjectInstance or UIView).")]

@@ -3,7 +3,6 @@ using PRIVARA.Common.UnityUISystem.Core;
 using PRIVARA.Common.UnityLogger;
 using HutongGames.PlayMaker;
 using UnityEngine;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace PRIVARA.UISystem
 {
@@ -119,13 +118,13 @@ namespace PRIVARA.UISystem
         {
             if(this == null)
             {
-                PRIVARADebug.Log(LogLevel.WARNING, "UIViewAction.OnUIViewCreated: this is nulll");
+                PRIVARADebug.Log(LogLevel.Warning, "UIViewAction.OnUIViewCreated: this is nulll");
                 return;
             }
             // The output variable is optional. Without it the creation is only logged.
             if(uiSystemObject == null)
             {
-                PRIVARADebug.Log(LogLevel.WARNING, "UIViewAction.OnUIViewCreated: uiSystemObject is nulll");
+                PRIVARADebug.Log(LogLevel.Warning, "UIViewAction.OnUIViewCreated: uiSystemObject is nulll");
                 return;
             }
             uiSystemObject.Value = _uiView.UIObject; 
@@ -135,12 +134,12 @@ namespace PRIVARA.UISystem
         {
             if (this == null)
             {
-                PRIVARADebug.Log(LogLevel.WARNING, "UIViewAction.OnUIViewCreated: this is nulll");
+                PRIVARADebug.Log(LogLevel.Warning, "UIViewAction.OnUIViewCreated: this is nulll");
                 return;
             }
             if (uiSystemObject == null)
             {
-                PRIVARADebug.Log(LogLevel.WARNING, "UIViewAction.OnUIViewCreated: uiSystemObject is nulll");
+                PRIVARADebug.Log(LogLevel.Warning, "UIViewAction.OnUIViewCreated: uiSystemObject is nulll");
                 return;
             }
             uiSystemObject.Value = null;

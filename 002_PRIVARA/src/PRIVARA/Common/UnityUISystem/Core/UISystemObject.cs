@@ -153,6 +153,11 @@ namespace PRIVARA.Common.UnityUISystem.Core
             get { return _baseState; }
         }
 
+        public bool IsAnimating
+        {
+            get { return isAnimating; }
+        }
+
         /// <summary>
         /// Throws if called before the state machine exists. The state machine is created on the
         /// first SetState call.
@@ -489,7 +494,7 @@ namespace PRIVARA.Common.UnityUISystem.Core
             {
                 if(this.useTweening && !this.canUseTweening)
                 {
-                    PRIVARADebug.Log("UISystemObject.OnUIObjectClosed", PRIVARA.Common.UnityLogger.LogLevel.Diagnostic, string.Format("Tweening on game object {0} was prevented.", this.gameObject.name));
+                    PRIVARADebug.Log("UISystemObject.OnUIObjectClosed", PRIVARA.Common.UnityLogger.LogLevel.Debug, string.Format("Tweening on game object {0} was prevented.", this.gameObject.name));
                 }
                 // The event fires before the object moves or is destroyed, so handlers still see a
                 // live object.
