@@ -26,8 +26,8 @@ public static class Program
     }
 
     /// <summary>
-    /// The scene's UI: a root holding the UI manager, and under it the orthographic camera that
-    /// draws the UI layer and takes its touches.
+    /// The scene's UI: a root holding the UI manager and the locale listener, and under it the
+    /// orthographic camera that draws the UI layer and takes its touches.
     /// </summary>
     public static GameObject CreateUIRoot()
     {
@@ -46,6 +46,8 @@ public static class Program
         uiRoot.AddComponent<UIRoot>();
         uiRoot.AddComponent<UIManager>();
         uiRoot.AddComponent<UILocaleChanged>();
+        // The scene's starting language: the default locale's.
+        Localization.language = "en-us";
         return uiRoot;
     }
 }
