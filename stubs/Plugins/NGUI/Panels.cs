@@ -31,8 +31,9 @@ public class UIDraggablePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the content back when it leaves the clip rectangle: content larger than the rectangle
-    /// must cover it, smaller content must stay inside it. True when the content was moved.
+    /// Moves the content back when it leaves the clip rectangle, at once (nothing springs here):
+    /// content larger than the rectangle must cover it, smaller content must stay inside it. True
+    /// when the content was moved.
     /// </summary>
     public bool RestrictWithinBounds(bool instant)
     {

@@ -28,7 +28,7 @@ namespace PRIVARA.UISystem {
 			if(uiView.Value != null) {
 				// A full UIView is shown through its own Show; any other UIObjectInstance is
 				// enabled directly.
-				PRIVARA.Common.UnityUISystem.Core.UIView<EZData.Context> uiView2 = (uiView.Value as PRIVARA.Common.UnityUISystem.Core.UIView<EZData.Context>);
+				PRIVARA.Common.UnityUISystem.Core.UIView uiView2 = (uiView.Value as PRIVARA.Common.UnityUISystem.Core.UIView);
 				if(uiView2 != null) {
 					uiView2.Show();
 				} else {

@@ -5,7 +5,7 @@ namespace PRIVARA.Common.UnityLocalization
 {
     /// <summary>
     /// The app's locale and its texts, through NGUI's Localization, whose language is the locale's
-    /// XML name (en-us, es).
+    /// XML name (en-us, es). The scene starts NGUI in the default locale's language.
     /// </summary>
     public static class PRIVARALocalization
     {
@@ -37,10 +37,6 @@ namespace PRIVARA.Common.UnityLocalization
         /// </summary>
         public static string Localize(string key)
         {
-            if (Localization.language != LanguageName(_locale))
-            {
-                Localization.language = LanguageName(_locale);
-            }
             return Localization.Localize(key);
         }
 

@@ -1,7 +1,7 @@
+using UnityEngine;
+
 namespace PRIVARA.Common.UnityUISystem.NGUIHandlers
 {
-    using UnityEngine;
-
     /// <summary>
     /// Reads and writes the text of every UILabel found under a gateway behaviour, by GameObject.
     /// </summary>

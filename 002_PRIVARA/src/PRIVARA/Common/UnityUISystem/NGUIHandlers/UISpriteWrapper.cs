@@ -1,7 +1,7 @@
+using UnityEngine;
+
 namespace PRIVARA.Common.UnityUISystem.NGUIHandlers
 {
-    using UnityEngine;
-
     /// <summary>
     /// Reads and writes the atlas and sprite of every UISprite found under a gateway behaviour, by
     /// GameObject; an unregistered object reads as no sprite and ignores writes.
