@@ -198,7 +198,8 @@ namespace PRIVARA.Tests
                 a.confirmText = "Keep";
                 a.closeText = a.yesText = a.noText = a.nextText = a.prevText = string.Empty;
             });
-            var machine = Machine(State("Asking", "CONFIRMED", "Kept", show, set), new FsmState("Kept"), new FsmState("Closed"));
+            var asking = new FsmState("Asking", show, set) { Transitions = new[] { new FsmTransition("CONFIRMED", "Kept"), new FsmTransition("CLOSED", "Closed") } };
+            var machine = Machine(asking, new FsmState("Kept"), new FsmState("Closed"));
 
             Frames(15);
             var dialog = show.UIObject;
