@@ -4,12 +4,14 @@
 using System;
 using PRIVARA.Common.UnityLogger;
 using PRIVARA.Common.UnitySettings;
+using PRIVARA.Common.UnityUISystem.Core;
 using UnityEngine;
 using Sounds = PRIVARA.MiniGames.Audio.Code.Tools.SoundNames;
 
 public static class Program
 {
     private const int DEFAULT_FRAMES = 300;
+    private const int UI_LAYER = 5;
 
     /// <summary>Sample rate of the silent placeholder clips.</summary>
     private const int CLIP_FREQUENCY = 8000;
@@ -27,6 +29,7 @@ public static class Program
         bootstrap.AddComponent<FeedbackController>();
         bootstrap.AddComponent<CustomUniRateGUI>();
         CreateAudioController();
+        CreateUIRoot();
 
         Engine.RealTime = true;
         Engine.Run(frames);
@@ -81,5 +84,31 @@ public static class Program
                 subItems = new[] { new AudioSubItem { Clip = AudioClip.Create(audioID, (int)(clipLength * CLIP_FREQUENCY), 1, CLIP_FREQUENCY, false, false) } }
             })
         };
+    }
+
+    /// <summary>
+    /// The scene's UI: a root holding the UI manager and the locale listener, and under it the
+    /// orthographic camera that draws the UI layer and takes its touches.
+    /// </summary>
+    public static GameObject CreateUIRoot()
+    {
+        var uiRoot = new GameObject("UI Root") { layer = UI_LAYER };
+        var cameraObject = new GameObject("Camera") { layer = UI_LAYER };
+        cameraObject.transform.SetParent(uiRoot.transform, false);
+        var uiCamera = cameraObject.AddComponent<UICamera>();
+        uiCamera.eventReceiverMask = 1 << UI_LAYER;
+        var camera = cameraObject.GetComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 1f;
+        camera.nearClipPlane = -10f;
+        camera.farClipPlane = 10f;
+        camera.cullingMask = 1 << UI_LAYER;
+
+        uiRoot.AddComponent<UIRoot>();
+        uiRoot.AddComponent<UIManager>();
+        uiRoot.AddComponent<UILocaleChanged>();
+        // The scene's starting language: the default locale's.
+        Localization.language = "en-us";
+        return uiRoot;
     }
 }

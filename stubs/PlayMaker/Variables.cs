@@ -10,6 +10,12 @@ namespace HutongGames.PlayMaker
 
         /// <summary>Whether the action reads a state machine variable or the value typed in.</summary>
         public bool UseVariable { get; set; }
+
+        /// <summary>True when the action's field is bound to a named variable of the graph.</summary>
+        public bool UsesVariable
+        {
+            get { return !string.IsNullOrEmpty(Name); }
+        }
     }
 
     public class FsmFloat : NamedVariable

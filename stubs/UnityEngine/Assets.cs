@@ -154,10 +154,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed partial class Camera : Behaviour
-    {
-    }
-
     public class ParticleSystem : Component
     {
     }

@@ -1,9 +1,8 @@
-// Plain stand-in for the Unity engine's Instantiate: a game object (or a component's game object)
-// is copied with its children and their components. Engine components keep all their state;
-// scripts keep their serialized fields (public or [SerializeField], not [NonSerialized]); arrays,
-// lists and dictionaries are copied as new ones, and references into the copied hierarchy point at
-// the copies. The copies' scripts wake once everything is copied. A material is copied with its
-// values.
+// Plain stand-in for the Unity engine's Object.Instantiate: a game object is copied with its
+// children and components, the fields Unity would serialize are copied (public or [SerializeField],
+// and an engine component's own state), and references into the copied hierarchy point at the
+// copies. Awake and OnEnable run once the whole copy is built, as in Unity. A material is copied
+// with its values.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +22,7 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>A copy of a game object, or of a component's game object (its matching component is returned).</summary>
         public static Object Instantiate(Object original)
         {
             var material = original as Material;
@@ -31,40 +31,29 @@ namespace UnityEngine
                 return new Material(material) { name = material.name + "(Clone)" };
             }
 
-            var source = original as GameObject ?? ((Component)original).gameObject;
+            var component = original as Component;
+            var source = component != null ? component.gameObject : (GameObject)original;
             var copies = new Dictionary<Object, Object>();
-            var copy = Copy(source, null, copies);
-            copy.name = source.name + "(Clone)";
+            var clone = Copy(source, null, copies);
+            clone.name = source.name + "(Clone)";
+            clone.transform.position = source.transform.position;
+            clone.transform.rotation = source.transform.rotation;
 
-            var components = copies.Where(pair => pair.Key is Component && !(pair.Key is Transform)).ToArray();
-            foreach (var pair in components)
+            foreach (var pair in copies.Where(p => p.Key is Component && !(p.Key is Transform)))
             {
-                bool script = pair.Key.GetType().Assembly != typeof(Object).Assembly;
-                for (var type = pair.Key.GetType(); type != typeof(Component); type = type.BaseType)
-                {
-                    const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                    foreach (var field in type == typeof(MonoBehaviour) ? new FieldInfo[0] : type.GetFields(flags))
-                    {
-                        if (!script || (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false))
-                        {
-                            field.SetValue(pair.Value, CopyValue(field.GetValue(pair.Key), copies));
-                        }
-                    }
-                }
+                CopyFields(pair.Key, pair.Value, copies);
             }
 
-            foreach (var pair in components)
-            {
-                Engine.Added((Component)pair.Value);
-            }
-
-            return original is GameObject ? copy : copies[original];
+            clone.SetActive(source.activeSelf);
+            return copies[original];
         }
 
         private static GameObject Copy(GameObject source, Transform parent, Dictionary<Object, Object> copies)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
-            copy.SetActive(source.activeSelf);
+            var copy = new GameObject(source.name);
+            copy.SetActive(parent != null && source.activeSelf);
+            copy.tag = source.tag;
+            copy.layer = source.layer;
             copy.transform.SetParent(parent, false);
             copy.transform.localPosition = source.transform.localPosition;
             copy.transform.localRotation = source.transform.localRotation;
@@ -74,10 +63,9 @@ namespace UnityEngine
 
             foreach (var component in source.components.Where(c => !c.destroyed && !(c is Transform)))
             {
-                var componentCopy = (Component)Activator.CreateInstance(component.GetType(), true);
-                componentCopy.attachedTo = copy;
-                copy.components.Add(componentCopy);
-                copies[component] = componentCopy;
+                // A component added first for a RequireComponent is used for the original's own.
+                var added = copy.components.FirstOrDefault(c => c.GetType() == component.GetType() && !copies.ContainsValue(c));
+                copies[component] = added ?? copy.AddComponent(component.GetType());
             }
 
             foreach (var child in source.transform.children.ToArray())
@@ -88,46 +76,83 @@ namespace UnityEngine
             return copy;
         }
 
+        private static void CopyFields(Object source, Object copy, Dictionary<Object, Object> copies)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (var type = source.GetType(); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+            {
+                bool engineType = type.Assembly == typeof(Object).Assembly;
+                foreach (var field in type.GetFields(flags).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType)))
+                {
+                    if (engineType || field.IsPublic || field.IsDefined(typeof(SerializeField), false))
+                    {
+                        field.SetValue(copy, CopyValue(field.GetValue(source), copies));
+                    }
+                }
+            }
+
+            var behaviour = source as Behaviour;
+            if (behaviour != null)
+            {
+                ((Behaviour)copy).enabled = behaviour.enabled;
+            }
+        }
+
+        /// <summary>Objects map to their copies; lists, arrays, dictionaries and [Serializable] classes are copied; other references are shared.</summary>
         private static object CopyValue(object value, Dictionary<Object, Object> copies)
         {
-            var array = value as Array;
-            var list = value as IList;
-            if (array != null)
+            Object copied;
+            var type = value == null ? null : value.GetType();
+            if (value is Object)
             {
-                var arrayCopy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+                return copies.TryGetValue((Object)value, out copied) ? copied : value;
+            }
+
+            if (value is Array)
+            {
+                var array = (Array)((Array)value).Clone();
                 for (int i = 0; i < array.Length; i++)
                 {
-                    arrayCopy.SetValue(CopyValue(array.GetValue(i), copies), i);
+                    array.SetValue(CopyValue(array.GetValue(i), copies), i);
                 }
 
-                return arrayCopy;
+                return array;
             }
 
-            if (list != null)
+            if (value is IList && type.IsGenericType)
             {
-                var listCopy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (var item in list)
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (var item in (IList)value)
                 {
-                    listCopy.Add(CopyValue(item, copies));
+                    list.Add(CopyValue(item, copies));
                 }
 
-                return listCopy;
+                return list;
             }
 
-            var dictionary = value as IDictionary;
-            if (dictionary != null)
+            if (value is IDictionary)
             {
-                var dictionaryCopy = (IDictionary)Activator.CreateInstance(value.GetType());
-                foreach (DictionaryEntry entry in dictionary)
+                var dictionary = (IDictionary)Activator.CreateInstance(type);
+                foreach (DictionaryEntry entry in (IDictionary)value)
                 {
-                    dictionaryCopy[entry.Key] = entry.Value;
+                    dictionary[entry.Key] = entry.Value;
                 }
 
-                return dictionaryCopy;
+                return dictionary;
             }
 
-            var obj = value as Object;
-            return obj != null && copies.ContainsKey(obj) ? copies[obj] : value;
+            if (type != null && type.IsClass && type != typeof(string) && type.IsDefined(typeof(SerializableAttribute), false))
+            {
+                var copy = Activator.CreateInstance(type, true);
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    field.SetValue(copy, CopyValue(field.GetValue(value), copies));
+                }
+
+                return copy;
+            }
+
+            return value;
         }
     }
 }

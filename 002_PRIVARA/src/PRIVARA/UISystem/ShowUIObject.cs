@@ -11,12 +11,8 @@ namespace PRIVARA.UISystem {
 	using EZData;
 
 	using PRIVARA.Common.UnityUISystem.UIComponents;
-	using PRIVARA.Common.UnityUISystem.UIComponents.Content;
-	using PRIVARA.Common.UnityUISystem.UIComponents.Home;
-	using PRIVARA.Common.UnityUISystem.UIComponents.Settings;
 	using PRIVARA.Common.UnityUISystem.UIComponents.Slider;
 	using PRIVARA.Common.UnityUISystem.UIComponents.Timer;
-	using PolarBear;
 
 	[ActionCategory("PRIVARA - UI")]
 	[Tooltip("Show an UIObject (UIObjectInstance or UIView).")]
@@ -32,7 +28,7 @@ namespace PRIVARA.UISystem {
 			if(uiView.Value != null) {
 				// A full UIView is shown through its own Show; any other UIObjectInstance is
 				// enabled directly.
-				PRIVARA.Common.UnityUISystem.Core.UIView<EZData.Context> uiView2 = (uiView.Value as PRIVARA.Common.UnityUISystem.Core.UIView<EZData.Context>);
+				PRIVARA.Common.UnityUISystem.Core.UIView uiView2 = (uiView.Value as PRIVARA.Common.UnityUISystem.Core.UIView);
 				if(uiView2 != null) {
 					uiView2.Show();
 				} else {
