@@ -95,7 +95,7 @@ public class PCMediaPlayer : MediaPlayer
 		AudioItem audioItem = GetOrAddAudioItem();
 		if (audioItem == null)
 		{
-			PRIVARADebug.Log("PCMediaPlayer.SetAudioVolume", LogLevel.error, "No audio item was found with ID:{0}.", movieAudioID);
+			PRIVARADebug.Log("PCMediaPlayer.SetAudioVolume", LogLevel.Error, "No audio item was found with ID:{0}.", movieAudioID);
 			return;
 		}
 		
@@ -136,7 +136,7 @@ public class PCMediaPlayer : MediaPlayer
 		
 		if (!string.IsNullOrEmpty(_movieTextureWWW.error))
 		{
-			PRIVARADebug.Log("MediaPlayer.PlayCurrentMovieFile", LogLevel.error, "Error while streaming movie '{0}': {1}", _movieTextureWWW.url, _movieTextureWWW.error);
+			PRIVARADebug.Log("MediaPlayer.PlayCurrentMovieFile", LogLevel.Error, "Error while streaming movie '{0}': {1}", _movieTextureWWW.url, _movieTextureWWW.error);
 			yield break;
 		}
 		
@@ -173,7 +173,7 @@ public class PCMediaPlayer : MediaPlayer
 		AudioItem audioItem = GetOrAddAudioItem();
 		if (audioItem == null)
 		{
-			PRIVARADebug.Log("PCMediaPlayer.SetupAndPlayAudio", LogLevel.error, "No audio item was found with ID:{0}.", movieAudioID);
+			PRIVARADebug.Log("PCMediaPlayer.SetupAndPlayAudio", LogLevel.Error, "No audio item was found with ID:{0}.", movieAudioID);
 			return;
 		}
 		
@@ -236,7 +236,7 @@ public class PCMediaPlayer : MediaPlayer
 	{
 		if (string.IsNullOrEmpty(movieAudioID))
 		{
-			PRIVARADebug.Log("PCMediaPlayer.CheckMovieAudioID", LogLevel.error, "The movie audio ID cannot be empty.");
+			PRIVARADebug.Log("PCMediaPlayer.CheckMovieAudioID", LogLevel.Error, "The movie audio ID cannot be empty.");
 			return false;
 		}
 		return true;

@@ -154,8 +154,20 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>Emits nothing; it keeps whether it is playing.</summary>
     public class ParticleSystem : Component
     {
+        public bool isPlaying { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Pause()
+        {
+            isPlaying = false;
+        }
     }
 
     /// <summary>A data asset; Resources.Load reads one from a JSON file of its fields.</summary>

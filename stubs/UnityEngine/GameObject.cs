@@ -66,6 +66,11 @@ namespace UnityEngine
             get { return GetComponent<Animation>(); }
         }
 
+        public ParticleSystem particleSystem
+        {
+            get { return GetComponent<ParticleSystem>(); }
+        }
+
         public bool activeSelf
         {
             get { return _activeSelf; }

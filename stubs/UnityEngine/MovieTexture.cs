@@ -1,5 +1,5 @@
-// Plain stand-in for the Unity engine's MovieTexture: nothing is decoded or shown, and a movie has
-// no sound. It is ready once its download is done, then plays for its duration of game time, from
+// Plain stand-in for the Unity engine's MovieTexture: nothing is decoded or shown, and a movie's
+// sound is silence. It is ready once its download is done, then plays for its duration of game time, from
 // the start again while it loops.
 namespace UnityEngine
 {
@@ -8,7 +8,10 @@ namespace UnityEngine
         /// <summary>Movies can't be decoded here, so each lasts this long.</summary>
         public const float STAND_IN_DURATION = 1f;
 
+        private const int AUDIO_FREQUENCY = 8000;
+
         private readonly WWW _source;
+        private AudioClip _audioClip;
         private float _startedAt;
         private bool _isPlaying;
 
@@ -34,9 +37,18 @@ namespace UnityEngine
             get { return _isPlaying && (loop || Time.time - _startedAt < duration); }
         }
 
+        /// <summary>The movie's sound: silence as long as the movie.</summary>
         public AudioClip audioClip
         {
-            get { return null; }
+            get
+            {
+                if (_audioClip == null)
+                {
+                    _audioClip = AudioClip.Create(_source.url, (int)(duration * AUDIO_FREQUENCY), 1, AUDIO_FREQUENCY, false, false);
+                }
+
+                return _audioClip;
+            }
         }
 
         public void Play()

@@ -115,6 +115,12 @@ namespace UnityEngine
 
     public static class Physics
     {
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask)
+        {
+            RaycastHit hitInfo;
+            return Raycast(ray, out hitInfo, maxDistance, layerMask);
+        }
+
         /// <summary>The nearest hit within maxDistance on a collider whose layer is in layerMask.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {

@@ -274,6 +274,34 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void FloatingJoystickRunsTheAvatarUntilMovementIsSwitchedOff()
+        {
+            Program.CreateUIRoot();
+            var animator = Avatar();
+            animator.gameObject.AddComponent<FloatingJoystick>();
+            var camera = new GameObject("Camera") { tag = "MainCamera" };
+            camera.AddComponent<Camera>();
+            camera.transform.position = new Vector3(0f, 10f, 0f);
+            camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+            var machine = Machine(animator.gameObject, new FsmState("On", new EnablePlayerMovementAction()), new FsmState("Off", new DisablePlayerMovementAction()));
+
+            Engine.QueueMouse(new Vector2(Screen.width / 2f + 75f, Screen.height / 2f), 0, true);
+            Frames(1);
+            Assert.Equal(0.5f, animator.GetFloat(SPEED), 3);
+
+            machine.SendEvent("Off");
+            Engine.QueueMouse(new Vector2(Screen.width / 2f + 300f, Screen.height / 2f), 0, true);
+            Frames(1);
+            Assert.Equal(0f, animator.GetFloat(SPEED));
+            Assert.False(AvatarClient.Instance.Mover.MovementAllowed);
+
+            machine.SendEvent("On");
+            Engine.QueueMouse(new Vector2(Screen.width / 2f + 300f, Screen.height / 2f), 0, true);
+            Frames(1);
+            Assert.Equal(1f, animator.GetFloat(SPEED));
+        }
+
+        [Fact]
         public void FastSwipeIsDetectedAndASlowOneIsNot()
         {
             var detected = new FsmBool();

@@ -23,19 +23,39 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
-        public void MediaActionsUseOnlyAPlayerThatWorksHere()
+        public void MovieLoadsPlaysWithItsSoundAndEndsTheState()
         {
+            Program.CreateAudioController();
+            string movie = Path.Combine(Engine.DataFolder, "movie.ogv");
+            File.WriteAllBytes(movie, new byte[16]);
             var screen = new GameObject("Screen");
             screen.AddComponent<MeshRenderer>();
             screen.AddComponent<IOSMediaPlayer>();
-            screen.AddComponent<AndroidMediaPlayer>();
+            screen.AddComponent<PCMediaPlayer>();
             screen.AddComponent<MediaPlayerController>();
-            var load = new LoadMediaPlayerAction { pcMovieUrl = "file:///movie.ogv", loadingImageUrl = string.Empty, canStretchMovie = true, mediaPlayerController = new FsmObject() };
-            Machine(screen, load);
-            Frames(1);
+            var fsm = screen.AddComponent<PlayMakerFSM>();
+            var play = new PlayMediaPlayerAction { loop = false, volume = 1f, mediaPlayerController = new FsmObject() };
+            fsm.Fsm.States = new[]
+            {
+                new FsmState("Load", new LoadMediaPlayerAction { pcMovieUrl = "file://" + movie, loadingImageUrl = string.Empty, canStretchMovie = true, mediaPlayerController = new FsmObject() })
+                    { Transitions = new[] { new FsmTransition(FsmEvent.FinishedName, "Play") } },
+                new FsmState("Play", play, new HandleEndMediaPlayerAction { mediaPlayerController = new FsmObject() })
+                    { Transitions = new[] { new FsmTransition(FsmEvent.FinishedName, "Done") } },
+                new FsmState("Done"),
+            };
 
-            Assert.Contains("No MediaPlayer component was found that works on the current OS.", Output.ToString());
-            Assert.False(load.Finished);
+            for (int i = 0; i < 100 && !AudioController.IsPlaying("movieAudio"); i++)
+            {
+                Frames(1);
+                Thread.Sleep(5);
+            }
+
+            Assert.Equal("Play", fsm.Fsm.ActiveStateName);
+            Assert.True(AudioController.IsPlaying("movieAudio"));
+            Frames((int)(MovieTexture.STAND_IN_DURATION / Engine.FrameTime) + 2);
+
+            Assert.Equal("Done", fsm.Fsm.ActiveStateName);
+            Assert.False(AudioController.IsPlaying("movieAudio"));
         }
 
         [Fact]

@@ -441,5 +441,24 @@ namespace PRIVARA.Tests
             Assert.Equal("Hello", english);
             Assert.Equal("Hola", spanish);
         }
+
+        [Fact]
+        public void FadeActionsTakeAWidgetOutAndBackBetweenTheirEnds()
+        {
+            var sprite = new GameObject("Sprite").AddComponent<UISprite>();
+            var fadeOut = new FadeNGUIObjectAction { fadeType = FadeType.FadeOut, objectToFade = sprite, duration = 0.5f };
+            var fadeIn = new FadeNGUIObjectAction2 { fadeType = FadeType.FadeIn, objectToFade = sprite, duration = 0.5f, hiddenFadeValue = 0.2f, visibleFadeValue = 0.8f };
+            var machine = Machine(State("Out", FsmEvent.FinishedName, "In", fadeOut), new FsmState("In", fadeIn));
+
+            Frames(8);
+            Assert.Equal("Out", machine.Fsm.ActiveStateName);
+            Assert.Equal(1f - 8f / 15f, sprite.alpha, 3);
+            Frames(9);
+            Assert.Equal("In", machine.Fsm.ActiveStateName);
+            Assert.Equal(0.2f + 0.6f * 2f / 15f, sprite.alpha, 2);
+            Frames(14);
+            Assert.True(fadeIn.Finished);
+            Assert.Equal(0.8f, sprite.alpha);
+        }
     }
 }

@@ -18,6 +18,9 @@ public class UICamera : MonoBehaviour
 
     public static BetterList<UICamera> list = new BetterList<UICamera>();
 
+    /// <summary>The camera that processed the latest events.</summary>
+    public static Camera currentCamera;
+
     public bool useMouse = true;
     public bool useTouch = true;
     public bool useKeyboard = true;
@@ -45,6 +48,8 @@ public class UICamera : MonoBehaviour
         {
             return;
         }
+
+        currentCamera = GetComponent<Camera>();
 
         if (useTouch)
         {
