@@ -28,7 +28,7 @@ public class MiniGameEscapeAction : FsmStateAction
 	public override void OnEnter()
 	{
 		base.OnEnter();
-		_miniGameObject = Owner.EnsureComponentAttached<MiniGameObject>();
+		_miniGameObject = Owner.transform.EnsureComponentAttached<MiniGameObject>();
 		_miniGameObject.onThreatListChanged += OnThreatListChanged;
 
 		// The target is placed once on entry; OnThreatListChanged does nothing, so threats that

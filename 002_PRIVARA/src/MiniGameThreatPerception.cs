@@ -22,11 +22,11 @@ public class MiniGameThreatPerception : MonoBehaviour
 		}
 		else if (gameObject.GetComponent<MiniGameObject>()) //if true i.e. it has a component of type MiniGameObject
 		{
-			PRIVARADebug.Log(LogLevel.WARNING, "MiniGameThreatPerception: Owner and parent both have a MiniGameObject script attached, please remove one appropriately");
+			PRIVARADebug.Log(LogLevel.Warning, "MiniGameThreatPerception: Owner and parent both have a MiniGameObject script attached, please remove one appropriately");
 		}
 		if (_miniGameObject == null)
 		{
-			PRIVARADebug.Log(LogLevel.ERROR,"MiniGameThreatPerception: Owner or parent doesn't have a MiniGameObject script attached");
+			PRIVARADebug.Log(LogLevel.Error,"MiniGameThreatPerception: Owner or parent doesn't have a MiniGameObject script attached");
 		}
 	}
 

@@ -3,9 +3,6 @@ using PRIVARA.Common.EventSystem;
 using PRIVARA.Common.EventSystem.Events;
 using PRIVARA.Common.UnityLogger;
 using PRIVARA.iBook;
-using PRIVARA.iBook.Tween;
-using PRIVARA.iBook.ReaderModel;
-using PRIVARA.iBook.Minigames;
 
 [ActionCategory("PuzzleGame")]
 [Tooltip("PuzzleFinishedAction - Listens to OnPuzzleFinishedEvent and Finish() on event.")]

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PRIVARA.Common.BI;
-using PRIVARA.Common.EventSystem.EventExtensions;
+using PRIVARA.Common.EventSystem;
 using PRIVARA.Common.EventSystem.Events;
 using PRIVARA.iBook;
 using UnityEngine;

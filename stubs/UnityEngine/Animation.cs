@@ -133,5 +133,16 @@ namespace UnityEngine
             _startedAt = Time.time;
             return clip != null;
         }
+
+        /// <summary>The state of the clip of this name: enabled while that clip plays.</summary>
+        public AnimationState this[string name]
+        {
+            get { return new AnimationState { enabled = isPlaying && _playing.name == name }; }
+        }
+    }
+
+    public sealed class AnimationState
+    {
+        public bool enabled { get; internal set; }
     }
 }

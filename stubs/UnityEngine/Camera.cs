@@ -78,6 +78,17 @@ namespace UnityEngine
             return new Vector3(screen.x / pixelWidth, screen.y / pixelHeight, screen.z);
         }
 
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
+        }
+
+        /// <summary>A view point (x and y 0 to 1, z the distance ahead) as a world point.</summary>
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            return ScreenToWorldPoint(new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z));
+        }
+
         /// <summary>A ray from the camera through the pixel; (0, 0) is the bottom left of the screen.</summary>
         public Ray ScreenPointToRay(Vector3 position)
         {

@@ -156,6 +156,12 @@ namespace UnityEngine
             Input.SetAxis(axisName, value);
         }
 
+        /// <summary>Holds the gyroscope's rotation rate (radians a second about x, y, z) and gravity until changed.</summary>
+        public static void QueueGyro(Vector3 rotationRate, Vector3 gravity)
+        {
+            Input.gyro.Set(rotationRate, gravity);
+        }
+
         /// <summary>Clicks the IMGUI button or toggle with this text on the next frame.</summary>
         public static void QueueClick(string text)
         {

@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine's Input: touches, the mouse and keys as a driver queued them
 // for the frame (Engine.QueueTouch, QueueMouse, QueueKey) and axes held at a value (QueueAxis);
-// taps are counted as a device counts them. Nothing is read from a device.
+// taps are counted as a device counts them; gyroscope readings held at a value (QueueGyro).
+// Nothing is read from a device.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -73,6 +74,8 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition { get; private set; }
+
+        public static Gyroscope gyro { get; } = new Gyroscope();
 
         public static bool GetMouseButton(int button)
         {
@@ -200,6 +203,7 @@ namespace UnityEngine
             _queuedKeys.Clear();
             _fingers.Clear();
             _axes.Clear();
+            gyro.Reset();
             _mouseHeld.Clear();
             _queuedMousePosition = Vector3.zero;
             mousePosition = Vector3.zero;

@@ -132,6 +132,22 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
+        /// <summary>Every hit within maxDistance, on a collider of any layer but Ignore Raycast (2).</summary>
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (var collider in Object.FindObjectsOfType<Collider>())
+            {
+                float distance;
+                if (collider.enabled && collider.gameObject.layer != 2 && Enter(ray, collider.bounds, out distance) && distance <= maxDistance)
+                {
+                    hits.Add(new RaycastHit { point = ray.GetPoint(distance), distance = distance, collider = collider });
+                }
+            }
+
+            return hits.ToArray();
+        }
+
         /// <summary>Where the ray enters the box (the slab method); false when it misses.</summary>
         private static bool Enter(Ray ray, Bounds box, out float distance)
         {

@@ -64,7 +64,7 @@ namespace PRIVARA.iBook.MiniGames.GigglePigs
 			// falls back to 0.1 to 0.5 seconds and those values are written back to the variables.
 			if(_swipeTimeRange <= 0.0001f)
 			{
-				PRIVARADebug.Log(LogLevel.ERROR, "MiniGameDetectTickleAction : Invalid swipe time range");
+				PRIVARADebug.Log(LogLevel.Error, "MiniGameDetectTickleAction : Invalid swipe time range");
 				swipeSpeedMinTime.Value = 0.1f;
 				swipeSpeedMaxTime.Value = 0.5f;
 				_swipeTimeRange = swipeSpeedMaxTime.Value - swipeSpeedMinTime.Value;

@@ -25,7 +25,7 @@ namespace PRIVARA.iBook.MiniGames.GigglePigs
 		public override void OnEnter()
 		{
 			base.OnEnter();
-			_miniGameObject = Owner.EnsureComponentAttached<MiniGameObject>();
+			_miniGameObject = Owner.transform.EnsureComponentAttached<MiniGameObject>();
 
 			if (_miniGameObject.Threats.Count > 0)
 			{

@@ -188,7 +188,7 @@ namespace PRIVARA.iBook.MiniGames.SilverwingFlyer
 
             // Reads the control style on every frame, so a change in the reader's settings takes
             // effect right away.
-            bool hasNewInput = currentReader.Settings.SilverWingFlyerControlStyle == SilverWingFlyerControlStyle.Tap
+            bool hasNewInput = currentReader.Settings.SilverWingFlyerControlStyle == ControlStyle.Touch
                 ? GetTouchInput()
                 : GetGyroAcceleratorInput();
 
