@@ -11,8 +11,9 @@ namespace PRIVARA.Common.BI
     /// <summary>
     /// Base of the mini-game BI controllers. A session runs from StartSession until the controller
     /// is destroyed or the application quits, and is then sent as one mini-game session event with
-    /// its duration and the data of every game played in it. While a session runs, the controller
-    /// is found by the session's game name.
+    /// its duration and the data of every game played in it, each with its own duration. Time the
+    /// application spends paused is left out of both, and a paused game's time out of the game's.
+    /// While a session runs, the controller is found by the session's game name.
     /// </summary>
     public abstract class PRIVARAMiniGameBI : MonoBehaviour
     {
@@ -23,6 +24,7 @@ namespace PRIVARA.Common.BI
         private string _accessType;
         private int _readerId;
         private Stopwatch _sessionDuration;
+        private Stopwatch _gameDuration;
         private List<object> _gamePlays;
         #endregion
 
@@ -66,6 +68,7 @@ namespace PRIVARA.Common.BI
             if (!CheckGameSession() || _isCurrentGameSessionPaused) return false;
 
             _isCurrentGameSessionPaused = true;
+            _gameDuration.Stop();
             return true;
         }
 
@@ -74,6 +77,7 @@ namespace PRIVARA.Common.BI
             if (!CheckGameSession() || !_isCurrentGameSessionPaused) return false;
 
             _isCurrentGameSessionPaused = false;
+            _gameDuration.Start();
             return true;
         }
         #endregion
@@ -104,6 +108,7 @@ namespace PRIVARA.Common.BI
             _gamePlays.Add(CurrentGamePlayData);
             _isNewGameSessionPending = true;
             _isCurrentGameSessionPaused = false;
+            _gameDuration = Stopwatch.StartNew();
             return true;
         }
 
@@ -113,6 +118,7 @@ namespace PRIVARA.Common.BI
 
             _isNewGameSessionPending = false;
             _isCurrentGameSessionPaused = false;
+            CurrentGamePlayData.Add(TRCBI.DURATION_PARAMETER_NAME, (int)_gameDuration.Elapsed.TotalSeconds);
             return true;
         }
 
@@ -127,9 +133,6 @@ namespace PRIVARA.Common.BI
             return _isNewGameSessionPending;
         }
 
-        /// <summary>
-        /// The session's duration leaves out the time the application spends paused.
-        /// </summary>
         protected virtual void OnApplicationPause(bool pause)
         {
             if (_sessionDuration == null) return;
@@ -137,10 +140,15 @@ namespace PRIVARA.Common.BI
             if (pause)
             {
                 _sessionDuration.Stop();
+                if (_isNewGameSessionPending) _gameDuration.Stop();
             }
             else
             {
                 _sessionDuration.Start();
+                if (_isNewGameSessionPending && !_isCurrentGameSessionPaused)
+                {
+                    _gameDuration.Start();
+                }
             }
         }
 
@@ -155,8 +163,8 @@ namespace PRIVARA.Common.BI
         {
             if (_sessionDuration == null) return;
 
-            _isNewGameSessionPending = false;
-            _isCurrentGameSessionPaused = false;
+            // A game still running ends with the session.
+            if (_isNewGameSessionPending) StopCurrentGameSession();
             _sessions.Remove(_gameName);
             TRCBI.SendMiniGameSession(_gameName, (int)_sessionDuration.Elapsed.TotalSeconds, _accessType, _readerId, _gamePlays);
             _sessionDuration = null;
