@@ -88,6 +88,14 @@ namespace PRIVARA.Tests
             }).ToArray();
         }
 
+        /// <summary>The audio controller, with a giggle of ten seconds among its sounds.</summary>
+        private static void Giggle()
+        {
+            Program.CreateAudioController();
+            AudioController.AddToCategory(AudioController.GetCategory(Sounds.Category.SoundFX),
+                new AudioItem { Name = "giggle", subItems = new[] { new AudioSubItem { Clip = AudioClip.Create("giggle", 1000, 1, 100, false, false) } } });
+        }
+
         private static FsmEvent Event(string name)
         {
             return new FsmEvent(name);
@@ -101,10 +109,8 @@ namespace PRIVARA.Tests
         [Fact]
         public void StrokesToAndFroTickleThePigWithTheSwipeViewAndAGiggle()
         {
-            Program.CreateAudioController();
+            Giggle();
             Program.CreateUIRoot();
-            AudioController.AddToCategory(AudioController.GetCategory(Sounds.Category.SoundFX),
-                new AudioItem { Name = "giggle", subItems = new[] { new AudioSubItem { Clip = AudioClip.Create("giggle", 100, 1, 100, false, false) } } });
             var prefab = Prefab("SwipeTickle");
             Label(prefab, "Count", "SwipeCount");
             FsmInt swipes = new FsmInt { Name = "swipes" };
@@ -138,6 +144,31 @@ namespace PRIVARA.Tests
                 (300f, TouchPhase.Moved), (250f, TouchPhase.Moved), (100f, TouchPhase.Moved), (150f, TouchPhase.Moved), (150f, TouchPhase.Ended));
 
             Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 2, 0 }, counts);
+        }
+
+        [Fact]
+        public void TheAnimationsSoundPlaysWhileTheValueIsHighAndFadesAwayWhenItFalls()
+        {
+            Giggle();
+            var pig = new GameObject("Pig");
+            var animation = pig.AddComponent<Animation>();
+            animation.clip = new AnimationClip { name = "wriggle", length = 5f };
+            animation.Play();
+            FsmFloat speed = 1f;
+            Machine(new FsmState("Tickled", new PlaySoundOnVariableMagnitudeAnimation
+            {
+                animatedGameObject = pig, variableToCheck = speed, thresholdUp = 0.5f, thresholdDown = 0.2f,
+                animationSounds = new[] { new PRIVARA.iBook.MiniGames.AnimationSound { animationName = "wriggle", soundName = "giggle" } }
+            }));
+
+            Frames(2);
+            var giggle = AudioController.GetPlayingAudioObjects("giggle").Single().audio;
+            float loud = giggle.volume;
+            speed.Value = 0.1f;
+            Frames(30);
+
+            Assert.True(loud > 0f);
+            Assert.InRange(giggle.volume, 0f, 0.2f * loud);
         }
 
         [Fact]
