@@ -10,6 +10,7 @@ using PRIVARA.iBook.BI;
 using PRIVARA.iBook.BI.Actions;
 using PRIVARA.iBook.MiniGames;
 using PRIVARA.iBook.MiniGames.GigglePigs;
+using PRIVARA.iBook.MiniGames.PlayMaker.Actions.Device;
 using PRIVARA.iBook.MiniGames.PlayMaker.Actions.Environment;
 using PRIVARA.iBook.MiniGames.SilverwingFlyer;
 using PRIVARA.iBook.UI;
@@ -243,6 +244,27 @@ namespace PRIVARA.Tests
             Assert.Equal(new[] { "bankDownLeftAnimation", "1 0" }, new[] { _animation.Value, _x.Value + " " + _y.Value });
             Assert.Equal(Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.25f, 10f)), _target.Value);
             Assert.Equal(2f * _target.Value.magnitude, speed.Value, 4);
+        }
+
+        [Fact]
+        public void GyroInfoFollowsTheDeviceEveryFrame()
+        {
+            FsmVector3 rate = new FsmVector3(), gravity = new FsmVector3();
+            FsmQuaternion attitude = new FsmQuaternion();
+            Machine(new FsmState("Reading", Action<GetGyroInfoAction>(a =>
+            {
+                a.enabled = new FsmBool(); a.attitude = attitude; a.gravity = gravity; a.rotationRate = rate; a.rotationRateUnbiased = new FsmVector3();
+                a.updateInterval = new FsmFloat(); a.userAcceleration = new FsmVector3();
+            })));
+            Engine.QueueGyro(new Vector3(0.5f, 0f, 0f), new Vector3(0f, 0f, -1f));
+            Frames(2);
+            var flat = new object[] { rate.Value, gravity.Value, attitude.Value };
+            Engine.QueueGyro(Vector3.zero, new Vector3(0f, -1f, 0f));
+            Frames(1);
+
+            Assert.Equal(new object[] { new Vector3(0.5f, 0f, 0f), new Vector3(0f, 0f, -1f), Quaternion.identity }, flat);
+            Assert.Equal(new Vector3(0f, -1f, 0f), gravity.Value);
+            Assert.True((attitude.Value * new Vector3(0f, 0f, -1f) - gravity.Value).magnitude < 0.0001f);
         }
 
         [Fact]
