@@ -11,7 +11,7 @@ namespace Servers
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8765;
             int udpPort = args.Length > 1 ? int.Parse(args[1]) : 8766;
-            using (var server = new StandInServer(port, new GateKeeper(), new LogServer()))
+            using (var server = new StandInServer(port, new GateKeeper(), new LogServer(), new TextToSpeech()))
             using (var udpLogTarget = new UdpLogTarget(udpPort))
             {
                 server.Start();

@@ -91,9 +91,13 @@ namespace Servers
 
         public static void Reply(HttpListenerContext context, HttpStatusCode status, string json)
         {
-            byte[] bytes = Encoding.UTF8.GetBytes(json);
+            Reply(context, status, "application/json", Encoding.UTF8.GetBytes(json));
+        }
+
+        public static void Reply(HttpListenerContext context, HttpStatusCode status, string contentType, byte[] bytes)
+        {
             context.Response.StatusCode = (int)status;
-            context.Response.ContentType = "application/json";
+            context.Response.ContentType = contentType;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
         }

@@ -306,6 +306,11 @@ namespace UnityEngine
         private static Object LoadFile(string file, Type type)
         {
             string name = Path.GetFileNameWithoutExtension(file);
+            if (ResourceFiles.Handles(file))
+            {
+                return ResourceFiles.Load(file, name, type);
+            }
+
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
             {
                 var asset = ScriptableObject.CreateInstance(type);

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public sealed class AudioClip : Object
+    public sealed partial class AudioClip : Object
     {
         private float[] _data;
 

@@ -8,11 +8,11 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW : AsyncOperation, IDisposable
+    public sealed partial class WWW : AsyncOperation, IDisposable
     {
         private static readonly HttpClient Client = new HttpClient();
 
-        private readonly Task<byte[]> _download;
+        private Task<byte[]> _download;
 
         public WWW(string url)
         {

@@ -144,7 +144,7 @@ public class UIWidget : MonoBehaviour
     }
 }
 
-public class UILabel : UIWidget
+public partial class UILabel : UIWidget
 {
     [field: SerializeField] public string text { get; set; } = string.Empty;
 }

@@ -45,6 +45,14 @@ public class iTween : MonoBehaviour
         punch
     }
 
+    /// <summary>Taken as an argument; the moves here play once.</summary>
+    public enum LoopType
+    {
+        none,
+        loop,
+        pingPong
+    }
+
     private Hashtable _args;
     private float _elapsed;
     private bool _started;
