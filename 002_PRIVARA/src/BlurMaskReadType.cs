@@ -62,7 +62,7 @@ public class BlurMaskReadType : MonoBehaviour
 
 		if (maskedBlurs == null)
 		{
-			PRIVARADebug.Log("CurrentReaderAction.OnEnter", LogLevel.RELEASE, string.Format("No masked blur components found"));
+			PRIVARADebug.Log("CurrentReaderAction.OnEnter", LogLevel.Info, string.Format("No masked blur components found"));
 			return;
 		}
 

@@ -19,6 +19,16 @@ public class FontManager
     /// </summary>
     static Dictionary<string, Font> alreadyLoadedFonts = new Dictionary<string, Font>();
     public static List<string> availableFonts = new List<string>();
+
+    /// <summary>
+    /// The font list is filled before the class is first used, so GetFont can fall back to the first
+    /// font found.
+    /// </summary>
+    static FontManager()
+    {
+        LoadFonts();
+    }
+
     public static Font GetFont(string selectedFontName)
     {
         if (alreadyLoadedFonts.ContainsKey(selectedFontName))
@@ -35,7 +45,7 @@ public class FontManager
             // Needs LoadFonts to have found at least one font; with an empty list this index
             // throws.
             string availableFont = availableFonts[0];
-            PRIVARADebug.Log(LogLevel.INFO, string.Format("Could not load font {0} at directory {1}. Will load {2} instead", selectedFontName, fontResourcePath, availableFont));
+            PRIVARADebug.Log(LogLevel.Info, string.Format("Could not load font {0} at directory {1}. Will load {2} instead", selectedFontName, fontResourcePath, availableFont));
             fontResourcePath = Path.Combine(FONT_RESOURCE_MODE, availableFont);
             fontToLoad = (Font)Resources.Load(fontResourcePath, typeof(Font));
         }

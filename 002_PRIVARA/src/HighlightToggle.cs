@@ -1,7 +1,6 @@
 using System.Collections;
 using PRIVARA.Common;
 using PRIVARA.Common.BI;
-using PRIVARA.Common.EventSystem.EventExtensions;
 using PRIVARA.Common.EventSystem.Events;
 using PRIVARA.Common.UnityLogger;
 using PRIVARA.iBook;

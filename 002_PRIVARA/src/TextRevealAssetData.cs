@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PRIVARA.Common.Helpers.Extensions;
 using UnityEngine;
 using PRIVARA.Common.UnityLogger;

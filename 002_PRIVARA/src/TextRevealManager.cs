@@ -1,6 +1,7 @@
 using System;
 using Jboy;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using PRIVARA.Common.EventSystem;
 using PRIVARA.Common.EventSystem.Events;
@@ -105,7 +106,7 @@ public class TextRevealManager
                 if (_managingFsm == null)
                 {
                     PRIVARA.Common.UnityLogger.PRIVARADebug.Log(
-                        PRIVARA.Common.UnityLogger.LogLevel.WADDLE,
+                        PRIVARA.Common.UnityLogger.LogLevel.Warning,
                         "The object of 'TextRevealType' does not have a PlayMakerFSM component. The 'TextRevealType' object must manage the TextReveal"
                         );
                 }
@@ -424,7 +425,7 @@ public class TextRevealManager
         {
             PRIVARA.Common.UnityLogger.PRIVARADebug.Log(
                 "TextRevealManager.PlayTextReveal",
-                PRIVARA.Common.UnityLogger.LogLevel.WADDLE,
+                PRIVARA.Common.UnityLogger.LogLevel.Warning,
                 "Cannot play text reveal if there are not text reveals");
             return;
         }
@@ -465,7 +466,7 @@ public class TextRevealManager
         {
             PRIVARA.Common.UnityLogger.PRIVARADebug.Log(
                 "TextRevealManager",
-                PRIVARA.Common.UnityLogger.LogLevel.WADDLE,
+                PRIVARA.Common.UnityLogger.LogLevel.Warning,
                 "Possible missing VO.  Will continue playing the same one." + _currentTextRevealGroupID + " - "
                 + _textCueAudioPairs.Count);
             return;
@@ -781,7 +782,7 @@ public class TextRevealManager
         {
             PRIVARA.Common.UnityLogger.PRIVARADebug.Log(
                 "TextRevealManager.LoadAssetData",
-                PRIVARA.Common.UnityLogger.LogLevel.WARNING,
+                PRIVARA.Common.UnityLogger.LogLevel.Warning,
                 "Loaded page does not have any textreveals"
                 );
             EventExtensions.PostEvent(this, new NoTextRevealsAvailable());
@@ -799,7 +800,7 @@ public class TextRevealManager
     {
         PRIVARA.Common.UnityLogger.PRIVARADebug.Log(
             "TextRevealManager.OnBundleLoaded",
-            PRIVARA.Common.UnityLogger.LogLevel.WARNING,
+            PRIVARA.Common.UnityLogger.LogLevel.Warning,
             "Bundle loaded callback");
 
         BundleLoadedForPageEvent e = baseEvent as BundleLoadedForPageEvent;
@@ -829,7 +830,7 @@ public class TextRevealManager
         {
             PRIVARA.Common.UnityLogger.PRIVARADebug.Log(
                 "TextRevealManager",
-                LogLevel.ERROR,
+                LogLevel.Error,
                 "Wrong bundle loaded. Bundle: {0}. Scene: {1}",
                 e.pageName,
                 _textRevealsData.GetSceneName());
@@ -889,7 +890,7 @@ public class TextRevealManager
     {
         PRIVARA.Common.UnityLogger.PRIVARADebug.Log(
             "TextRevealManager.Instantiate",
-            PRIVARA.Common.UnityLogger.LogLevel.WARNING,
+            PRIVARA.Common.UnityLogger.LogLevel.Warning,
             "Instantiating text reveals.");
         HasFinishedLoadingAssetData = false;
 
@@ -908,7 +909,7 @@ public class TextRevealManager
                                                                              _prevSprite, _nextSprite, out dict);
 
         PRIVARA.Common.UnityLogger.PRIVARADebug.Log("TextRevealManager.Instantiate",
-                                            PRIVARA.Common.UnityLogger.LogLevel.WARNING,
+                                            PRIVARA.Common.UnityLogger.LogLevel.Warning,
                                             "TextReveals Instantiated");
 
         // Every passage starts hidden; they are shown one group at a time by NextTextReveal and

@@ -34,9 +34,21 @@ namespace UnityEngine
 
         internal static LogCallback logCallback;
 
+        /// <summary>The game's data folder; as the editor's Assets folder does, it holds the Resources folder.</summary>
         public static string dataPath
         {
-            get { return Path.Combine(Engine.DataFolder, "Data"); }
+            get
+            {
+                string path = Path.Combine(Engine.DataFolder, "Data");
+                string resources = Path.Combine(path, "Resources");
+                if (!Directory.Exists(resources))
+                {
+                    Directory.CreateDirectory(path);
+                    Directory.CreateSymbolicLink(resources, Resources.Folder);
+                }
+
+                return path;
+            }
         }
 
         public static string streamingAssetsPath

@@ -3,9 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using PRIVARA.Common.UnityMediaHelpers.TextToSpeech;
 using PRIVARA.Common.UnitySettings;
+using PRIVARA.iBook.BookFeatures.TextHighlighting;
 using Servers;
 using UnityEngine;
 using Xunit;
@@ -15,6 +17,48 @@ namespace PRIVARA.Tests
 {
     public class NarrationTests : TestEngine
     {
+        [Fact]
+        public void CuesImportAtTheirSampleRate()
+        {
+            var cues = TextHighlightingUtility.ImportCues(new TextAsset("cues", Encoding.UTF8.GetBytes(
+                "<document><eventlist rate=\"8000\" length=\"20000\"><cue position=\"0\"/><cue position=\"12000\"/><cue position=\"6000\"/></eventlist></document>")));
+
+            Assert.Equal(2.5f, cues.LengthInSeconds);
+            Assert.Equal(new[] { 0f, 1.5f, 0.75f }, cues.Cues.Select(cue => cue.Timing));
+            Assert.Empty(TextHighlightingUtility.ImportCues(null).Cues);
+        }
+
+        [Fact]
+        public void LabelSplitsIntoAWordPerLineAndTheHighlightMovesEachSecond()
+        {
+            var page = new GameObject("Page");
+            var text = new GameObject("Text");
+            text.transform.parent = page.transform;
+            var label = text.AddComponent<UILabel>();
+            label.text = "Once upon\na time";
+            label.pivot = UIWidget.Pivot.Left;
+            label.width = 400;
+            label.height = 80;
+            label.fontSize = 20;
+            label.trueTypeFont = new Font();
+            var marker = new GameObject("Marker").AddComponent<UISprite>();
+            page.SetActive(false);
+            var highlight = page.AddComponent<HighlightPerWord>();
+            highlight.labels = new[] { label };
+            highlight.highlight = new UIWidget[] { marker };
+            page.SetActive(true);
+            Frames(1);
+
+            var words = page.GetComponentsInChildren<UILabel>();
+            Assert.Equal(new[] { "0.Once", "1.upon", "2.a", "3.time" }, words.Select(word => word.name));
+            Assert.Equal(new[] { new Vector3(-180, 30, 0), new Vector3(-130, 30, 0), new Vector3(-195, -10, 0), new Vector3(-160, -10, 0) },
+                words.Select(word => word.transform.localPosition));
+            Assert.Equal("0.Once", marker.transform.parent.name);
+            Frames(30);
+            Assert.Equal("1.upon", marker.transform.parent.name);
+            Assert.Equal(new Vector3(0f, -5.5f, 0f), marker.transform.localPosition);
+        }
+
         [Fact]
         public void SpokenTextIsFetchedFromTheServiceAndPlayedInParts()
         {

@@ -44,7 +44,7 @@ namespace PRIVARA.Actions
             // the lerp reaches its end value.
             if (UILabelsToFade == null)
             {
-                PRIVARADebug.Log("FadeTextRevealAction.OnEnter", Common.UnityLogger.LogLevel.Informational, "No UILabels to fade");
+                PRIVARADebug.Log("FadeTextRevealAction.OnEnter", Common.UnityLogger.LogLevel.Info, "No UILabels to fade");
                 Finish();
                 return;
             }
@@ -67,14 +67,14 @@ namespace PRIVARA.Actions
         /// duration. For example, duration 2 at 1 s gives 0.5. A duration of 0 divides to infinity
         /// or NaN.
         /// </summary>
-        float GetFadeValue { get { return fadeType == FadeType.Fade_In ? Mathf.Lerp(HIDDEN_FADE_VALUE, VISIBLE_VALUE, elapsedTime / duration.Value) : Mathf.Lerp(VISIBLE_VALUE, HIDDEN_FADE_VALUE, elapsedTime / duration.Value); } }
+        float GetFadeValue { get { return fadeType == FadeType.FadeIn ? Mathf.Lerp(HIDDEN_FADE_VALUE, VISIBLE_VALUE, elapsedTime / duration.Value) : Mathf.Lerp(VISIBLE_VALUE, HIDDEN_FADE_VALUE, elapsedTime / duration.Value); } }
 
         /// <summary>
         /// Set the fade value to the correct initial value. Fade-in starts at zero, fade-out starts at one.
         /// </summary>
         void SetInitialValues()
         {
-            float fadeAmount = fadeType == FadeType.Fade_In ? HIDDEN_FADE_VALUE : VISIBLE_VALUE;
+            float fadeAmount = fadeType == FadeType.FadeIn ? HIDDEN_FADE_VALUE : VISIBLE_VALUE;
             // The labels are set to their start value on entry, before the first update runs.
             UpdateFadeValue(fadeAmount);
         }
@@ -99,7 +99,7 @@ namespace PRIVARA.Actions
             // The exact comparisons work because Lerp returns the end value exactly once t is
             // clamped to 1. A fade-in also passes through 0 on its first frame only if elapsedTime
             // is still 0.
-            if (fadeType == FadeType.Fade_In && fadeAmount == VISIBLE_VALUE)
+            if (fadeType == FadeType.FadeIn && fadeAmount == VISIBLE_VALUE)
             {
                 Finish();
             }

@@ -23,9 +23,9 @@ namespace PRIVARA.Actions
 
             // The reader's original-version setting decides which text variant is loaded.
             if (PRIVARA.iBook.ReaderManager.CurrentReader.Settings.IsOriginalVersion)
-                readMode = TextRevealReadMode.Original;
+                readMode = TextRevealReadMode.OriginalRead;
             else
-                readMode = TextRevealReadMode.Updated;
+                readMode = TextRevealReadMode.EasyRead;
 
             TextRevealManager.Instance.LoadAssetData(readMode);
         }

@@ -1,4 +1,3 @@
-using PRIVARA.Common.UnityAbstractionHelper;
 
 namespace PRIVARA.Actions
 {

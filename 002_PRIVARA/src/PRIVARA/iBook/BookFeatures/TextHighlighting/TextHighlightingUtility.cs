@@ -22,8 +22,8 @@ namespace PRIVARA.iBook.BookFeatures.TextHighlighting
         private const string LENGTH_ATTRIBUTE = "length";
         private const string POSITION_ATTRIBUTE = "position";
         private const string SAMPLERATE_ATTRIBUTE = "rate";
-        private const string PAGES_RESOURCES_PATH = "Pages/";
-        private const string VO_FOLDER_NAME = "VOs";
+        internal const string PAGES_RESOURCES_PATH = "Pages/";
+        internal const string VO_FOLDER_NAME = "VOs";
 
         public static TextCueData ImportCues(TextAsset audioFileXML)
         {
