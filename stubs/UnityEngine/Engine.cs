@@ -179,6 +179,12 @@ namespace UnityEngine
             _gameObjects.Add(gameObject);
         }
 
+        /// <summary>Takes a game object out of the scene, as an asset is: Shutdown and Reset leave it be.</summary>
+        internal static void Unregister(GameObject gameObject)
+        {
+            _gameObjects.Remove(gameObject);
+        }
+
         internal static void Added(Component component)
         {
             var behaviour = component as MonoBehaviour;

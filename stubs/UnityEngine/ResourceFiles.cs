@@ -1,8 +1,8 @@
 // Plain stand-in for the Unity engine's imported assets in Resources: a .ttf or .otf file is a
 // font, a .wav file an audio clip, and a .prefab file a prefab: a JSON object of the root game
 // object's name, layer and components, each component with the values of its public fields and
-// properties. A prefab is built once, under an inactive holder, so it is a template that is not
-// in the scene; Instantiate makes live copies of it.
+// properties. A prefab is built once, under an inactive holder that is not in the scene, so it is
+// a template that lives on as assets do; Instantiate makes live copies of it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,7 +74,7 @@ namespace UnityEngine
             {
                 _holder = new GameObject("Resources");
                 _holder.SetActive(false);
-                _holder.keptOnLoad = true;
+                Engine.Unregister(_holder);
             }
 
             using (var document = JsonDocument.Parse(File.ReadAllText(file)))

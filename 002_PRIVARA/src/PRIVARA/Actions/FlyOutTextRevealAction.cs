@@ -96,9 +96,9 @@ namespace PRIVARA.Actions
         int i = 0;
         foreach(TextRevealHelperData textReveal in _retrievedTextReveal)
         {
-          _originalPositions.Add(textReveal.ParentObject.transform.position);
+          _originalPositions.Add(textReveal.ParentObject.transform.localPosition);
           
-          moveTo = GetMoveTo(textReveal.ParentObject.transform.position);
+          moveTo = GetMoveTo(textReveal.ParentObject.transform.localPosition);
           // One table is shared by every tween, so position (and delay) must be overwritten before
           // each MoveTo call.
           UpdateiTweenValue(defaultItweenMoveValue, "position", moveTo);
