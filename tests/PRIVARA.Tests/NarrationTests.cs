@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using PRIVARA.Common.UnityMediaHelpers.TextToSpeech;
@@ -62,10 +60,7 @@ namespace PRIVARA.Tests
         [Fact]
         public void SpokenTextIsFetchedFromTheServiceAndPlayedInParts()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = FreePort();
             var service = new TextToSpeech();
             using (var server = new StandInServer(port, service))
             {

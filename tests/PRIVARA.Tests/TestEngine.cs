@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using PRIVARA.Common.UnitySettings;
 using UnityEngine;
@@ -24,6 +26,16 @@ namespace PRIVARA.Tests
             Engine.Reset();
             typeof(PRIVARASettings).GetField("_settingsParser", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Console.SetOut(Output);
+        }
+
+        /// <summary>A port on 127.0.0.1 that nothing listens on.</summary>
+        protected static int FreePort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
         }
 
         protected static void Frames(int count)
