@@ -2,6 +2,7 @@
 // the objects that scene holds, with the project's own classes, then runs the engine stand-in's
 // frame loop until Application.Quit or for the number of frames given on the command line.
 using System;
+using PRIVARA.Common.UnityHelpers.AssetBundling;
 using PRIVARA.Common.UnityLogger;
 using PRIVARA.Common.UnitySettings;
 using PRIVARA.Common.UnityUISystem.Core;
@@ -28,6 +29,7 @@ public static class Program
         bootstrap.AddComponent<DebugStats>();
         bootstrap.AddComponent<FeedbackController>();
         bootstrap.AddComponent<CustomUniRateGUI>();
+        bootstrap.AddComponent<AssetManager>();
         CreateAudioController();
         CreateUIRoot();
 

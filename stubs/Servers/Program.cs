@@ -1,6 +1,7 @@
 // Starts the stand-in servers on 127.0.0.1 until Ctrl+C: HTTP on port 8765 and the UDP log target
-// on 8766, or the ports given.
+// on 8766, or the ports given. The CDN serves the cdn folder next to the program.
 using System;
+using System.IO;
 using System.Threading;
 
 namespace Servers
@@ -11,7 +12,7 @@ namespace Servers
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8765;
             int udpPort = args.Length > 1 ? int.Parse(args[1]) : 8766;
-            using (var server = new StandInServer(port, new GateKeeper(), new LogServer()))
+            using (var server = new StandInServer(port, new GateKeeper(), new LogServer(), new Cdn(Path.Combine(AppContext.BaseDirectory, "cdn"))))
             using (var udpLogTarget = new UdpLogTarget(udpPort))
             {
                 server.Start();

@@ -80,6 +80,7 @@ namespace UnityEngine
             Send(Live().Where(b => b.started), "OnGUI");
             GUI.EndFrame();
             RunRoutines(true);
+            Application.LoadPendingLevels();
 
             foreach (var pending in _destroys.Where(d => d.Value <= Time.time).ToArray())
             {
@@ -133,6 +134,7 @@ namespace UnityEngine
             GUI.Reset();
             Application.RegisterLogCallback(null);
             PlayerPrefs.Reload();
+            Application.ResetLevels();
         }
 
         public static void QueueTouch(Vector2 position, TouchPhase phase)
@@ -521,9 +523,12 @@ namespace UnityEngine
     {
         public virtual bool isDone { get; internal set; }
 
+        /// <summary>While false, a level that has loaded waits at 0.9 progress before it activates.</summary>
+        public bool allowSceneActivation { get; set; } = true;
+
         public float progress
         {
-            get { return isDone ? 1f : 0f; }
+            get { return isDone ? 1f : allowSceneActivation ? 0f : 0.9f; }
         }
     }
 

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW : AsyncOperation, IDisposable
+    public sealed partial class WWW : AsyncOperation, IDisposable
     {
         private static readonly HttpClient Client = new HttpClient();
 

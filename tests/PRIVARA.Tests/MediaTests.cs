@@ -1,12 +1,8 @@
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using HutongGames.PlayMaker;
 using PRIVARA.Common.UnityLogger;
-using PRIVARA.Common.UnitySettings;
 using Servers;
 using UnityEngine;
 using Xunit;
@@ -145,20 +141,13 @@ namespace PRIVARA.Tests
 
         public RemoteLogTests()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            _server = new StandInServer(port, _logServer);
-            _server.Start();
+            _server = StartServer(_logServer);
             _udpTarget.Start();
-
-            string shipped = File.ReadAllText(Path.Combine(Resources.Folder, PRIVARASettings.SETTINGS_FILE));
-            File.WriteAllText(Path.Combine(Engine.DataFolder, PRIVARASettings.SETTINGS_FILE), shipped
-                .Replace("K9ServerLoggerEnabled false", "K9ServerLoggerEnabled true")
-                .Replace("K9ServerLoggerHost http://127.0.0.1:8765/", string.Format("K9ServerLoggerHost http://127.0.0.1:{0}/", port))
-                .Replace("K9UDPServerLoggerEnabled false", "K9UDPServerLoggerEnabled true")
-                .Replace("K9UDPServerPort 8766", "K9UDPServerPort " + _udpTarget.Port));
+            WriteSettings(
+                "K9ServerLoggerEnabled false", "K9ServerLoggerEnabled true",
+                "K9ServerLoggerHost http://127.0.0.1:8765/", string.Format("K9ServerLoggerHost http://127.0.0.1:{0}/", _server.Port),
+                "K9UDPServerLoggerEnabled false", "K9UDPServerLoggerEnabled true",
+                "K9UDPServerPort 8766", "K9UDPServerPort " + _udpTarget.Port);
         }
 
         private static void FramesUntil(System.Func<bool> done)

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using PRIVARA.Common.UnitySettings;
+using Servers;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +35,30 @@ namespace PRIVARA.Tests
             {
                 Engine.Step();
             }
+        }
+
+        /// <summary>The stand-in server with these parts, started on a free loopback port.</summary>
+        protected static StandInServer StartServer(params IServerPart[] parts)
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var server = new StandInServer(port, parts);
+            server.Start();
+            return server;
+        }
+
+        /// <summary>The shipped settings with each text replaced by the one after it, in the data folder, where they replace the shipped ones.</summary>
+        protected static void WriteSettings(params string[] replacements)
+        {
+            string settings = File.ReadAllText(Path.Combine(Resources.Folder, PRIVARASettings.SETTINGS_FILE));
+            for (int i = 0; i + 1 < replacements.Length; i += 2)
+            {
+                settings = settings.Replace(replacements[i], replacements[i + 1]);
+            }
+
+            File.WriteAllText(Path.Combine(Engine.DataFolder, PRIVARASettings.SETTINGS_FILE), settings);
         }
 
         public virtual void Dispose()

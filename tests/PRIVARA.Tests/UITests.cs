@@ -239,6 +239,33 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void DownloadDialogFillsItselfUpToItsCapUntilTheProgressIsSet()
+        {
+            FsmObject view = new FsmObject { Name = "download" };
+            var show = Action<PRIVARA.iBook.UI.ShowUIDownloadDialogAction>(a =>
+            {
+                a.uiObjectPrefab = Prefab("Download");
+                a.uiView = view;
+                a.max = 10;
+                a.value = 0;
+                a.stepsCount = 10;
+                a.autoFillTime = 1f;
+                a.autoFillMaxPercentage = 0.5f;
+            });
+            var set = Action<PRIVARA.iBook.UI.SetUIDownloadDialogAction>(a => { a.uiDownloadView = view; a.value = 9; });
+            var machine = Machine(State("Downloading", "DOWNLOADED", "Downloaded", show), new FsmState("Downloaded", set));
+
+            Frames(60);
+            var slider = ((PRIVARA.iBook.UI.DownloadDialogView)view.Value).ViewModel.Slider;
+            int filled = slider.Value;
+            machine.Fsm.Event("DOWNLOADED");
+            Frames(1);
+
+            Assert.Equal(5, filled);
+            Assert.Equal(9, slider.Value);
+        }
+
+        [Fact]
         public void TimerCountsDownToItsExpiryEvent()
         {
             var prefab = Prefab("Timer");

@@ -1,7 +1,8 @@
 // Small working replacement for iTween: MoveTo moves a game object to a position over frames
 // along an easing curve, after an optional delay, in world or local space, then sends the
-// oncomplete message; a new MoveTo on the object replaces the one running. Hash builds the
-// arguments from name, value pairs.
+// oncomplete message; a new MoveTo on the object replaces the one running. ScaleTo does the same
+// for the local scale, beside a running MoveTo. Hash builds the arguments from name, value pairs,
+// names in any case. DrawPath draws nothing here.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -49,10 +50,11 @@ public class iTween : MonoBehaviour
     private float _elapsed;
     private bool _started;
     private Vector3 _from;
+    private bool _scales;
 
     public static Hashtable Hash(params object[] args)
     {
-        var hash = new Hashtable();
+        var hash = new Hashtable(StringComparer.OrdinalIgnoreCase);
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             hash[args[i]] = args[i + 1];
@@ -64,12 +66,32 @@ public class iTween : MonoBehaviour
     /// <summary>Arguments: position (Vector3 or Transform), time (1 s), delay, easetype (easeOutExpo), islocal, oncomplete, oncompletetarget, oncompleteparams.</summary>
     public static void MoveTo(GameObject target, Hashtable args)
     {
+        Tween(target, args, false);
+    }
+
+    /// <summary>Arguments: scale (Vector3), and the others of MoveTo but islocal.</summary>
+    public static void ScaleTo(GameObject target, Hashtable args)
+    {
+        Tween(target, args, true);
+    }
+
+    public static void DrawPath(Vector3[] path, Color color)
+    {
+    }
+
+    private static void Tween(GameObject target, Hashtable args, bool scales)
+    {
         foreach (var running in target.GetComponents<iTween>())
         {
-            DestroyImmediate(running);
+            if (running._scales == scales)
+            {
+                DestroyImmediate(running);
+            }
         }
 
-        target.AddComponent<iTween>()._args = args;
+        var tween = target.AddComponent<iTween>();
+        tween._args = args;
+        tween._scales = scales;
     }
 
     private void Update()
@@ -85,14 +107,18 @@ public class iTween : MonoBehaviour
         if (!_started)
         {
             _started = true;
-            _from = isLocal ? transform.localPosition : transform.position;
+            _from = _scales ? transform.localScale : isLocal ? transform.localPosition : transform.position;
         }
 
         float time = Argument("time", 1f);
         float t = time > 0f ? Mathf.Clamp01((_elapsed - delay) / time) : 1f;
-        object to = _args["position"];
+        object to = _args[_scales ? "scale" : "position"];
         Vector3 position = _from + ((to is Transform ? ((Transform)to).position : (Vector3)to) - _from) * Ease(EaseOf(_args["easetype"]), t);
-        if (isLocal)
+        if (_scales)
+        {
+            transform.localScale = position;
+        }
+        else if (isLocal)
         {
             transform.localPosition = position;
         }
@@ -115,7 +141,7 @@ public class iTween : MonoBehaviour
 
     private T Argument<T>(string name, T defaultValue)
     {
-        return _args[name] is T ? (T)_args[name] : defaultValue;
+        return _args[name] is T ? (T)_args[name] : _args[name] is int ? (T)Convert.ChangeType(_args[name], typeof(T)) : defaultValue;
     }
 
     private static EaseType EaseOf(object value)

@@ -136,7 +136,7 @@ namespace PRIVARA.iBook.Parallax2D
             Vector3 scaleChange = BaseScaleChange(nextNode);
             scaleChange *= fraction;
 
-            transform.localPosition = Nodes[nextNode-1] + displacement;
+            transform.localPosition = (Vector3)Nodes[nextNode-1] + displacement;
             transform.localScale = new Vector3(Scales[nextNode - 1], Scales[nextNode - 1], 1f) + scaleChange;
         }
 

@@ -102,7 +102,7 @@ namespace PRIVARA.iBook.Parallax2D
 
             if (Base == null)
             {
-                PRIVARADebug.Log(LogLevel.Developer, "Parallax2DBase not found in this object tree. Ensure it exists.");
+                PRIVARADebug.Log(LogLevel.Debug, "Parallax2DBase not found in this object tree. Ensure it exists.");
                 return;
             }
 

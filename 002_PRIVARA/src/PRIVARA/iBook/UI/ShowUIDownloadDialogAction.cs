@@ -8,7 +8,6 @@ using PRIVARA.Common.UnityHelpers.Extensions;
 using PRIVARA.Common.UnityUISystem.UIComponents;
 
 using PRIVARA.UISystem;
-using PRIVARA.Common.UnityUISystem.UIComponents.Content;
 
 namespace PRIVARA.iBook.UI {
     /// <summary>

@@ -99,7 +99,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
             // extension, with slashes forced forward.
             string assetManifestPath = GetAssetManifestURL();
 
-            PRIVARADebug.Log("AssetManager.DownloadAssetsManifest", LogLevel.Trace, string.Format("Downloading assets manifest from {0}.", assetManifestPath));
+            PRIVARADebug.Log("AssetManager.DownloadAssetsManifest", LogLevel.Debug, string.Format("Downloading assets manifest from {0}.", assetManifestPath));
 
             //Configure XML file download
             using (WWW www = new WWW(assetManifestPath))
@@ -215,7 +215,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
         /// <param name="onBundleLoaded"></param>
         public static void LoadBundle(string bundleName, Action<string, AssetBundle> onBundleLoaded)
         {
-            PRIVARADebug.Log("AssetManager.LoadBundle", LogLevel.Trace, string.Format("Loading bundle {0}", bundleName));
+            PRIVARADebug.Log("AssetManager.LoadBundle", LogLevel.Debug, string.Format("Loading bundle {0}", bundleName));
 
             if (string.IsNullOrEmpty(bundleName))
             {
@@ -252,7 +252,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
         /// <returns></returns>
         private static System.Collections.IEnumerator DownloadAssetBundleOnly(string bundleName, int version, Action onDownloadSuccess, Action onDownloadFail)
         {
-            PRIVARADebug.Log("AssetManager.DownloadAssetBundleOnly", LogLevel.Trace, string.Format("Loading bundle {0}", bundleName));
+            PRIVARADebug.Log("AssetManager.DownloadAssetBundleOnly", LogLevel.Debug, string.Format("Loading bundle {0}", bundleName));
 
             //Make sure AssetBundle dicttionary is created
             if (_loadedBundles == null)
@@ -283,7 +283,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
             var asseBundletURL = AssetManager.GetBundleURL(bundleName);
 
             //Debug message
-            PRIVARADebug.Log("AssetManager.DownloadAssetBundleOnly", LogLevel.Trace, string.Format("Downloading {0} from: {1}", bundleName, asseBundletURL));
+            PRIVARADebug.Log("AssetManager.DownloadAssetBundleOnly", LogLevel.Debug, string.Format("Downloading {0} from: {1}", bundleName, asseBundletURL));
 
             //Configure the loading of the bundle
             using (WWW www = WWW.LoadFromCacheOrDownload(asseBundletURL, version))
@@ -363,7 +363,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
 
             if (ManifestHelper.AssetManifest == null)
             {
-                PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Trace, string.Format("Loading Asset Manifest.xml."));
+                PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Debug, string.Format("Loading Asset Manifest.xml."));
                 // Waits for the manifest download to finish before looking up the bundle.
                 yield return Instance.StartCoroutine(AssetManager.DownloadAssetsManifest());
             }
@@ -410,7 +410,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                     // LoadFromCacheOrDownload, so raising it forces a fresh download.
                     var assetBundleURL = AssetManager.GetBundleURL(bundleName);
 
-                    PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Trace, string.Format("BBB"));
+                    PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Debug, string.Format("BBB"));
 
                     //Configure the loading of the bundle
                     using (WWW www = WWW.LoadFromCacheOrDownload(assetBundleURL, version.version))
@@ -418,7 +418,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                         //start the download
                         yield return www;
 
-                        PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Trace, string.Format("CCC"));
+                        PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Debug, string.Format("CCC"));
 
                         if (!string.IsNullOrEmpty(www.error))
                         {
@@ -443,7 +443,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                 }
             }
 
-            PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Trace, string.Format("DDDD"));
+            PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Debug, string.Format("DDDD"));
 
             //Load the asset from a prefab
             Instance.StartCoroutine(AssetManager.LoadAsync<T>(assetName, onAssetLoaded, parameters));
@@ -461,14 +461,14 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
             // callback still runs below, with a null bundle.
             if (ManifestHelper.AssetManifest == null)
             {
-                PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Trace, string.Format("Loading Asset Manifest.xml"));
+                PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Debug, string.Format("Loading Asset Manifest.xml"));
                 yield return Instance.StartCoroutine(AssetManager.DownloadAssetsManifest());
             }
 
             //Check if this bundle isn't being loaded already
             if (!AssetManager._loadedBundles.ContainsKey(bundleName))
             {
-                PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Trace, string.Format("AssetBundle {0} is not in loaded bundles dictionary. Adding it now.", bundleName));
+                PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Debug, string.Format("AssetBundle {0} is not in loaded bundles dictionary. Adding it now.", bundleName));
                 //Add new bundle entry so as not to load it twice
                 AssetManager._loadedBundles.Add(bundleName, null);
             }
@@ -481,7 +481,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
 
                 var assetBundleURL = AssetManager.GetBundleURL(bundleName);
 
-                PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Trace, string.Format("AssetBundle {0} is not in downloaded yet. Starting download now from {1}.", bundleName, assetBundleURL));
+                PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Debug, string.Format("AssetBundle {0} is not in downloaded yet. Starting download now from {1}.", bundleName, assetBundleURL));
 
                 //Configure the loading of the bundle
                 using (WWW www = WWW.LoadFromCacheOrDownload(assetBundleURL, version.version))
@@ -504,7 +504,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                 }
             }
 
-            PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Trace, string.Format("Assign bundle {0} and execute callback.", bundleName));
+            PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Debug, string.Format("Assign bundle {0} and execute callback.", bundleName));
 
             AssetBundle bundle;
 

@@ -66,7 +66,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
         /// </summary>
         public static void GetRoomManifestFromResources()
         {
-            PRIVARADebug.Log("ManifestHelper.GetRoomManifestFromResources", LogLevel.Trace, "Room manifest is null. Loading from resources.");
+            PRIVARADebug.Log("ManifestHelper.GetRoomManifestFromResources", LogLevel.Debug, "Room manifest is null. Loading from resources.");
             // The cast throws if the resource is missing, because manifestFile.text is read next.
             var manifestFile = (TextAsset)Resources.Load(AssetBundleConstants.roomManifestFile);
             _roomManifest = XmlToManifest(StringToXml(manifestFile.text), AssetBundleConstants.room);
@@ -77,7 +77,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
         /// </summary>
         public static void GetAssetManifestFromResources()
         {
-            PRIVARADebug.Log("ManifestHelper.GetAssetManifestFromResources", LogLevel.Trace, "Assets manifest is null. Loading from resources.");
+            PRIVARADebug.Log("ManifestHelper.GetAssetManifestFromResources", LogLevel.Debug, "Assets manifest is null. Loading from resources.");
             // The cast throws if the resource is missing, because manifestFile.text is read next.
             var manifestFile = (TextAsset)Resources.Load(AssetBundleConstants.assetManifestFile);
             _assetManifest = XmlToManifest(StringToXml(manifestFile.text), AssetBundleConstants.asset);

@@ -131,7 +131,7 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
                                         Action onSceneLoaded,
                                       bool activateSceneWhilstLoading)
         {
-            PRIVARADebug.Log("LoadSceneExtension.LoadLevel", LogLevel.Verbose, "Begin loading of \"{0}\", async = {1}, additive = {2}", sceneName, loadAsync, loadAdditive);
+            PRIVARADebug.Log("LoadSceneExtension.LoadLevel", LogLevel.Debug, "Begin loading of \"{0}\", async = {1}, additive = {2}", sceneName, loadAsync, loadAdditive);
             if (loadAsync)
             {
                 // The coroutine belongs to behaviour. Destroying or deactivating its GameObject
@@ -148,7 +148,7 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
                 {
                     Application.LoadLevelAdditive(sceneName);
                 }
-                PRIVARADebug.Log("LoadSceneExtension.LoadLevel", LogLevel.Verbose, "Completed loading of \"{0}\", async = {1}, additive = {2}", sceneName, loadAsync, loadAdditive);
+                PRIVARADebug.Log("LoadSceneExtension.LoadLevel", LogLevel.Debug, "Completed loading of \"{0}\", async = {1}, additive = {2}", sceneName, loadAsync, loadAdditive);
                 // Application.LoadLevel finishes in the next frame, so this callback runs before
                 // the new scene's objects exist.
                 if (onSceneLoaded != null)
@@ -191,7 +191,7 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
                 }
             }
 
-            PRIVARADebug.Log("LoadSceneExtension.AsyncSceneLoader", LogLevel.Verbose, "Completed loading of \"{0}\", async = {1}, additive = {2}", sceneName, true, loadAdditive);
+            PRIVARADebug.Log("LoadSceneExtension.AsyncSceneLoader", LogLevel.Debug, "Completed loading of \"{0}\", async = {1}, additive = {2}", sceneName, true, loadAdditive);
             if (onSceneLoaded != null)
             {
                 onSceneLoaded();
@@ -232,7 +232,7 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
                 // An empty body counts as a failed download.
                 if (!string.IsNullOrEmpty(www.error) || www.bytes.Length == 0)
                 {
-                    PRIVARADebug.Log("LoadSceneExtension.DownloadRoomManifest", LogLevel.Fatal, string.Format("Error downloading Room Manifest file from {0}. Error: {1}", roomManifestPath, www.error));
+                    PRIVARADebug.Log("LoadSceneExtension.DownloadRoomManifest", LogLevel.Error, string.Format("Error downloading Room Manifest file from {0}. Error: {1}", roomManifestPath, www.error));
                     ManifestHelper.GetRoomManifestFromResources();
                     if (onManifestLoaded != null)
                     {
@@ -328,7 +328,7 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
                 AssetBundle bundle = www.assetBundle;
                 // Dictionary.Add throws if this path is already a key.
                 _downloadedBundles.Add(sceneBundlePath, bundle);
-                PRIVARADebug.Log("LoadSceneExtension.DownloadAndCacheAssetBundle", LogLevel.Verbose, string.Format("Downloaded bundle {0} from {1}.  (Added to dictionary)", bundle.name, www.url));
+                PRIVARADebug.Log("LoadSceneExtension.DownloadAndCacheAssetBundle", LogLevel.Debug, string.Format("Downloaded bundle {0} from {1}.  (Added to dictionary)", bundle.name, www.url));
                 LoadLevel(behaviour, sceneName, loadAsync, loadAdditive, onSceneLoaded, activateSceneWhilstLoading);
             }
 
@@ -349,10 +349,10 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
 
             if (_downloadedBundles.ContainsKey(sceneBundlePath))
             {
-                PRIVARADebug.Log("LoadSceneExtension.DownloadRoomBundleOnly", LogLevel.Verbose, string.Format("Page {0} is already downloaded from {1}", pageName, sceneBundlePath));
+                PRIVARADebug.Log("LoadSceneExtension.DownloadRoomBundleOnly", LogLevel.Debug, string.Format("Page {0} is already downloaded from {1}", pageName, sceneBundlePath));
             }
 
-            PRIVARADebug.Log("LoadSceneExtension.DownloadAndCacheAssetBundle", LogLevel.Verbose, string.Format("Downloading scene {0} in advance from {1}.  (Added to dictionary)", sceneBundlePath, sceneVersion));
+            PRIVARADebug.Log("LoadSceneExtension.DownloadAndCacheAssetBundle", LogLevel.Debug, string.Format("Downloading scene {0} in advance from {1}.  (Added to dictionary)", sceneBundlePath, sceneVersion));
             using (var www = WWW.LoadFromCacheOrDownload(sceneBundlePath, sceneVersion))
             {
                 // Wait for download to complete
@@ -368,7 +368,7 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
                 AssetBundle bundle = www.assetBundle;
                 _downloadedBundles.Add(sceneBundlePath, bundle);
                 onSceneDownloadingSuccess();
-                PRIVARADebug.Log("LoadSceneExtension.DownloadAndCacheAssetBundle", LogLevel.Verbose, string.Format("Downloaded scene {0} in advance from {1}.  (Added to dictionary)", bundle.name, www.url));
+                PRIVARADebug.Log("LoadSceneExtension.DownloadAndCacheAssetBundle", LogLevel.Debug, string.Format("Downloaded scene {0} in advance from {1}.  (Added to dictionary)", bundle.name, www.url));
             }
         }
         #endregion
