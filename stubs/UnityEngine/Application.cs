@@ -247,8 +247,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Reads the Resources folder copied next to the program; a path names a file without its
-    /// extension. A ScriptableObject type is read from a JSON file of its fields, and so is a
-    /// component, on a prefab of its own; anything else is a TextAsset.
+    /// extension. A ScriptableObject type is read from a JSON file of its fields; anything else
+    /// is a TextAsset.
     /// </summary>
     public static class Resources
     {
@@ -313,19 +313,6 @@ namespace UnityEngine
                 return asset;
             }
 
-            if (typeof(Component).IsAssignableFrom(type))
-            {
-                var prefab = new GameObject(name) { keptOnLoad = true };
-                prefab.SetActive(false);
-                var component = prefab.AddComponent(type);
-                using (var document = JsonDocument.Parse(File.ReadAllText(file)))
-                {
-                    Populate(component, document.RootElement);
-                }
-
-                return component;
-            }
-
             return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(name, File.ReadAllBytes(file)) : null;
         }
 
@@ -333,7 +320,7 @@ namespace UnityEngine
         private static void Populate(object target, JsonElement json)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (var type = target.GetType(); type.Assembly != typeof(Object).Assembly; type = type.BaseType)
+            for (var type = target.GetType(); type != typeof(ScriptableObject); type = type.BaseType)
             {
                 foreach (var field in type.GetFields(flags).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
                 {
