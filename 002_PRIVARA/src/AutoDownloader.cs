@@ -53,7 +53,7 @@ public class AutoDownloader : MonoBehaviour {
 	    _currentRoomIndex = PlayerPrefs.GetInt("_currentRoomIndex", 0);
 			_currentAssetIndex = PlayerPrefs.GetInt("_currentAssetIndex", 0);
 	    
-      PRIVARADebug.Log ("AutoDownloader.Awake", LogLevel.Debug4, string.Format ("Starting pre-caching. SceneIndex: {0} AssetIndex: {1}", _currentRoomIndex, _currentAssetIndex));
+      PRIVARADebug.Log ("AutoDownloader.Awake", LogLevel.Debug, string.Format ("Starting pre-caching. SceneIndex: {0} AssetIndex: {1}", _currentRoomIndex, _currentAssetIndex));
 	    _screenHeight = Screen.height;
 	    
 	  }
@@ -105,7 +105,7 @@ public class AutoDownloader : MonoBehaviour {
 
 	private void DownloadNextAsset() {
     //As we increment our index below, we'll eventually run out of assets. When that happens, we want to move on to Scene downloading.
-    if (_currentAssetIndex >= _assetBundleNameList.Count - 1) {
+    if (_currentAssetIndex >= _assetBundleNameList.Count) {
 			_currentDownloadName = string.Empty;
       _shouldDownloadScene = true;
       return;
@@ -118,33 +118,33 @@ public class AutoDownloader : MonoBehaviour {
 		_inDownload = true;
 		_currentDownloadName = currentAssetName;
 	    
-		PRIVARADebug.Log("AutoDownloader.DownloadNextAsset", LogLevel.Debug4, string.Format("CurrentAssetIndex: {0} Asset: {1}", _currentAssetIndex, currentAssetName));
+		PRIVARADebug.Log("AutoDownloader.DownloadNextAsset", LogLevel.Debug, string.Format("CurrentAssetIndex: {0} Asset: {1}", _currentAssetIndex, currentAssetName));
 	  	AssetManager.DownloadBundleOnly(currentAssetName, assetVersion, DownloadAssetSuccess, DownloadAssetFail);
   }
 
 	IEnumerator DownloadNextScene() {
     //As we increment our index below, we'll eventually run out of rooms. When that happens, we want to move on to Asset downloading.
-    if (_currentRoomIndex >= _roomKeysList.Count - 1) {
+    if (_currentRoomIndex >= _roomKeysList.Count) {
 			_currentDownloadName = string.Empty;
       _shouldDownloadScene = false;
       yield break;
     }
 
 		var pageName = BookStaticData.Instance.GetPageName(_currentRoomIndex);
-    PRIVARADebug.Log("AutoDownloader.LoadNextItem", LogLevel.Debug4, string.Format("CurrentRoomIndex: {0} Scene: {1}", _currentRoomIndex, pageName));
+    PRIVARADebug.Log("AutoDownloader.LoadNextItem", LogLevel.Debug, string.Format("CurrentRoomIndex: {0} Scene: {1}", _currentRoomIndex, pageName));
 
     // Pages already built into the app and the page being shown are skipped without a download,
     // but they still advance the index.
     foreach (var sceneInInitialBuild in BookStaticData.Instance.SceneNamesInInitialBuild) {
       if (sceneInInitialBuild == pageName) {
-        PRIVARADebug.Log("AutoDownloader.LoadNextItem", LogLevel.Debug4, $"No need to download pageName {pageName} as its part of initial build.");
+        PRIVARADebug.Log("AutoDownloader.LoadNextItem", LogLevel.Debug, $"No need to download pageName {pageName} as its part of initial build.");
         IncrementSceneIndex();
         yield break;
       }
     }
 
     if (BookStaticData.Instance.GetCurrentPageName() == pageName) {
-      PRIVARADebug.Log("AutoDownloader.LoadNextItem", LogLevel.Debug4, $"No need to download this PAGE  {pageName} as we're on it already.");
+      PRIVARADebug.Log("AutoDownloader.LoadNextItem", LogLevel.Debug, $"No need to download this PAGE  {pageName} as we're on it already.");
       IncrementSceneIndex();
       yield break;
     }
@@ -155,7 +155,7 @@ public class AutoDownloader : MonoBehaviour {
 	  bundleURL = UrlHelpers.FixURLSlashes(bundleURL);
 	  
 	  var version = currentRoomBundle.version.version;
-	  PRIVARADebug.Log("AutoDownloader.LoadNextItem", LogLevel.Debug4, $"Downloading from {bundleURL}. Version {version}");
+	  PRIVARADebug.Log("AutoDownloader.LoadNextItem", LogLevel.Debug, $"Downloading from {bundleURL}. Version {version}");
 	  // Set before the download coroutine starts, so a DownloadNext call made in the meantime
 	  // returns at once.
 	  _inDownload = true;
@@ -173,12 +173,12 @@ public class AutoDownloader : MonoBehaviour {
     _shouldDownloadScene = false;
     // Reads index - 1 because IncrementSceneIndex has already advanced it, and that call may
     // already have started the next download.
-    PRIVARADebug.Log("AutoDownloader.DownloadSceneComplete", LogLevel.Debug4, string.Format("Downloaded {0}.unity3d", _roomKeysList[_currentRoomIndex - 1]));
+    PRIVARADebug.Log("AutoDownloader.DownloadSceneComplete", LogLevel.Debug, string.Format("Downloaded {0}.unity3d", _roomKeysList[_currentRoomIndex - 1]));
   }
   
   void DownloadSceneFail() {
     _inDownload = false;
-	  PRIVARADebug.Log("AutoDownloader.DownloadSceneFail", LogLevel.Debug4, string.Format("Download Scene FAILED {0}.", _currentDownloadName));
+	  PRIVARADebug.Log("AutoDownloader.DownloadSceneFail", LogLevel.Debug, string.Format("Download Scene FAILED {0}.", _currentDownloadName));
 	  // A failure retries the same index at once with no delay or limit, so a bundle that always
 	  // fails loops for good.
 	  DownloadNext();
@@ -188,12 +188,12 @@ public class AutoDownloader : MonoBehaviour {
     _inDownload = false;
     IncrementAssetIndex();
 	  // Uses index - 1 for the same reason as the scene log.
-	  PRIVARADebug.Log("AutoDownloader.DownloadAssetSuccess", LogLevel.Debug4, string.Format("Downloaded Asset bundle{0}.unity3d.", _assetBundleNameList[_currentAssetIndex - 1]));
+	  PRIVARADebug.Log("AutoDownloader.DownloadAssetSuccess", LogLevel.Debug, string.Format("Downloaded Asset bundle{0}.unity3d.", _assetBundleNameList[_currentAssetIndex - 1]));
   }
   
   void DownloadAssetFail() {
     _inDownload = false;
-	  PRIVARADebug.Log("AutoDownloader.DownloadAssetFail", LogLevel.Debug4, string.Format("Download Asset bundle FAILED {0}.", _assetBundleNameList[_currentAssetIndex]));
+	  PRIVARADebug.Log("AutoDownloader.DownloadAssetFail", LogLevel.Debug, string.Format("Download Asset bundle FAILED {0}.", _assetBundleNameList[_currentAssetIndex]));
 	  DownloadNext();
   	
   }

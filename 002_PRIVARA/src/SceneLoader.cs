@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PRIVARA.Common.BI;
-using PRIVARA.Common.EventSystem.EventExtensions;
+using PRIVARA.Common.EventSystem;
 using PRIVARA.Common.EventSystem.Events;
 using PRIVARA.Common.UnityHelpers.Extensions;
 using PRIVARA.Common.UnityLogger;
@@ -154,7 +154,7 @@ public class SceneLoader : MonoBehaviour
 		_currentPageIndex = pageIndex;
 		LoadPageAsync(_pages[_currentPageIndex].PageName,loadGameFirstIfAvailable);
 		string mem = "SceneLoader.LoadPage";
-		PRIVARADebug.Log(mem, LogLevel.Verbose, String.Format("{1}: MEM_USAGE BEFORE page load: {0} Mb.", (float)Profiler.usedHeapSize / 1024 / 1024,ParsePageName(_pages[_currentPageIndex].PageName)));
+		PRIVARADebug.Log(mem, LogLevel.Debug, String.Format("{1}: MEM_USAGE BEFORE page load: {0} Mb.", (float)Profiler.usedHeapSize / 1024 / 1024,ParsePageName(_pages[_currentPageIndex].PageName)));
 	}
 
 	public void LoadPage(PageData page, bool loadGameFirstIfAvailable = true)
@@ -181,7 +181,7 @@ public class SceneLoader : MonoBehaviour
 		//	(remember, SceneLoader is not destroyed when the book closes).
 		BookStaticData.Instance.CurrentPageIndex = _currentPageIndex;
 
-		PRIVARADebug.Log("SceneLoader.LoadPageAsync", LogLevel.Verbose,"Loading page={0}...", sceneName);
+		PRIVARADebug.Log("SceneLoader.LoadPageAsync", LogLevel.Debug,"Loading page={0}...", sceneName);
 		TRCBI.SendPageTransition(
 		    Application.loadedLevelName,
 		    sceneName,
@@ -287,7 +287,7 @@ public class SceneLoader : MonoBehaviour
 				loadingUI.SetActive(false);
 			}
 			string mem = "SceneLoader.FadeIntoScene";
-			PRIVARADebug.Log(mem, LogLevel.Verbose, String.Format("{1}: MEM_USAGE AFTER page load: {0} Mb.", (float)Profiler.usedHeapSize / 1024 / 1024,ParsePageName(sceneName)));
+			PRIVARADebug.Log(mem, LogLevel.Debug, String.Format("{1}: MEM_USAGE AFTER page load: {0} Mb.", (float)Profiler.usedHeapSize / 1024 / 1024,ParsePageName(sceneName)));
 
 			if (_firstPageLoaded)
 			{

@@ -17,6 +17,7 @@ namespace UnityEngine
 
     public enum RenderTextureFormat
     {
+        ARGB32 = 0,
         Default = 7,
         RGB565 = 4
     }
@@ -91,7 +92,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public sealed class RenderTexture : Texture
+    public sealed partial class RenderTexture : Texture
     {
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
         {

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public sealed class Camera : Behaviour
+    public sealed partial class Camera : Behaviour
     {
         public bool orthographic { get; set; }
 

@@ -51,7 +51,7 @@ namespace UnityEngine
         }
     }
 
-    public class Collider : Component
+    public partial class Collider : Component
     {
         private static HashSet<KeyValuePair<Collider, Collider>> _inside = new HashSet<KeyValuePair<Collider, Collider>>();
 
@@ -133,7 +133,7 @@ namespace UnityEngine
         }
 
         /// <summary>Where the ray enters the box (the slab method); false when it misses.</summary>
-        private static bool Enter(Ray ray, Bounds box, out float distance)
+        internal static bool Enter(Ray ray, Bounds box, out float distance)
         {
             float[] origin = { ray.origin.x, ray.origin.y, ray.origin.z };
             float[] direction = { ray.direction.x, ray.direction.y, ray.direction.z };

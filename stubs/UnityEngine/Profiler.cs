@@ -11,6 +11,11 @@ namespace UnityEngine
             return (uint)GC.GetTotalMemory(false);
         }
 
+        public static uint usedHeapSize
+        {
+            get { return GetMonoUsedSize(); }
+        }
+
         public static uint GetMonoHeapSize()
         {
             return (uint)Math.Max(GC.GetTotalMemory(false), GC.GetGCMemoryInfo().TotalCommittedBytes);
