@@ -9,7 +9,7 @@ using PRIVARA.Common.UnityUISystem.Core;
 using UnityEngine;
 using Sounds = PRIVARA.MiniGames.Audio.Code.Tools.SoundNames;
 
-public static class Program
+public static partial class Program
 {
     private const int DEFAULT_FRAMES = 300;
     private const int UI_LAYER = 5;

@@ -17,7 +17,7 @@ namespace PRIVARA.Tests
     /// point at, with loading from the remote server on. The manifests and bundles that the
     /// bundling code keeps for the session are cleared for each test.
     /// </summary>
-    public class BundleTests : TestEngine
+    public partial class BundleTests : TestEngine
     {
         private const string MINKUS = "Assets/AssetBundleResources/Resources/Characters/Minkus.prefab";
 

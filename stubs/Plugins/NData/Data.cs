@@ -119,6 +119,16 @@ namespace EZData
 
         public int SelectedIndex { get; private set; }
 
+        public T SelectedItem
+        {
+            get { return SelectedIndex < 0 ? null : _items[SelectedIndex]; }
+        }
+
+        public IEnumerable<T> Items
+        {
+            get { return _items; }
+        }
+
         public T GetItem(int position)
         {
             return _items[position];

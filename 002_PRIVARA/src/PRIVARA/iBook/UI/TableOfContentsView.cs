@@ -1,6 +1,7 @@
 using UnityEngine;
 using EZData;
 
+using PRIVARA.Common.EventSystem;
 using PRIVARA.Common.UnityUISystem.Core;
 
 namespace PRIVARA.iBook.UI
@@ -148,6 +149,7 @@ namespace PRIVARA.iBook.UI
             int pageIndex = ViewModel.PagesPreviewCollection.VisiblePage.SelectedItem.ContentIndex;
             if (pageIndex != -1)
             {
+                this.PostEvent(new LoadingPageEventFromNavigation());
                 SceneLoader.Instance.LoadPage(pageIndex, true);
             }
         }

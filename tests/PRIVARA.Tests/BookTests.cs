@@ -1,0 +1,129 @@
+using System.Linq;
+using System.Reflection;
+using HutongGames.PlayMaker;
+using PRIVARA.Common.UnityHelpers.AssetBundling;
+using PRIVARA.iBook.UI;
+using UnityEngine;
+using Xunit;
+
+namespace PRIVARA.Tests
+{
+    /// <summary>
+    /// The book as the start builds it: its pages and chapters from Resources/BookData, opened by
+    /// the scene loader, which loads each page as a level.
+    /// </summary>
+    public class BookTests : TestEngine
+    {
+        public BookTests()
+        {
+            typeof(BookStaticData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        private static SceneLoader OpenBook()
+        {
+            Program.CreateAudioController();
+            var sceneLoader = Program.CreateBook(Program.CreateUIRoot());
+            Frames(3);
+            return sceneLoader;
+        }
+
+        [Fact]
+        public void BookOpensOnTheRequestedPageAndKeepsItsLoader()
+        {
+            PlayerPrefs.SetInt("RequestedPage", 3);
+            var leftBehind = new GameObject("Bootstrap scene object");
+            var sceneLoader = OpenBook();
+
+            Assert.Equal("Page04", Application.loadedLevelName);
+            Assert.Equal(3, BookStaticData.Instance.CurrentPageIndex);
+            Assert.False(PlayerPrefs.HasKey("RequestedPage"));
+            Assert.True(leftBehind == null);
+            Assert.NotNull(GameObject.Find("BackgroundContentCamera"));
+            Assert.True(sceneLoader != null);
+        }
+
+        [Fact]
+        public void TappingThePageTurnsToTheNextOne()
+        {
+            OpenBook();
+            new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.transform.position = new Vector3(0f, 0f, -10f);
+            new GameObject("Page", typeof(BoxCollider), typeof(LoadPageOnTouchOrClick));
+            Engine.QueueTouch(Camera.main.WorldToScreenPoint(Vector3.zero), TouchPhase.Ended);
+            Frames(3);
+
+            Assert.Equal("Page02", Application.loadedLevelName);
+            Assert.Equal(1, BookStaticData.Instance.LastNavigatedPageIndex);
+        }
+
+        [Fact]
+        public void NextAndPreviousPagesAreTheNearestOfTheirType()
+        {
+            var sceneLoader = OpenBook();
+            var pages = BookStaticData.Instance.Pages;
+
+            Assert.Same(pages[2], sceneLoader.GetNextPage(PageData.PageTypeFlag.HasMinigame));
+            Assert.Same(pages[3], sceneLoader.GetNextPage(PageData.PageTypeFlag.ChapterPage));
+            Assert.False(sceneLoader.IsPreviousPageAvailable());
+            sceneLoader.LoadPage(4);
+            Assert.False(sceneLoader.IsNextPageAvailable(PageData.PageTypeFlag.None));
+            Assert.Same(pages[2], sceneLoader.GetPreviousPage(PageData.PageTypeFlag.HasMinigame));
+            Assert.Same(pages[3], sceneLoader.GetPreviousPage());
+        }
+
+        [Fact]
+        public void TableOfContentsListsThePagesOfEachChapterAndOpensTheChosenOne()
+        {
+            OpenBook();
+            var navigation = new LoadingPageFromNavigationAction();
+            new GameObject("Navigation").AddComponent<PlayMakerFSM>().Fsm.States = new[] { new FsmState("Open", navigation) };
+            var contents = new GameObject("TableOfContents").AddComponent<TableOfContentsView>().ViewModel;
+            Frames(1);
+            bool finishedBeforeChoice = navigation.Finished;
+            var pages = contents.PagesPreviewCollection;
+            var listed = pages.Items.Select(p => p.ChapterName + " " + p.Image + " " + p.ContentIndex).ToArray();
+            pages.GoNext();
+            pages.GoNext();
+            pages.VisiblePage.SelectItem(0);
+            Frames(3);
+
+            Assert.Equal(new[] { "1 page02_icon 1", "1 page03_icon 2", "2 page05_icon 4" }, listed);
+            Assert.Equal("2", contents.ChapterName);
+            Assert.Equal("Page05", Application.loadedLevelName);
+            Assert.False(finishedBeforeChoice);
+            Assert.True(navigation.Finished);
+        }
+
+        [Fact]
+        public void BookDataFindsPagesChaptersAndScenesByName()
+        {
+            var book = BookStaticData.Instance;
+            var page05 = book.GetPage("Page05");
+
+            Assert.Equal(4, book.GetPageIndex(page05));
+            Assert.Equal(-1, book.GetPageIndex("Page06"));
+            Assert.Equal("InvalidSceneIndex", book.GetPageName(5));
+            Assert.Equal(0, book.GetFirstNavigatablePageIndex());
+            Assert.Equal(1, book.GetChapterIndex(page05));
+            Assert.Equal("chapter02", book.GetChapter(page05).ThumbnailName);
+            Assert.Equal("page05_icon", page05.ThumbnailName);
+            Assert.Equal(new[] { "Bootstrap", "Page01", "Page02", "Page03", "Page04", "Page05", "GigglePigs", "SilverWingFlyer" }, book.SceneNamesInInitialBuild);
+            Assert.NotNull(book.BookThumbAtlas.GetSprite("page03_icon_minigame"));
+        }
+    }
+
+    public partial class BundleTests
+    {
+        [Fact]
+        public void AutoDownloaderResumesPrefetchingAtTheBundleItHadReached()
+        {
+            PlayerPrefs.SetInt("_currentAssetIndex", 1);
+            var bootstrap = new GameObject("Bootstrap");
+            bootstrap.AddComponent<AssetManager>();
+            bootstrap.AddComponent<AutoDownloader>();
+            FramesUntil(() => PlayerPrefs.GetInt("_currentAssetIndex") == 2);
+
+            Assert.Contains("StandaloneWindows/props.unity3d", _cdn.Served);
+            Assert.DoesNotContain("StandaloneWindows/characters.unity3d", _cdn.Served);
+        }
+    }
+}
