@@ -2,6 +2,8 @@ using System.Linq;
 using System.Reflection;
 using HutongGames.PlayMaker;
 using PRIVARA.Common.UnityHelpers.AssetBundling;
+using PRIVARA.iBook;
+using PRIVARA.iBook.MiniGames.GameLoader;
 using PRIVARA.iBook.UI;
 using UnityEngine;
 using Xunit;
@@ -27,13 +29,27 @@ namespace PRIVARA.Tests
             return sceneLoader;
         }
 
+        private static PlayMakerFSM Machine(string name, params FsmState[] states)
+        {
+            var machine = new GameObject(name).AddComponent<PlayMakerFSM>();
+            machine.Fsm.States = states;
+            return machine;
+        }
+
         [Fact]
-        public void BookOpensOnTheRequestedPageAndKeepsItsLoader()
+        public void BookOpensOnTheRequestedPageAndTellsThePageWhenItIsReady()
         {
             PlayerPrefs.SetInt("RequestedPage", 3);
             var leftBehind = new GameObject("Bootstrap scene object");
             var sceneLoader = OpenBook();
+            var ready = new EnsureSceneReadyAction();
+            Machine("Page04 text", new FsmState("Wait", ready));
+            Frames(1);
+            bool readyAtOnce = ready.Finished;
+            Frames(10);
 
+            Assert.False(readyAtOnce);
+            Assert.True(ready.Finished);
             Assert.Equal("Page04", Application.loadedLevelName);
             Assert.Equal(3, BookStaticData.Instance.CurrentPageIndex);
             Assert.False(PlayerPrefs.HasKey("RequestedPage"));
@@ -53,6 +69,7 @@ namespace PRIVARA.Tests
 
             Assert.Equal("Page02", Application.loadedLevelName);
             Assert.Equal(1, BookStaticData.Instance.LastNavigatedPageIndex);
+            Assert.Equal(1, ReaderManager.CurrentReader.Settings.BookmarkPage);
         }
 
         [Fact]
@@ -75,7 +92,7 @@ namespace PRIVARA.Tests
         {
             OpenBook();
             var navigation = new LoadingPageFromNavigationAction();
-            new GameObject("Navigation").AddComponent<PlayMakerFSM>().Fsm.States = new[] { new FsmState("Open", navigation) };
+            Machine("Navigation", new FsmState("Open", navigation));
             var contents = new GameObject("TableOfContents").AddComponent<TableOfContentsView>().ViewModel;
             Frames(1);
             bool finishedBeforeChoice = navigation.Finished;
@@ -91,6 +108,25 @@ namespace PRIVARA.Tests
             Assert.Equal("Page05", Application.loadedLevelName);
             Assert.False(finishedBeforeChoice);
             Assert.True(navigation.Finished);
+        }
+
+        [Fact]
+        public void GamePlayedOnAPageUnlocksItsThumbnailAndStartsWhenThePageLoadsAgain()
+        {
+            var sceneLoader = OpenBook();
+            sceneLoader.LoadPage(2);
+            Frames(1);
+            ReaderManager.CurrentReader.PlayGame(MiniGameName.GigglePigs);
+            sceneLoader.ReloadPage();
+            Frames(1);
+            var game = Machine("GigglePigs", new FsmState("Waiting") { Transitions = new[] { new FsmTransition("Start", "Playing") } }, new FsmState("Playing"));
+            game.gameObject.AddComponent<MiniGameEntry>();
+            Frames(10);
+
+            Assert.Equal("Playing", game.Fsm.ActiveStateName);
+            Assert.Equal(MiniGameName.GigglePigs, GameLoader.Instance.LastGameDialogShown);
+            Assert.True(sceneLoader.InPlaySequence);
+            Assert.Equal("page03_icon_minigame", BookStaticData.Instance.Pages[2].ThumbnailName);
         }
 
         [Fact]
