@@ -29,6 +29,16 @@ namespace PRIVARA.Tests
             Console.SetOut(Output);
         }
 
+        /// <summary>A port on 127.0.0.1 that nothing listens on.</summary>
+        protected static int FreePort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
+        }
+
         protected static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
@@ -40,11 +50,7 @@ namespace PRIVARA.Tests
         /// <summary>The stand-in server with these parts, started on a free loopback port.</summary>
         protected static StandInServer StartServer(params IServerPart[] parts)
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            var server = new StandInServer(port, parts);
+            var server = new StandInServer(FreePort(), parts);
             server.Start();
             return server;
         }
