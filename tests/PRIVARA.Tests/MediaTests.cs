@@ -1,8 +1,12 @@
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using HutongGames.PlayMaker;
 using PRIVARA.Common.UnityLogger;
+using PRIVARA.Common.UnitySettings;
 using Servers;
 using UnityEngine;
 using Xunit;
