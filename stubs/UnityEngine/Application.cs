@@ -28,7 +28,7 @@ namespace UnityEngine
         Android = 11
     }
 
-    public sealed class Application
+    public sealed partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
@@ -74,11 +74,6 @@ namespace UnityEngine
         public static bool isPlaying
         {
             get { return true; }
-        }
-
-        public static int loadedLevel
-        {
-            get { return 0; }
         }
 
         public static void RegisterLogCallback(LogCallback handler)

@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using PRIVARA.Common.UnitySettings;
+using Servers;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,26 @@ namespace PRIVARA.Tests
             {
                 Engine.Step();
             }
+        }
+
+        /// <summary>The stand-in server with these parts, started on a free loopback port.</summary>
+        protected static StandInServer StartServer(params IServerPart[] parts)
+        {
+            var server = new StandInServer(FreePort(), parts);
+            server.Start();
+            return server;
+        }
+
+        /// <summary>The shipped settings with each text replaced by the one after it, in the data folder, where they replace the shipped ones.</summary>
+        protected static void WriteSettings(params string[] replacements)
+        {
+            string settings = File.ReadAllText(Path.Combine(Resources.Folder, PRIVARASettings.SETTINGS_FILE));
+            for (int i = 0; i + 1 < replacements.Length; i += 2)
+            {
+                settings = settings.Replace(replacements[i], replacements[i + 1]);
+            }
+
+            File.WriteAllText(Path.Combine(Engine.DataFolder, PRIVARASettings.SETTINGS_FILE), settings);
         }
 
         public virtual void Dispose()
