@@ -7,8 +7,8 @@ public class LogOutDialogView : CommonDialogView<LogOutDialogViewModel>
 {
     protected void OnEnable()
     {
-        // The username is refilled from the session e-mail on each enable.
+        // The username is refilled from the current reader's e-mail on each enable.
         base.Awake();
-        ViewModel.UsernameText = NewAccountSession.Instance.Email;
+        ViewModel.UsernameText = ReaderManager.CurrentReader.ReaderEmail;
     }
 }

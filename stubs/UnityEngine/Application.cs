@@ -69,6 +69,11 @@ namespace UnityEngine
             get { return 0; }
         }
 
+        public static string loadedLevelName
+        {
+            get { return string.Empty; }
+        }
+
         public static void RegisterLogCallback(LogCallback handler)
         {
             logCallback = handler;

@@ -161,7 +161,7 @@ namespace PRIVARA.Tests
                 .Replace("K9UDPServerPort 8766", "K9UDPServerPort " + _udpTarget.Port));
         }
 
-        private static void FramesUntil(System.Func<bool> done)
+        internal static void FramesUntil(System.Func<bool> done)
         {
             for (int i = 0; i < 300 && !done(); i++)
             {

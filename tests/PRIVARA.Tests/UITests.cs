@@ -35,7 +35,7 @@ namespace PRIVARA.Tests
             return root.AddComponent<UISystemObject>();
         }
 
-        private static GameObject Child(GameObject parent, string name, Vector3 position, params Type[] components)
+        internal static GameObject Child(GameObject parent, string name, Vector3 position, params Type[] components)
         {
             var child = new GameObject(name) { layer = parent.layer };
             child.transform.SetParent(parent.transform, false);
@@ -47,21 +47,21 @@ namespace PRIVARA.Tests
             return child;
         }
 
-        private static GameObject Label(Component parent, string name, string path)
+        internal static GameObject Label(Component parent, string name, string path)
         {
             var label = Child(parent.gameObject, name, Vector3.zero, typeof(UILabel), typeof(NguiTextBinding));
             label.GetComponent<NguiTextBinding>().Path = path;
             return label;
         }
 
-        private static GameObject Button(Component parent, string name, Vector3 position, string command)
+        internal static GameObject Button(Component parent, string name, Vector3 position, string command)
         {
             var button = Child(parent.gameObject, name, position, typeof(UISprite), typeof(NguiCommandBinding));
             button.GetComponent<NguiCommandBinding>().Path = command;
             return button;
         }
 
-        private static T Action<T>(Action<T> setup) where T : FsmStateAction, new()
+        internal static T Action<T>(Action<T> setup) where T : FsmStateAction, new()
         {
             var action = new T();
             action.Reset();
@@ -69,20 +69,20 @@ namespace PRIVARA.Tests
             return action;
         }
 
-        private static PlayMakerFSM Machine(params FsmState[] states)
+        internal static PlayMakerFSM Machine(params FsmState[] states)
         {
             var machine = new GameObject("Machine").AddComponent<PlayMakerFSM>();
             machine.Fsm.States = states;
             return machine;
         }
 
-        private static FsmState State(string name, string eventName, string toState, params FsmStateAction[] actions)
+        internal static FsmState State(string name, string eventName, string toState, params FsmStateAction[] actions)
         {
             return new FsmState(name, actions) { Transitions = new[] { new FsmTransition(eventName, toState) } };
         }
 
         /// <summary>Shown: its panel draws and it is not parked under a hidden holder.</summary>
-        private static bool Shown(UISystemObject uiObject)
+        internal static bool Shown(UISystemObject uiObject)
         {
             return uiObject.GetComponent<UIPanel>().enabled && !uiObject.transform.parent.name.StartsWith("~HIDDEN");
         }
@@ -96,13 +96,13 @@ namespace PRIVARA.Tests
             return camera;
         }
 
-        private static string[] Texts(Component root)
+        internal static string[] Texts(Component root)
         {
             return root.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
         }
 
         /// <summary>A finger down and up on the object's centre, a frame each.</summary>
-        private static void Tap(GameObject target)
+        internal static void Tap(GameObject target)
         {
             Vector2 point = UIManager.FindCamera(target).WorldToScreenPoint(target.transform.position);
             Engine.QueueTouch(point, TouchPhase.Began);

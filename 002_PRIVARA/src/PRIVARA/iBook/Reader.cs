@@ -5,6 +5,7 @@ using UnityEngine;
 using PRIVARA.iBook.Client.Networking;
 using PRIVARA.iBook.Client.Networking.Models;
 using PRIVARA.Common;
+using PRIVARA.Common.EventSystem;
 using PRIVARA.Common.HTTP;
 using PRIVARA.Common.UnityLogger;
 using PRIVARA.iBook.UI;
@@ -199,6 +200,7 @@ namespace PRIVARA.iBook
                             {
                                 c.data.IsSynced = true;
                             }
+                            this.PostEvent(new ItemsSyncedEvent());
 
                             if (onSuccess != null)
                             {
@@ -207,7 +209,7 @@ namespace PRIVARA.iBook
                         })
                         .Fail((y) =>
                         {
-                            PRIVARADebug.Log(LogLevel.DEBUG, "Failed to update user data on the server.");
+                            PRIVARADebug.Log(LogLevel.Debug, "Failed to update user data on the server.");
                             if (onFailure != null)
                             {
                                 onFailure(Connection.StandardResponse(y.StatusCode));
@@ -216,7 +218,7 @@ namespace PRIVARA.iBook
                 })
                 .Fail(x =>
                 {
-                    PRIVARADebug.Log(LogLevel.DEBUG, "Failed to retrieve user data from server.");
+                    PRIVARADebug.Log(LogLevel.Debug, "Failed to retrieve user data from server.");
                     if (onFailure != null)
                     {
                         onFailure(Connection.StandardResponse(x.StatusCode));
@@ -287,6 +289,7 @@ namespace PRIVARA.iBook
                             Settings.IsMinkusPuzzleComplete = reader.minkusfreed;
                         }
                     }
+                    this.PostEvent(new ItemsSyncedEvent());
                     if (onSuccess != null)
                     {
                         onSuccess(Connection.StandardResponse(x.StatusCode));
@@ -294,7 +297,7 @@ namespace PRIVARA.iBook
                 })
                 .Fail(x =>
                 {
-                    PRIVARADebug.Log(LogLevel.DEBUG, "Failed to retrieve user data from server.");
+                    PRIVARADebug.Log(LogLevel.Debug, "Failed to retrieve user data from server.");
                     if (onFailure != null)
                     {
                         onFailure(Connection.StandardResponse(x.StatusCode));
@@ -327,7 +330,7 @@ namespace PRIVARA.iBook
             // score.
             if (index >= Settings.Scores.Length) // this either means that scores are not updated, or a new one is added
             {
-                PRIVARADebug.Log("Reader.SetHighScore", LogLevel.DEBUG, string.Format("Could not find the game {0}. Adding it.", minigame));
+                PRIVARADebug.Log("Reader.SetHighScore", LogLevel.Debug, string.Format("Could not find the game {0}. Adding it.", minigame));
                 // create more space and copy to match indexes
                 int[] newScores = new int[index + 1];
                 for (int i = 0; i < Settings.Scores.Length; i++)

@@ -32,7 +32,7 @@ namespace PRIVARA.iBook.UI
             get { return IsLinkAvailableProperty.GetValue(); }
             set
             {
-                PRIVARADebug.Log("AccountViewModel.IsLinkAvailable", LogLevel.DEBUG, $"ViewModel.IsLinkAvailable set to {value}");
+                PRIVARADebug.Log("AccountViewModel.IsLinkAvailable", LogLevel.Debug, $"ViewModel.IsLinkAvailable set to {value}");
                 IsLinkAvailableProperty.SetValue(value);
             }
         }

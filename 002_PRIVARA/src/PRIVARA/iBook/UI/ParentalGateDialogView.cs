@@ -264,7 +264,7 @@ namespace PRIVARA.iBook.UI
 
         private void RightAnswer()
         {
-            PRIVARADebug.Log(LogLevel.DEBUGINFO, "Right answer");
+            PRIVARADebug.Log(LogLevel.Debug, "Right answer");
             // The result is passed on only if a listener is set.
             if (this.onRightAnswer != null)
             {
@@ -274,7 +274,7 @@ namespace PRIVARA.iBook.UI
 
         private void WrongAnswer()
         {
-            PRIVARADebug.Log(LogLevel.DEBUGINFO, "Wrong answer");
+            PRIVARADebug.Log(LogLevel.Debug, "Wrong answer");
             if (this.onWrongAnswer != null)
             {
                 this.onWrongAnswer();

@@ -138,7 +138,7 @@ namespace PRIVARA.iBook.UI
 			// Same page-to-list mapping as the live handler, but only logged.
 			var readerIndex = pageSelectionIndex * visiblePageSize + visibleIndex;
 
-			PRIVARADebug.Log(PRIVARA.Common.UnityLogger.LogLevel.Trace, string.Format("Selected Reader {0}", readerIndex));
+			PRIVARADebug.Log(PRIVARA.Common.UnityLogger.LogLevel.Debug, string.Format("Selected Reader {0}", readerIndex));
 
 		}
 	}

@@ -1,7 +1,5 @@
 using EZData;
 using PRIVARA.Common.UnityUISystem.NDataExtensions;
-using PRIVARA.iBook.Config.Model;
-using PRIVARA.iBook.Config.Model.DourceSources;
 
 namespace PRIVARA.iBook.UI
 {

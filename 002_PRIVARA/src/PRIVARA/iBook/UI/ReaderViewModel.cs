@@ -1,4 +1,3 @@
-using PRIVARA.Common.Data;
 using PRIVARA.Common.UnityUISystem.Core;
 using PRIVARA.Common.UnityUISystem.UIComponents;
 using PRIVARA.iBook;

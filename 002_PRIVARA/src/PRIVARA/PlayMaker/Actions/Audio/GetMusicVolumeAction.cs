@@ -26,11 +26,7 @@ namespace PRIVARA.PlayMaker.Actions.Audio
 			Finish();
 		}
 		
-		/// <summary>
-		/// Named OnReset rather than overriding Reset, so PlayMaker's reset does not call it from
-		/// here.
-		/// </summary>
-		void OnReset()
+		public override void Reset()
 		{
 			volume = new FsmFloat { Value = 1f, UseVariable = false };
 		}

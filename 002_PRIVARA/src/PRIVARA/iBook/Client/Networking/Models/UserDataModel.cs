@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PRIVARA.Common.UnityLogger;
-using PRIVARA.iBook.Minigames;
 
 namespace PRIVARA.iBook.Client.Networking.Models
 {
