@@ -82,7 +82,7 @@ namespace PRIVARA.Tests
         }
 
         /// <summary>Shown: its panel draws and it is not parked under a hidden holder.</summary>
-        private static bool Shown(UISystemObject uiObject)
+        internal static bool Shown(UISystemObject uiObject)
         {
             return uiObject.GetComponent<UIPanel>().enabled && !uiObject.transform.parent.name.StartsWith("~HIDDEN");
         }
@@ -96,7 +96,7 @@ namespace PRIVARA.Tests
             return camera;
         }
 
-        private static string[] Texts(Component root)
+        internal static string[] Texts(Component root)
         {
             return root.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
         }
