@@ -6,6 +6,7 @@ using PRIVARA.Common.UnityHelpers.AssetBundling;
 using PRIVARA.Common.UnityLogger;
 using PRIVARA.Common.UnitySettings;
 using PRIVARA.Common.UnityUISystem.Core;
+using PRIVARA.iBook;
 using UnityEngine;
 using Sounds = PRIVARA.MiniGames.Audio.Code.Tools.SoundNames;
 
@@ -30,8 +31,9 @@ public static partial class Program
         bootstrap.AddComponent<FeedbackController>();
         bootstrap.AddComponent<CustomUniRateGUI>();
         bootstrap.AddComponent<AssetManager>();
+        bootstrap.AddComponent<ApplicationManager>();
         CreateAudioController();
-        CreateUIRoot();
+        CreateBook(CreateUIRoot());
 
         Engine.RealTime = true;
         Engine.Run(frames);
