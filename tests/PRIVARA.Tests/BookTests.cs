@@ -59,17 +59,23 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
-        public void TappingThePageTurnsToTheNextOne()
+        public void TappingThePageTurnsToTheNextOneAndGoingBackReturnsToThePreviousOne()
         {
-            OpenBook();
+            var sceneLoader = OpenBook();
             new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.transform.position = new Vector3(0f, 0f, -10f);
             new GameObject("Page", typeof(BoxCollider), typeof(LoadPageOnTouchOrClick));
             Engine.QueueTouch(Camera.main.WorldToScreenPoint(Vector3.zero), TouchPhase.Ended);
             Frames(3);
+            string turned = Application.loadedLevelName;
+            int bookmark = ReaderManager.CurrentReader.Settings.BookmarkPage;
+            sceneLoader.LoadPreviousPage();
+            Frames(3);
 
-            Assert.Equal("Page02", Application.loadedLevelName);
-            Assert.Equal(1, BookStaticData.Instance.LastNavigatedPageIndex);
-            Assert.Equal(1, ReaderManager.CurrentReader.Settings.BookmarkPage);
+            Assert.Equal("Page02", turned);
+            Assert.Equal(1, bookmark);
+            Assert.Equal("Page01", Application.loadedLevelName);
+            Assert.Equal(0, BookStaticData.Instance.LastNavigatedPageIndex);
+            Assert.Contains(Output.ToString().Split('\n'), l => l.Contains("customEvent LoadPreviousPage") && l.Contains("{\"CurrentPageName\":\"Page01\""));
         }
 
         [Fact]

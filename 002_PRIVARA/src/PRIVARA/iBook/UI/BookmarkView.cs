@@ -66,6 +66,10 @@ namespace PRIVARA.iBook.UI
                 {
                     UpdateData();
                 };
+
+                // Continue opens the reader's bookmarked page; restart opens the first navigatable one.
+                ViewModel.onContinueStory += () => SceneLoader.Instance.LoadPage(ReaderManager.CurrentReader.Settings.BookmarkPage);
+                ViewModel.onRestartStory += () => SceneLoader.Instance.LoadPage(BookStaticData.Instance.GetFirstNavigatablePageIndex());
             }
         }
 
