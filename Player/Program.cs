@@ -66,7 +66,7 @@ public static partial class Program
                 Sounds.MoonShard.MOONSHARD_IDLE, Sounds.MoonShard.MOONSHARD_RANGED_ARM, Sounds.MoonShard.MOONSHARD_RANGED_SHOOT,
                 Sounds.PhraseChat.OPEN, Sounds.PhraseChat.CLOSE, Sounds.PhraseChat.SPEECH, Sounds.Robot.STOP, Sounds.Robot.START, Sounds.Robot.LOOP,
                 Sounds.Spyling.SPYLING_IDLE),
-            Category("MinkusSFX", 1f),
+            Category("MinkusSFX", 1f, "minkusGameClick", "minkusGameSucceed"),
             Category(Sounds.Category.UI, 0.5f, Sounds.UI.POSITIVE, Sounds.UI.NEGATIVE, Sounds.UI.INVALID, Sounds.UI.INVALID_3D),
         };
         gameObject.SetActive(true);

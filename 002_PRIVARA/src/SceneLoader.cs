@@ -342,6 +342,12 @@ public class SceneLoader : MonoBehaviour
 		if (gameEntry != null && ReaderManager.CurrentReader.Settings.PlayedGames.ContainsKey(gameEntry.NameOfTheGame))
 		{
 			GameLoader.Instance.LastGameDialogShown = gameEntry.NameOfTheGame;
+			// The game's BI session, reached from this page, runs until the game is left.
+			var gameBI = gameEntry.GetComponent<PRIVARAMiniGameBI>();
+			if (gameBI != null)
+			{
+				gameBI.StartSession(Application.loadedLevelName, ReaderManager.CurrentReader.ReaderId);
+			}
 			gameEntry.GetComponent<PlayMakerFSM>().SendEvent(START_EVENT_NAME);
 			InPlaySequence = true;
 			return;

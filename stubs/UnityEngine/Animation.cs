@@ -1,7 +1,7 @@
 // Plain stand-in for the Unity engine's animation components. Nothing is animated: an Animator keeps
 // its parameters, layer weights, root-motion flag and the state each layer is in (a state lasts one
 // second, counted from when it was entered); a legacy Animation keeps which clip plays and for how
-// long.
+// long, and a cross-fade switches to the named clip at once (nothing is blended).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,6 +10,11 @@ namespace UnityEngine
     {
         AlwaysAnimate = 0,
         CullUpdateTransforms = 1
+    }
+
+    public enum PlayMode
+    {
+        StopAll = 4
     }
 
     public struct AnimatorStateInfo
@@ -132,6 +137,17 @@ namespace UnityEngine
             _playing = clip;
             _startedAt = Time.time;
             return clip != null;
+        }
+
+        /// <summary>
+        /// The clip of this name plays from now, in place of the one playing. Only the default clip is
+        /// held here: another name stands for a clip the scene gives the animation, played until the
+        /// next.
+        /// </summary>
+        public void CrossFade(string animation, float fadeLength, PlayMode mode)
+        {
+            _playing = clip != null && clip.name == animation ? clip : new AnimationClip { name = animation, length = float.PositiveInfinity };
+            _startedAt = Time.time;
         }
 
         /// <summary>The state of the clip of this name: enabled while that clip plays.</summary>

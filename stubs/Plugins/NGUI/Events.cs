@@ -2,8 +2,9 @@
 // touches and mouse into NGUI's messages to the object under the point, as a collider would
 // catch them: the topmost visible widget there (by panel, then widget depth) whose own object or
 // a parent's listens for them. OnHover(true/false) as the mouse comes and goes, OnPress(true)
-// and OnPress(false), OnClick when released over the pressed object, OnDoubleClick for a second
-// click on it within a quarter of a second. A button message passes one of these on to a target.
+// and OnPress(false), OnDrag(delta) to the pressed object as the touch or the mouse moves,
+// OnClick when released over the pressed object, OnDoubleClick for a second click on it within a
+// quarter of a second. A button message passes one of these on to a target.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -13,7 +14,7 @@ using UnityEngine;
 public class UICamera : MonoBehaviour
 {
     private const float DOUBLE_CLICK_TIME = 0.25f;
-    private static readonly string[] Notifications = { "OnHover", "OnPress", "OnClick", "OnDoubleClick" };
+    private static readonly string[] Notifications = { "OnHover", "OnPress", "OnDrag", "OnClick", "OnDoubleClick" };
     private static readonly Dictionary<System.Type, bool> _listens = new Dictionary<System.Type, bool>();
 
     public static BetterList<UICamera> list = new BetterList<UICamera>();
@@ -28,6 +29,7 @@ public class UICamera : MonoBehaviour
     public int eventReceiverMask = -1;
 
     private readonly Dictionary<int, GameObject> _pressed = new Dictionary<int, GameObject>();
+    private readonly Dictionary<int, Vector2> _positions = new Dictionary<int, Vector2>();
     private GameObject _hovered;
     private GameObject _lastClicked;
     private float _lastClickTime;
@@ -76,11 +78,18 @@ public class UICamera : MonoBehaviour
     private void Touched(int id, Vector2 position, bool began, bool ended)
     {
         GameObject pressed;
+        Vector2 last;
         if (began)
         {
             _pressed[id] = Find(position);
             Notify(_pressed[id], "OnPress", true);
         }
+        else if (_pressed.TryGetValue(id, out pressed) && _positions.TryGetValue(id, out last) && position != last)
+        {
+            Notify(pressed, "OnDrag", position - last);
+        }
+
+        _positions[id] = position;
 
         if (ended && _pressed.TryGetValue(id, out pressed))
         {

@@ -1,5 +1,6 @@
 // Small working replacement for NGUI's helpers, list and localization: NGUITools finds the camera
-// that draws a layer, moves a hierarchy to a layer and finds a component up the parents;
+// that draws a layer, moves a hierarchy to a layer, finds a component up the parents and tells
+// whether an object is active;
 // BetterList is a list; Localization holds the "key = value" lines of the text file
 // Resources/Localization/<language>; a UILocalize label shows its key's text whenever it hears
 // OnLocalize.
@@ -23,6 +24,11 @@ public static class NGUITools
         {
             SetLayer(child.gameObject, layer);
         }
+    }
+
+    public static bool GetActive(GameObject go)
+    {
+        return go != null && go.activeInHierarchy;
     }
 
     public static T FindInParents<T>(GameObject go) where T : Component

@@ -18,7 +18,7 @@ namespace PRIVARA.iBook
             HasToShowTutorial = true;
             PlayedGames = new Dictionary<MiniGameName, int>();
             UnlockedPages = new List<int>();
-            Scores = new int[0];
+            Scores = new int[System.Enum.GetValues(typeof(MiniGameName)).Length];
         }
 
         public bool NarrationOn { get; set; }
@@ -40,7 +40,7 @@ namespace PRIVARA.iBook
         public List<int> UnlockedPages { get; set; }
 
         /// <summary>
-        /// High scores indexed by MiniGameName.
+        /// High scores indexed by MiniGameName, one for each game from the start.
         /// </summary>
         public int[] Scores { get; set; }
         public ControlStyle SilverWingFlyerControlStyle { get; set; }
