@@ -44,8 +44,8 @@ namespace PRIVARA.Tests
         }
 
         /// <summary>
-        /// A plane movement action on the scene camera, with the fields its versions share by name
-        /// set; each bank animation is named as its field.
+        /// A plane movement action on the scene camera, with those of the fields its versions share
+        /// by name that it has set; each bank animation is named as its field.
         /// </summary>
         private T Plane<T>(GameObject plane, System.Action<T> setup) where T : FsmStateAction, new()
         {
@@ -59,7 +59,7 @@ namespace PRIVARA.Tests
                     { "animationToPlay", _animation }, { "animationToPlaySpeed", new FsmFloat() }, { "positionToReach", _target } };
                 foreach (var field in shared)
                 {
-                    typeof(T).GetField(field.Key).SetValue(a, field.Value);
+                    typeof(T).GetField(field.Key)?.SetValue(a, field.Value);
                 }
                 setup(a);
             });
@@ -102,9 +102,10 @@ namespace PRIVARA.Tests
             return new FsmEvent(name);
         }
 
-        private string SessionData()
+        /// <summary>The log line of the analytics event of this name.</summary>
+        private string EventData(string eventName)
         {
-            return Output.ToString().Split('\n').Single(line => line.Contains("customEvent MiniGameSession"));
+            return Output.ToString().Split('\n').Single(line => line.Contains("customEvent " + eventName + " "));
         }
 
         [Fact]
@@ -247,6 +248,29 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void PlaneFliesFreelyToWhereTheDeviceTiltsOrTheReaderTapsAsTheReaderChose()
+        {
+            var plane = new GameObject("Plane");
+            var animation = plane.AddComponent<Animation>();
+            FsmFloat speed = new FsmFloat { Name = "speed" };
+            Machine(new FsmState("Fly", Plane<UpdatePlaneMovementActionV3>(plane, a => { a.animationComponent = animation; a.isPaused = false; a.currentMovementSpeedVariable = speed; })));
+            ReaderManager.CurrentReader.SetSWFControlStyle(ControlStyle.Tilt);
+            Frames(1);
+            Engine.QueueGyro(Vector3.zero, new Vector3(0.3f, 0f, -0.7f));
+            Engine.QueueMouse(new Vector2(256f, 300f), 0, true);
+            Frames(1);
+            bool bankedUpRight = animation["bankUpRightAnimation"].enabled && speed.Value > 0f;
+            Frames(30);
+            var tilted = new object[] { animation["idleAnimation"].enabled, (plane.transform.position - Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0.75f, 10f))).magnitude < 0.1f };
+            ReaderManager.CurrentReader.SetSWFControlStyle(ControlStyle.Touch);
+            Frames(1);
+
+            Assert.True(bankedUpRight);
+            Assert.Equal(new object[] { true, true }, tilted);
+            Assert.True(animation["bankLeftAnimation"].enabled);
+        }
+
+        [Fact]
         public void GyroInfoFollowsTheDeviceEveryFrame()
         {
             FsmVector3 rate = new FsmVector3(), gravity = new FsmVector3();
@@ -303,6 +327,27 @@ namespace PRIVARA.Tests
 
             Assert.Equal(new[] { "1200", "1500" }, texts);
             Assert.Equal("Flying", machine.Fsm.ActiveStateName);
+        }
+
+        [Fact]
+        public void PigsScoreDialogShowsThePigsCaughtAndItsTutorialButtonIsReported()
+        {
+            Program.CreateUIRoot();
+            var prefab = Prefab("PigsScore");
+            Label(prefab, "Pigs", "PigsCount");
+            Label(prefab, "GoldPigs", "GoldPigsCount");
+            Label(prefab, "Total", "TotalScore");
+            Button(prefab, "Tutorial", new Vector3(0f, -150f), "Tutorial");
+            var show = Action<ShowGigglePigsScoreDialogAction>(a => { a.uiObjectPrefab = prefab; a.pigsCount = 4; a.goldPigsCount = 1; a.totalScore = 600; a.highScore = 900; a.isNewHighScore = false; a.onTutorial = Event("TUTORIAL"); a.tutorialName = "TickleTutorial"; });
+            var machine = Machine(State("Scores", "TUTORIAL", "Tutorial", show), new FsmState("Tutorial"));
+
+            Frames(15);
+            var texts = Texts(show.UIObject);
+            Tap(show.UIObject.transform.Find("Tutorial").gameObject);
+
+            Assert.Equal(new[] { "4", "1", "600" }, texts);
+            Assert.Equal("Tutorial", machine.Fsm.ActiveStateName);
+            Assert.Contains("{\"Name\":\"TickleTutorial\",\"ReaderId\":\"" + ReaderManager.CurrentReader.ReaderId + "\"}", EventData("TutorialStarted"));
         }
 
         [Fact]
@@ -394,7 +439,7 @@ namespace PRIVARA.Tests
             Frames(1);
             PRIVARAMiniGameBI.EnsureAllSessionsStopped();
 
-            string data = SessionData();
+            string data = EventData("MiniGameSession");
             Assert.Contains("\"Name\":\"SilverWingFlyer\"", data);
             Assert.Contains("\"AccessType\":\"Book\"", data);
             Assert.Contains("\"coins\":2,\"combos\":0,", data);
@@ -419,7 +464,7 @@ namespace PRIVARA.Tests
             Object.Destroy(bi.gameObject);
             Frames(1);
 
-            string data = SessionData();
+            string data = EventData("MiniGameSession");
             Assert.Contains("\"Duration\":\"0\"", data);
             Assert.Contains("\"CharacterName\":\"Pinky\",\"Tickles\":[0],\"Duration\":0,\"Score\":1}", data);
         }
@@ -441,7 +486,7 @@ namespace PRIVARA.Tests
             PRIVARAMiniGameBI.EnsureAllSessionsStopped();
             PRIVARAMiniGameBI.EnsureAllSessionsStopped();
 
-            string data = SessionData();
+            string data = EventData("MiniGameSession");
             Assert.Null(beforeSession);
             Assert.Null(PRIVARAMiniGameBI.GetInstanceByMiniGameName("SilverWingFlyer"));
             Assert.Equal(2, data.Split("\"coins\":").Length - 1);
