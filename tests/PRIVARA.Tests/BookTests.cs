@@ -1,8 +1,10 @@
 using System.Linq;
 using System.Reflection;
 using HutongGames.PlayMaker;
+using PRIVARA.Common.BI;
 using PRIVARA.Common.UnityHelpers.AssetBundling;
 using PRIVARA.iBook;
+using PRIVARA.iBook.BI;
 using PRIVARA.iBook.MiniGames.GameLoader;
 using PRIVARA.iBook.UI;
 using UnityEngine;
@@ -111,7 +113,7 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
-        public void GamePlayedOnAPageUnlocksItsThumbnailAndStartsWhenThePageLoadsAgain()
+        public void GamePlayedOnAPageUnlocksItsThumbnailAndStartsWithItsSessionWhenThePageLoadsAgain()
         {
             var sceneLoader = OpenBook();
             sceneLoader.LoadPage(2);
@@ -121,12 +123,15 @@ namespace PRIVARA.Tests
             Frames(1);
             var game = Machine("GigglePigs", new FsmState("Waiting") { Transitions = new[] { new FsmTransition("Start", "Playing") } }, new FsmState("Playing"));
             game.gameObject.AddComponent<MiniGameEntry>();
+            game.gameObject.AddComponent<GigglePigsGameBI>();
             Frames(10);
+            PRIVARAMiniGameBI.EnsureAllSessionsStopped();
 
             Assert.Equal("Playing", game.Fsm.ActiveStateName);
             Assert.Equal(MiniGameName.GigglePigs, GameLoader.Instance.LastGameDialogShown);
             Assert.True(sceneLoader.InPlaySequence);
             Assert.Equal("page03_icon_minigame", BookStaticData.Instance.Pages[2].ThumbnailName);
+            Assert.Contains("\"Name\":\"TickleGigglePigs\",\"Duration\":\"0\",\"AccessType\":\"Page03\"", Output.ToString());
         }
 
         [Fact]
