@@ -22,8 +22,8 @@ namespace PRIVARA.Tests
             return fsm;
         }
 
-        [Fact]
-        public void MovieLoadsPlaysWithItsSoundAndEndsTheState()
+        /// <summary>A screen with the PC player that works here, its machine loading the movie file first.</summary>
+        private PlayMakerFSM MovieScreen(params FsmState[] states)
         {
             Program.CreateAudioController();
             string movie = Path.Combine(Engine.DataFolder, "movie.ogv");
@@ -34,27 +34,45 @@ namespace PRIVARA.Tests
             screen.AddComponent<PCMediaPlayer>();
             screen.AddComponent<MediaPlayerController>();
             var fsm = screen.AddComponent<PlayMakerFSM>();
+            var load = new LoadMediaPlayerAction { pcMovieUrl = "file://" + movie, loadingImageUrl = string.Empty, canStretchMovie = true, mediaPlayerController = new FsmObject() };
             var play = new PlayMediaPlayerAction { loop = false, volume = 1f, mediaPlayerController = new FsmObject() };
-            fsm.Fsm.States = new[]
-            {
-                new FsmState("Load", new LoadMediaPlayerAction { pcMovieUrl = "file://" + movie, loadingImageUrl = string.Empty, canStretchMovie = true, mediaPlayerController = new FsmObject() })
-                    { Transitions = new[] { new FsmTransition(FsmEvent.FinishedName, "Play") } },
-                new FsmState("Play", play, new HandleEndMediaPlayerAction { mediaPlayerController = new FsmObject() })
-                    { Transitions = new[] { new FsmTransition(FsmEvent.FinishedName, "Done") } },
-                new FsmState("Done"),
-            };
-
+            fsm.Fsm.States = new[] { new FsmState("Load", load, play) { Transitions = new[] { new FsmTransition(FsmEvent.FinishedName, states[0].Name) } } }.Concat(states).ToArray();
             for (int i = 0; i < 100 && !AudioController.IsPlaying("movieAudio"); i++)
             {
                 Frames(1);
                 Thread.Sleep(5);
             }
 
-            Assert.Equal("Play", fsm.Fsm.ActiveStateName);
+            return fsm;
+        }
+
+        [Fact]
+        public void MovieLoadsPlaysWithItsSoundAndEndsTheState()
+        {
+            var fsm = MovieScreen(
+                new FsmState("Playing", new HandleEndMediaPlayerAction { mediaPlayerController = new FsmObject() }) { Transitions = new[] { new FsmTransition(FsmEvent.FinishedName, "Done") } },
+                new FsmState("Done"));
+
+            Assert.Equal("Playing", fsm.Fsm.ActiveStateName);
             Assert.True(AudioController.IsPlaying("movieAudio"));
             Frames((int)(MovieTexture.STAND_IN_DURATION / Engine.FrameTime) + 2);
 
             Assert.Equal("Done", fsm.Fsm.ActiveStateName);
+            Assert.False(AudioController.IsPlaying("movieAudio"));
+        }
+
+        [Fact]
+        public void MovieVolumeIsSetAndAStopSilencesIt()
+        {
+            var fsm = MovieScreen(
+                new FsmState("Quieter", new SetVolumeMediaPlayerAction { volume = 0.25f, mediaPlayerController = new FsmObject() }) { Transitions = new[] { new FsmTransition("STOP", "Stopped") } },
+                new FsmState("Stopped", new StopMediaPlayerAction { mediaPlayerController = new FsmObject() }));
+
+            Assert.True(AudioController.IsPlaying("movieAudio"));
+            Assert.Equal(0.25f, AudioController.GetAudioItem("movieAudio").Volume);
+            fsm.SendEvent("STOP");
+            Frames(1);
+
             Assert.False(AudioController.IsPlaying("movieAudio"));
         }
 

@@ -487,5 +487,34 @@ namespace PRIVARA.Tests
             Assert.True(fadeIn.Finished);
             Assert.Equal(0.8f, sprite.alpha);
         }
+
+        [Fact]
+        public void SpriteAnimationsStepTheirFramesAndAResetPlaysAgainFromTheFirst()
+        {
+            var atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            atlas.spriteList.AddRange(new[] { "Walk_1", "Walk_2", "Walk_3" }.Select(n => new UIAtlas.Sprite { name = n }));
+            var walker = new GameObject("Walker").AddComponent<UISprite>();
+            walker.atlas = atlas;
+            var animation = walker.gameObject.AddComponent<UISpriteAnimation>();
+            animation.framesPerSecond = 10;
+            animation.namePrefix = "Walk_";
+            animation.loop = false;
+            var minkus = new GameObject("Minkus").AddComponent<UISprite>();
+            var animator = minkus.gameObject.AddComponent<SpriteAnimator>();
+            animator.spriteObject = minkus;
+            animator.NoOfFrames = 24;
+            animator.FramesPerSecond = 12;
+            animator.MoveTowards = new Vector2(10f, 0f);
+            animator.MoveDuration = 1f;
+
+            Frames(31);
+            Assert.Equal("Walk_3", walker.spriteName);
+            Assert.Equal("MK_Action_01_LootReact_012", minkus.spriteName);
+            Assert.Equal(10f, minkus.transform.position.x, 3);
+
+            Machine(new FsmState("Reset", new ResetSpriteAnimationAction { uiSpriteAnimation = animation }));
+            Frames(1);
+            Assert.Equal("Walk_1", walker.spriteName);
+        }
     }
 }
