@@ -107,17 +107,17 @@ namespace UnityEngine
 
         public static bool supportsImageEffects
         {
-            get { return false; }
+            get { return true; }
         }
 
         public static bool supportsRenderTextures
         {
-            get { return false; }
+            get { return true; }
         }
 
         public static bool SupportsRenderTextureFormat(RenderTextureFormat format)
         {
-            return false;
+            return true;
         }
     }
 

@@ -22,17 +22,17 @@ namespace UnityEngine
         RGB565 = 4
     }
 
+    /// <summary>Any shader is found and counts as supported; nothing is drawn with it.</summary>
     public sealed class Shader : Object
     {
-        /// <summary>No shader can be compiled here, so none is found.</summary>
         public static Shader Find(string name)
         {
-            return null;
+            return new Shader { name = name };
         }
 
         public bool isSupported
         {
-            get { return false; }
+            get { return true; }
         }
     }
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using HutongGames.PlayMaker;
 using PRIVARA.Actions;
+using PRIVARA.Common.Effects;
 using PRIVARA.Common.EventSystem;
 using PRIVARA.Common.UnityUISystem.Core;
 using PRIVARA.iBook;
@@ -191,6 +192,29 @@ namespace PRIVARA.Tests
             Assert.Equal("Tom had a bright red kite,", string.Join(" ", Words(page, 0)).Replace("[FF0000]", string.Empty));
             Assert.True(AudioController.IsPlaying("Page01_OriginalRead_0"));
             Assert.Null(AudioController.GetAudioItem("Page01_EasyRead_0"));
+        }
+
+        [Fact]
+        public void BlurMasksFollowTheReadingVersionOnTheGroupShown()
+        {
+            new GameObject("Camera", typeof(Camera));
+            var masks = new GameObject("Masks");
+            foreach (string mask in new[] { "Page01_ER_A", "Page01_ER_B", "Page01_OR_A" })
+            {
+                masks.AddComponent<MaskedBlur>().blurMask = new Texture { name = mask };
+            }
+
+            masks.AddComponent<BlurMaskReadType>();
+            Page();
+            Frames(3);
+            var blurs = UIManager.FindCamera(masks).GetComponents<MaskedBlur>();
+            ReaderManager.CurrentReader.Settings.IsOriginalVersion = true;
+            Frames(1);
+            Assert.Equal(new[] { false, false, true }, blurs.Select(b => b.enabled));
+
+            ReaderManager.CurrentReader.Settings.IsOriginalVersion = false;
+            Frames(1);
+            Assert.Equal(new[] { true, false, false }, blurs.Select(b => b.enabled));
         }
 
         [Fact]
