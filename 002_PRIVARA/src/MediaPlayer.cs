@@ -19,8 +19,7 @@ public abstract class MediaPlayer : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Shared by all subclasses and never decremented, so the count also includes players destroyed
-    /// earlier.
+    /// Shared by all subclasses: the enabled players that are not destroyed.
     /// </summary>
     private static int _currentMediaPlayers = 0;
 
@@ -87,8 +86,13 @@ public abstract class MediaPlayer : MonoBehaviour
         _maxScreenHeight = transform.renderer.bounds.size.y;
     }
 
-    private void OnDestroy()
+    protected virtual void OnDestroy()
     {
+        if (IsEnabled)
+        {
+            _currentMediaPlayers--;
+        }
+
         DestroyUnityObject(ref _loadingTexture);
 
         // Accessing renderer.material creates a per-object copy, which must be destroyed by hand.

@@ -34,8 +34,9 @@ public class PCMediaPlayer : MediaPlayer
 		}
 	}
 
-	private void OnDestroy()
+	protected override void OnDestroy()
 	{
+		base.OnDestroy();
 		this.DestroyUnityObject(ref _movieTexture);
 		DestroyWWWObject(ref _movieTextureWWW);
 	}
@@ -103,7 +104,7 @@ public class PCMediaPlayer : MediaPlayer
 		audioItem.Volume = volume;
 		if (AudioController.IsPlaying(audioItem.Name))
 		{
-			foreach (AudioObject audioObject in AudioController.GetPlayingAudioObjects())
+			foreach (AudioObject audioObject in AudioController.GetPlayingAudioObjects(audioItem.Name))
 			{
 				audioObject.volume = volume;
 			}

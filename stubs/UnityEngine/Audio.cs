@@ -102,6 +102,11 @@ namespace UnityEngine
         /// <summary>One frame of audio for every playing source on an active game object.</summary>
         internal static void Mix(float seconds)
         {
+            if (AudioListener.pause)
+            {
+                return;
+            }
+
             foreach (var source in FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.enabled && s.clip != null))
             {
                 source.Advance(seconds);
@@ -159,6 +164,8 @@ namespace UnityEngine
 
     public sealed class AudioListener : Behaviour
     {
+        /// <summary>While true, every source holds its place: time stops and isPlaying stays as it was.</summary>
+        public static bool pause { get; set; }
     }
 
     /// <summary>Holds its settings; the samples pass unfiltered.</summary>

@@ -129,6 +129,7 @@ namespace UnityEngine
             _invokes.Clear();
             _destroys.Clear();
             QuitRequested = false;
+            AudioListener.pause = false;
             Time.Reset();
             Input.Reset();
             GUI.Reset();

@@ -98,7 +98,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Objects map to their copies; lists, arrays, dictionaries and [Serializable] classes are copied; other references are shared.</summary>
+        /// <summary>Objects map to their copies; lists, arrays, dictionaries and the serialized fields of [Serializable] classes are copied; other references are shared.</summary>
         private static object CopyValue(object value, Dictionary<Object, Object> copies)
         {
             Object copied;
@@ -144,7 +144,7 @@ namespace UnityEngine
             if (type != null && type.IsClass && type != typeof(string) && type.IsDefined(typeof(SerializableAttribute), false))
             {
                 var copy = Activator.CreateInstance(type, true);
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))))
                 {
                     field.SetValue(copy, CopyValue(field.GetValue(value), copies));
                 }

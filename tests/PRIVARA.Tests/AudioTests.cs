@@ -290,6 +290,46 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void PauseAudioActionHoldsSoundsAndMusicAndResumesThem()
+        {
+            AudioController.PlayMusic(Sounds.Music.IN_GAME_MUSIC);
+            AudioObject music = AudioController.GetCurrentMusic();
+            AudioObject sound = AudioController.Play(Sounds.Fishing.STRUGGLE);
+            var fsm = new GameObject("Machine").AddComponent<PlayMakerFSM>();
+            fsm.Fsm.States = new[]
+            {
+                new FsmState("Playing") { Transitions = new[] { new FsmTransition("PAUSE", "Paused") } },
+                new FsmState("Paused", new PRIVARAPauseAudio { isPause = true }) { Transitions = new[] { new FsmTransition("RESUME", "Resumed") } },
+                new FsmState("Resumed", new PRIVARAPauseAudio { isPause = false }),
+            };
+            Frames(3);
+            fsm.SendEvent("PAUSE");
+            float musicTime = music.audioTime, soundTime = sound.audioTime;
+            Frames(5);
+            Assert.Equal(new[] { musicTime, soundTime }, new[] { music.audioTime, sound.audioTime });
+            Assert.True(sound.IsPlaying());
+
+            fsm.SendEvent("RESUME");
+            Frames(5);
+            Assert.True(music.audioTime > musicTime && sound.audioTime > soundTime);
+        }
+
+        [Fact]
+        public void LowPassCategoryPlaysSoundAfterSound()
+        {
+            AudioController.Play(Sounds.Fishing.STRUGGLE);
+            Frames(32);
+            var filter = new GameObject("Filter");
+            filter.SetActive(false);
+            filter.AddComponent<AddFilterToCategory>().category = Sounds.Category.SoundFX;
+            filter.SetActive(true);
+            AudioController.Play(Sounds.Fishing.SUCCESS);
+            Frames(1);
+
+            Assert.NotNull(AudioController.Play(Sounds.Fishing.FAIL).GetComponent<AudioLowPassFilter>());
+        }
+
+        [Fact]
         public void AudioActionsPlayCheckAndBendSounds()
         {
             var play = new PlaySFX();
@@ -309,7 +349,7 @@ namespace PRIVARA.Tests
                 new FsmState("Play", play) { Transitions = new[] { new FsmTransition(FsmEvent.FinishedName, "Check") } },
                 new FsmState("Check", check) { Transitions = new[] { new FsmTransition("PLAYING", "Pitch"), new FsmTransition("SILENT", "Minkus") } },
                 new FsmState("Pitch", pitch) { Transitions = new[] { new FsmTransition("AGAIN", "Check") } },
-                new FsmState("Minkus", minkus, new PRIVARAPauseAudio()),
+                new FsmState("Minkus", minkus),
             };
 
             Frames(8);

@@ -65,15 +65,34 @@ namespace PRIVARA.Tests
         public void MovieVolumeIsSetAndAStopSilencesIt()
         {
             var fsm = MovieScreen(
+                new FsmState("Playing") { Transitions = new[] { new FsmTransition("QUIET", "Quieter") } },
                 new FsmState("Quieter", new SetVolumeMediaPlayerAction { volume = 0.25f, mediaPlayerController = new FsmObject() }) { Transitions = new[] { new FsmTransition("STOP", "Stopped") } },
                 new FsmState("Stopped", new StopMediaPlayerAction { mediaPlayerController = new FsmObject() }));
+            AudioController.PlayMusic("InGameMusic");
+            fsm.SendEvent("QUIET");
 
-            Assert.True(AudioController.IsPlaying("movieAudio"));
+            Assert.Equal(0.25f, AudioController.GetPlayingAudioObjects("movieAudio").Single().volume);
             Assert.Equal(0.25f, AudioController.GetAudioItem("movieAudio").Volume);
+            Assert.Equal(1f, AudioController.GetCurrentMusic().volume);
             fsm.SendEvent("STOP");
             Frames(1);
 
             Assert.False(AudioController.IsPlaying("movieAudio"));
+        }
+
+        [Fact]
+        public void MovieScreensDestroyedLeaveRoomForNewOnes()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                var screen = new GameObject("Screen");
+                screen.AddComponent<MeshRenderer>();
+                screen.AddComponent<PCMediaPlayer>();
+                Object.Destroy(screen);
+                Frames(1);
+            }
+
+            Assert.DoesNotContain("media players in the scene", Output.ToString());
         }
 
         [Fact]

@@ -3,9 +3,6 @@ using HutongGames.PlayMaker;
 
 namespace HutongGames.PlayMaker.Actions
 {
-	/// <summary>
-	/// The action finishes straight away without reading isPause, so it has no effect on audio.
-	/// </summary>
 	[ActionCategory(ActionCategory.Audio)]
 	[Tooltip("Pauses or resumes the PRIVARA Aduio")]
 	public class PRIVARAPauseAudio : FsmStateAction
@@ -17,6 +14,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter()
 		{
+			AudioListener.pause = isPause.Value;
 			Finish();
 		}
 	}
