@@ -10,5 +10,7 @@ public class LogOutDialogView : CommonDialogView<LogOutDialogViewModel>
         // The username is refilled from the current reader's e-mail on each enable.
         base.Awake();
         ViewModel.UsernameText = ReaderManager.CurrentReader.ReaderEmail;
+        ViewModel.IsConfirmAvailable = true;
+        ViewModel.IsCloseAvailable = true;
     }
 }

@@ -308,6 +308,23 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void SliderAndTimerShowWithTheActionsOwnDefaults()
+        {
+            var prefab = Prefab("Slider");
+            Label(prefab, "Value", "Value");
+            var slider = Action<ShowUISliderAction>(a => a.uiObjectPrefab = prefab);
+            var timer = Action<ShowUITimerAction>(a => { a.uiObjectPrefab = Prefab("Timer"); a.onExpiredEvent = new FsmEvent("EXPIRED"); });
+            Machine(new FsmState("Sliding", slider));
+            var machine = Machine(State("Counting", "EXPIRED", "Expired", timer), new FsmState("Expired"));
+
+            Frames(15);
+
+            Assert.True(Shown(slider.UIObject));
+            Assert.Equal("5", slider.UIObject.GetComponentInChildren<UILabel>().text);
+            Assert.Equal("Expired", machine.Fsm.ActiveStateName);
+        }
+
+        [Fact]
         public void TooltipOverTargetShowsItsMessage()
         {
             SceneCamera();

@@ -132,18 +132,35 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
-        public void LogOutDialogShowsTheEmailLoggedInWith()
+        public void LogOutDialogShowsTheEmailLoggedInWithClosesAndLogsTheAccountOff()
         {
             CreateAccount();
             LogIn();
-            var prefab = Prefab("LogOut");
+            var prefab = Prefab("LogOut", "Confirm", "Close");
             UITests.Label(prefab, "Username", "UsernameText");
-            var show = UITests.Action<PRIVARA.UISystem.ShowLogOutDialogAction>(a => a.uiObjectPrefab = prefab);
-            UITests.Machine(new FsmState("Asking", show));
+            var show = UITests.Action<PRIVARA.UISystem.ShowLogOutDialogAction>(a => { a.uiObjectPrefab = prefab; a.onConfirm = new FsmEvent("CONFIRMED"); a.onClose = new FsmEvent("CLOSED"); });
+            var asking = new FsmState("Asking", show) { Transitions = new[] { new FsmTransition("CONFIRMED", "LoggingOff"), new FsmTransition("CLOSED", "Closed") } };
+            var machine = UITests.Machine(asking, new FsmState("LoggingOff", new LogoffUserAction()), UITests.State("Closed", "ASK", "Asking"));
 
             Frames(15);
+            string username = show.UIObject.transform.Find("Username").GetComponent<UILabel>().text;
+            Click(show.UIView, "Close");
+            string afterClose = machine.Fsm.ActiveStateName;
+            bool closed = show.UIObject == null;
+            machine.SendEvent("ASK");
+            Frames(15);
+            Click(show.UIView, "Confirm");
+            FramesUntil(() => !ReaderManager.CurrentConnection.IsLinked);
+            System.Net.HttpStatusCode? refused = null;
+            var session = new AuthResponseModel { SessionId = ReaderManager.CurrentConnection.AuthSession.AuthResponse.SessionId };
+            ReaderManager.CurrentConnection.AuthDataService.RetrieveUserData(session).Fail(x => refused = x.StatusCode);
+            FramesUntil(() => refused != null);
 
-            Assert.Equal(_email, show.UIObject.transform.Find("Username").GetComponent<UILabel>().text);
+            Assert.Equal(_email, username);
+            Assert.Equal("Closed", afterClose);
+            Assert.True(closed);
+            Assert.Equal("LoggingOff", machine.Fsm.ActiveStateName);
+            Assert.Equal(System.Net.HttpStatusCode.Unauthorized, refused);
         }
 
         /// <summary>Types the reader name, password and email into the screen's three fields.</summary>
@@ -192,6 +209,18 @@ namespace PRIVARA.Tests
             }
         }
 
+        /// <summary>The collections view shown after it starts hidden, as the menu opens it.</summary>
+        private static CollectionsView ShowCollections(UISystemObject prefab)
+        {
+            var view = new GameObject("Collections").AddComponent<CollectionsView>();
+            view.UIObjectPrefab = prefab;
+            view.UIState = ObjectState.Hidden;
+            Frames(2);
+            view.Show();
+            Frames(15);
+            return view;
+        }
+
         [Fact]
         public void CollectionsViewShowsTheLootAndItsCreditsAndFollowsTheSync()
         {
@@ -202,12 +231,7 @@ namespace PRIVARA.Tests
             reader.LootCollections.CollectLoot("hat", new LootItemData(LootType.Hat) { TypeOfCollection = CollectionType.LostAndFound });
             var prefab = Prefab("Collections");
             UITests.Label(prefab, "Feathers", "FeatherCount");
-            var view = new GameObject("Collections").AddComponent<CollectionsView>();
-            view.UIObjectPrefab = prefab;
-            view.UIState = ObjectState.Hidden;
-            Frames(2);
-            view.Show();
-            Frames(15);
+            var view = ShowCollections(prefab);
             bool syncedBefore = view.ViewModel.CompletionCollection.GetItem(0).IsSynched;
 
             Await(reader.SyncCollections);
@@ -218,6 +242,31 @@ namespace PRIVARA.Tests
             Assert.False(syncedBefore);
             Assert.True(view.ViewModel.CompletionCollection.GetItem(0).IsSynched);
             Assert.False(view.ViewModel.CompletionCollection.GetItem(1).IsSynched);
+        }
+
+        [Fact]
+        public void SynchOnACompletedCollectionStoresItOnTheAccountOnlyWhenLoggedIn()
+        {
+            CreateAccount();
+            Reader reader = ReaderManager.CurrentReader;
+            Collect(reader, CollectionType.Magic);
+            var prefab = Prefab("Collections");
+            var rows = UITests.Child(prefab.gameObject, "Rows", Vector3.zero, typeof(NguiItemsSourceBinding)).GetComponent<NguiItemsSourceBinding>();
+            rows.Path = "CompletionCollection";
+            rows.itemTemplate = UITests.Button(rows, "Row", Vector3.zero, "Synch");
+            var view = ShowCollections(prefab);
+
+            UITests.Tap(view.UIObject.transform.Find("Rows").GetChild(1).gameObject);
+            bool syncedLoggedOff = view.ViewModel.CompletionCollection.GetItem(0).IsSynched;
+            LogIn();
+            UITests.Tap(view.UIObject.transform.Find("Rows").GetChild(1).gameObject);
+            FramesUntil(() => view.ViewModel.CompletionCollection.GetItem(0).IsSynched);
+            var again = new Reader { ReaderName = reader.ReaderName };
+            Await((done, failed) => again.LoadCollections(done, failed));
+
+            Assert.False(syncedLoggedOff);
+            Assert.Contains("Not logged on! Log on before syncing accounts.", Output.ToString());
+            Assert.Equal(new[] { CollectionType.Magic }, again.LootCollections.LootedItems.Where(c => c.data.IsSynced).Select(c => c.type));
         }
 
         [Fact]

@@ -116,6 +116,8 @@ namespace PRIVARA.UISystem {
 		public FsmInt value;
 
 		public override void Reset() {
+			base.Reset();
+
 			max = 10;
 			min = 0;
 			// With the defaults, (10 - 0) / 2 = 5, the midpoint of the range.
@@ -194,6 +196,8 @@ namespace PRIVARA.UISystem {
 		public FsmEvent onExpiredEvent;
 		
 		public override void Reset() {
+			base.Reset();
+
 			duration = 0.0f;
 			playAutomatically = true;
 			// "G" is passed through as the timer's text format string.

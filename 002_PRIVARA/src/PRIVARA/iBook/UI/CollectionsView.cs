@@ -1,5 +1,6 @@
 using PRIVARA.Common.EventSystem;
 using PRIVARA.Common.EventSystem.Events;
+using PRIVARA.Common.UnityLogger;
 using PRIVARA.Common.UnityUISystem.Core;
 using System.Collections.Generic;
 using UnityEngine;
@@ -200,7 +201,8 @@ namespace PRIVARA.iBook.UI
             {
                 CompletionProgress = completionProgress.ToString(),
                 IsComplete = isComplete,
-                IsSynched = isSynched
+                IsSynched = isSynched,
+                onSynch = () => ReaderManager.CurrentReader.SyncCollections(null, response => PRIVARADebug.Log(LogLevel.Warning, response.Message))
             };
             ViewModel.CompletionCollection.Add(viewModel);
         }
