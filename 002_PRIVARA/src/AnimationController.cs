@@ -81,9 +81,9 @@ public class AnimationController : MonoBehaviour {
     }
 
     private IEnumerator StopAnimationTimer(string animationName, float timerInSeconds, bool successStateAfterTimer) {
-        // The success flag is passed in but the coroutine never applies it.
         yield return new WaitForSeconds(timerInSeconds);
 
+        AnimateSuccessState(successStateAfterTimer);
         StopAnimation(animationName);
     }
 

@@ -99,7 +99,7 @@ public class DebugStats : MonoBehaviour
     private float _intervalTimeLeft;
 
     /// <summary>
-    /// The game time summed since the last FPS sample, scaled by Time.timeScale.
+    /// The real time summed since the last FPS sample.
     /// </summary>
     private float _accum;
 
@@ -416,10 +416,8 @@ public class DebugStats : MonoBehaviour
     /// </summary>
     private void CalculateAndStoreFPS(bool updateStatistics)
     {
-        // Multiplying by timeScale reports game-time FPS. At timeScale 0.5 and a real 60 FPS, the
-        // display shows 120. At timeScale 0, _accum stays 0 and the division yields infinity or
-        // NaN.
-        _accum += Time.timeScale * Time.deltaTime;
+        // Real frame time, so the time scale and a pause leave the FPS as it is.
+        _accum += Time.unscaledDeltaTime;
         ++_frames;
 
         if (updateStatistics)

@@ -31,8 +31,7 @@ public class MiniGameEscapeAction : FsmStateAction
 		_miniGameObject = Owner.transform.EnsureComponentAttached<MiniGameObject>();
 		_miniGameObject.onThreatListChanged += OnThreatListChanged;
 
-		// The target is placed once on entry; OnThreatListChanged does nothing, so threats that
-		// appear later do not move it.
+		// The target is placed on entry and again by OnThreatListChanged when a threat appears.
 		escapeTargetObject.Value.transform.position = GetEscapePos(escapeDistance.Value);
 
 		// Dividing by the escape distance gives a roughly unit direction, and the y rotation is
@@ -166,5 +165,6 @@ public class MiniGameEscapeAction : FsmStateAction
 
 	private void OnThreatListChanged()
 	{
+		escapeTargetObject.Value.transform.position = GetEscapePos(escapeDistance.Value);
 	}
 }

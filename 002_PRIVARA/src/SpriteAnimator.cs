@@ -67,10 +67,9 @@ public class SpriteAnimator : MonoBehaviour
         {
             if (isLoop)
             {
-                // When looping, the last frame is never drawn; time resets and frame 1 comes next
+                // When looping, the last frame is drawn and time resets, so frame 1 comes next
                 // update.
                 _progressedAnimationTime = 0;
-                return;
             }
             else
             {

@@ -553,6 +553,11 @@ namespace UnityEngine
             get { return Engine.FrameTime * timeScale; }
         }
 
+        public static float unscaledDeltaTime
+        {
+            get { return Engine.FrameTime; }
+        }
+
         public static float realtimeSinceStartup { get; private set; }
 
         public static float timeSinceLevelLoad

@@ -79,6 +79,17 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void AnimationControllerSetsTheSuccessStateWhenItsTimerEnds()
+        {
+            var animator = new GameObject("Pig").AddComponent<Animator>();
+            animator.gameObject.AddComponent<AnimationController>().PlayOneShotAnimation("Actions/Hug", true);
+            Frames(10);
+
+            Assert.False(animator.GetBool("Actions/Hug"));
+            Assert.True(animator.GetBool("Success"));
+        }
+
+        [Fact]
         public void AnimatorActionsDriveTheOwnersAnimator()
         {
             var owner = new GameObject("Pig");
@@ -108,17 +119,18 @@ namespace PRIVARA.Tests
         {
             var bird = new GameObject("Bird");
             var playing = new FsmBool();
-            var machine = Machine(bird,
+            Machine(bird,
                 new FsmState("Play",
                     new PlayRandomAnimationAction { animations = new[] { new AnimationClip { name = "Flap", length = 0.5f } }, playAutomatically = true },
-                    new IsAnyAnimationPlaying { gameObject = new FsmOwnerDefault(), storeValue = playing }),
-                new FsmState("Check", new IsAnyAnimationPlaying { gameObject = new FsmOwnerDefault(), storeValue = playing }));
+                    new IsAnyAnimationPlaying { gameObject = new FsmOwnerDefault(), storeValue = playing, everyFrame = true }));
             var flock = new GameObject("Flock");
             var animators = new[] { new GameObject("Pig1"), new GameObject("Pig2") }.Select(p => p.AddComponent<Animator>()).ToArray();
             animators[0].transform.parent = flock.transform;
             animators[1].transform.parent = flock.transform;
             flock.AddComponent<AnimationRandomizator>();
             var values = new HashSet<int>();
+            Frames(1);
+            Assert.True(playing.Value);
 
             for (int frame = 0; frame < 16; frame++)
             {
@@ -127,8 +139,6 @@ namespace PRIVARA.Tests
             }
 
             Assert.Equal("Flap", bird.animation.clip.name);
-            Assert.True(playing.Value);
-            machine.SendEvent("Check");
             Assert.False(playing.Value);
             Assert.True(values.Count > 2 && values.All(v => v >= 0 && v < 100));
         }
@@ -400,6 +410,12 @@ namespace PRIVARA.Tests
             Assert.False(shadow.gameObject.activeSelf);
 
             CustomisationsProxy.DetachClothing(hat.gameObject, minkus.gameObject);
+            Assert.Equal(new[] { "Hands_Bare" }, minkus.GetComponentsInChildren<SkinnedMeshRenderer>().Select(r => r.sharedMesh.name));
+
+            dressUp.Merge();
+            dressUp.Unmerge();
+            Frames(1);
+            Assert.True(minkus.gameObject.activeSelf);
             Assert.Equal(new[] { "Hands_Bare" }, minkus.GetComponentsInChildren<SkinnedMeshRenderer>().Select(r => r.sharedMesh.name));
         }
 

@@ -33,5 +33,20 @@ namespace PRIVARA.Tests
             Assert.True(second == null);
             Assert.Contains("Test.After - still logging", Output.ToString());
         }
+
+        [Fact]
+        public void EntryWithoutANameGetsAStackTraceOnlyFromTheSettingsLevel()
+        {
+            new GameObject("Bootstrap").AddComponent<PRIVARADebug>();
+
+            PRIVARADebug.Log(LogLevel.Warning, "page is missing");
+            PRIVARADebug.Log(LogLevel.Exception, "page failed");
+            Frames(5);
+
+            string output = Output.ToString();
+            int traced = output.IndexOf("page failed");
+            Assert.DoesNotContain("   at ", output.Substring(0, traced));
+            Assert.Contains("   at ", output.Substring(traced));
+        }
     }
 }

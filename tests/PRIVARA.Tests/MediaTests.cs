@@ -168,6 +168,9 @@ namespace PRIVARA.Tests
             Engine.QueueClick("Show");
             Frames(16);
             Assert.Contains(Engine.Drawn, d => d.StartsWith("Label:   Used: ") && d.EndsWith(" MB"));
+            Time.timeScale = 0.5f;
+            Frames(31);
+            Assert.Contains("Label: FPS: 30.00", Engine.Drawn);
 
             Engine.QueueKey(KeyCode.BackQuote, true);
             Frames(1);

@@ -387,6 +387,12 @@ namespace PRIVARA.Tests
             Assert.InRange(target.transform.position.x, -5f, -4.3f);
             Assert.InRange(turn.Value, -120f, -60f);
             Assert.Empty(miniGameObject.Threats);
+
+            var fox = new GameObject("Fox") { tag = "Wolf" };
+            fox.AddComponent<BoxCollider>();
+            fox.transform.position = new Vector3(0f, 0f, 2f);
+            Frames(1);
+            Assert.InRange(target.transform.position.z, -5f, -4.3f);
         }
 
         [Fact]

@@ -515,6 +515,17 @@ namespace PRIVARA.Tests
             Machine(new FsmState("Reset", new ResetSpriteAnimationAction { uiSpriteAnimation = animation }));
             Frames(1);
             Assert.Equal("Walk_1", walker.spriteName);
+
+            var looped = new GameObject("Looped").AddComponent<UISprite>();
+            var loop = looped.gameObject.AddComponent<SpriteAnimator>();
+            loop.spriteObject = looped;
+            loop.NoOfFrames = 3;
+            loop.FramesPerSecond = 20;
+            loop.isLoop = true;
+            Frames(6);
+            Assert.Equal("MK_Action_01_LootReact_003", looped.spriteName);
+            Frames(1);
+            Assert.Equal("MK_Action_01_LootReact_001", looped.spriteName);
         }
     }
 }

@@ -207,11 +207,18 @@ namespace PRIVARA.Character
 		/// </summary>
 		public void Unmerge()
 		{
-			// The merged object is only deactivated, not destroyed; when it is this GameObject,
-			// this hides the whole character.
+			// A separate merged object is only deactivated, not destroyed; when it is this
+			// GameObject, only its merged renderer is removed.
 			if (HasMergedMesh)
 			{
-				_merged.SetActive(false);
+				if (_merged != gameObject)
+				{
+					_merged.SetActive(false);
+				}
+				else
+				{
+					Destroy(GetComponent<SkinnedMeshRenderer>());
+				}
 				_merged = null;
 			}
 			if (_dependantRenderers != null)

@@ -39,8 +39,6 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnUpdate()
 		{
-			// Every path through the check calls Finish, so with everyFrame set the action still
-			// stops after the first frame that has a target.
 			DoIsAnimationPlaying(gameObject.OwnerOption == OwnerDefaultOption.UseOwner ? Owner : gameObject.GameObject.Value);
 		}
 
@@ -60,12 +58,10 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				PRIVARADebug.Log("IsAnyAnimationPlaying.DoIsAnimationPlaying", LogLevel.Debug, "Missing Animation component on GameObject: {0}", go.name);
 				storeValue.Value = false;
-				Finish();
 				return;
 			}
 
 			storeValue.Value = go.animation.isPlaying;
-			Finish();
 		}
 	}
 }

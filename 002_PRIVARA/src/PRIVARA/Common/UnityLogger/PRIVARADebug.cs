@@ -201,9 +201,7 @@ namespace PRIVARA.Common.UnityLogger
             var stackFrame = stackTrace.GetFrame(1);
             string classMethodName = stackFrame.GetMethod().DeclaringType + "." + stackFrame.GetMethod().Name;
 
-            // The full trace is always attached here, regardless of the stack trace level
-            // settings.
-            LogStackTrace(classMethodName, level, message, stackTrace.ToString(), false);
+            LogStackTrace(classMethodName, level, message, string.Empty, true);
         }
 
         public static void Log(string message)
@@ -212,7 +210,7 @@ namespace PRIVARA.Common.UnityLogger
             var stackFrame = stackTrace.GetFrame(1);
             string classMethodName = stackFrame.GetMethod().DeclaringType + "." + stackFrame.GetMethod().Name;
 
-            LogStackTrace(classMethodName, LogLevel.Debug, message, stackTrace.ToString(), false);
+            LogStackTrace(classMethodName, LogLevel.Debug, message, string.Empty, true);
         }
 
         public static void LogException(string classMethodName, string message, string stackTrace)
