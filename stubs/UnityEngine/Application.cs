@@ -350,16 +350,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The file the path names, its case ignored as the engine ignores it.</summary>
         private static string FindFile(string path)
         {
             string full = Path.Combine(Folder, path);
-            string directory = Path.GetDirectoryName(full);
-            if (!Directory.Exists(directory))
-            {
-                return null;
-            }
-
-            return Directory.GetFiles(directory, Path.GetFileName(full) + ".*").OrderBy(f => f).FirstOrDefault();
+            return Directory.GetFiles(Folder, "*", SearchOption.AllDirectories).OrderBy(f => f)
+                .FirstOrDefault(f => string.Equals(Path.ChangeExtension(f, null), full, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>An asset field is written as the Resources path of the asset it refers to.</summary>

@@ -109,9 +109,16 @@ namespace PRIVARA.Tests
             Assert.True(assetManager != null);
         }
 
-        [Fact]
-        public void PlaceHolderIsReplacedByTheAssetFromItsBundle()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void PlaceHolderIsReplacedByTheAssetFromItsBundleOrWithTheShippedSettingsFromResources(bool remote)
         {
+            if (!remote)
+            {
+                WriteSettings();
+            }
+
             CreateAssetManager();
             var shelf = new GameObject("Shelf");
             var holder = new GameObject("Minkus");

@@ -576,9 +576,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
             {
                 //Get relative path from resources folder. Used for resources folder loading is we want to be flexible in supporting bundles
                 var resourceFolderPath = assetName.Remove(assetName.ToLower().IndexOf("/resources/", StringComparison.Ordinal) + "/resources/".Length);
-                // The prefix is replaced inside the lowercased path, so it only matches when the
-                // prefix itself was already lowercase. The result here is "props/chair.prefab".
-                var resourcePath = assetName.ToLower().Replace(resourceFolderPath, string.Empty);
+                var resourcePath = assetName.Replace(resourceFolderPath, string.Empty).ToLower();
                 // Strips the extension, as Resources.Load expects: "props/chair.prefab" becomes
                 // "props/chair".
                 resourcePath = resourcePath.Replace(Path.GetFileName(resourcePath), Path.GetFileNameWithoutExtension(resourcePath));
