@@ -179,8 +179,9 @@ public class AutoDownloader : MonoBehaviour {
   void DownloadSceneFail() {
     _inDownload = false;
 	  PRIVARADebug.Log("AutoDownloader.DownloadSceneFail", LogLevel.Debug, string.Format("Download Scene FAILED {0}.", _currentDownloadName));
-	  // A failure retries the same index at once with no delay or limit, so a bundle that always
-	  // fails loops for good.
+	  // A failure retries the same index at once with no delay or limit, downloading it again, so a
+	  // download that failed while the CDN was down goes on once it is back, and a bundle that
+	  // always fails loops for good.
 	  DownloadNext();
   }
 

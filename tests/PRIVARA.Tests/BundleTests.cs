@@ -94,6 +94,24 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void AutoDownloaderDownloadsABundleThatFailedWhileTheCdnWasDownOnceItIsBack()
+        {
+            _server.Dispose();
+            var bootstrap = new GameObject("Bootstrap");
+            bootstrap.AddComponent<AssetManager>();
+            bootstrap.AddComponent<AutoDownloader>();
+            FramesUntil(() => Output.ToString().Contains("Error downloading bundle"));
+            using (var back = new StandInServer(_server.Port, _cdn))
+            {
+                back.Start();
+                FramesUntil(() => PlayerPrefs.GetInt("_currentAssetIndex") == 2);
+            }
+
+            Assert.Equal(2, PlayerPrefs.GetInt("_currentAssetIndex"));
+            Assert.Contains("StandaloneWindows/characters.unity3d", _cdn.Served);
+        }
+
+        [Fact]
         public void RoomSceneIsLoadedFromItsBundleInPlaceOfTheLevelAndItsObjects()
         {
             var assetManager = CreateAssetManager();

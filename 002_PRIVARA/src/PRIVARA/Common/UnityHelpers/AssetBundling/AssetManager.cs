@@ -271,10 +271,10 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
             else
             {
                 //Wait until bundle is loaded by another corouting
-                while (_loadedBundles[bundleName] == null)
+                while (_loadedBundles.ContainsKey(bundleName) && _loadedBundles[bundleName] == null)
                 {
-                    // Polls once per frame. If the first download failed, the entry stays null and
-                    // this loop never ends.
+                    // Polls once per frame. If the first download fails, its entry is removed and
+                    // this one downloads the bundle itself.
                     yield return null;
                 }
             }
@@ -294,11 +294,12 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                 if (!string.IsNullOrEmpty(www.error))
                 {
                     PRIVARADebug.Log("AssetManager.DownloadAssetBundleOnly", LogLevel.Warning, string.Format("Error downloading bundle from {0}. Error: {1}", asseBundletURL, www.error));
+                    // The entry is removed, so a later download of this bundle starts afresh.
+                    _loadedBundles.Remove(bundleName);
                     // The fail callback is called without a null check, so callers must supply it,
                     // as they must onDownloadSuccess.
                     onDownloadFail();
 
-                    // The null placeholder stays in the dictionary after a failure.
                     yield break;
                 }
 
@@ -384,10 +385,10 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                 else
                 {
                     //Wait until bundle is loaded by another corouting
-                    while (AssetManager._loadedBundles[bundleName] == null)
+                    while (AssetManager._loadedBundles.ContainsKey(bundleName) && AssetManager._loadedBundles[bundleName] == null)
                     {
-                        // Waits each frame for another coroutine's download. It never ends if that
-                        // download failed.
+                        // Waits each frame for another coroutine's download. If that download
+                        // fails, its entry is removed and this one downloads the bundle itself.
                         yield return null;
                     }
                 }
@@ -396,13 +397,12 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                 if (!ManifestHelper.AssetManifest.ContainsAsset(assetName))
                 {
                     PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Warning, string.Format("Failed to find bundle {0} in the manifest", assetName));
-                    // Leaves a null entry in _loadedBundles for the looked-up name, so later loads
-                    // of it wait forever.
+                    AssetManager._loadedBundles.Remove(bundleName);
                     yield break;
                 }
 
                 //Check if the file is already loaded
-                if (AssetManager._loadedBundles[ManifestHelper.AssetManifest.BundleNameForAsset(assetName)] == null)
+                if (AssetManager._loadedBundles.GetValueOrDefault(ManifestHelper.AssetManifest.BundleNameForAsset(assetName)) == null)
                 {
                     //Get file version
                     var version = ManifestHelper.AssetManifest[assetName];
@@ -423,8 +423,9 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                         if (!string.IsNullOrEmpty(www.error))
                         {
                             PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Warning, string.Format("Error downloading bundle from {0}. Error: {1}", assetBundleURL, www.error));
-                            // On error the null entry stays, so any other coroutine waiting on
-                            // this bundle keeps waiting.
+                            // The entry is removed, so a later load of this bundle downloads it
+                            // again.
+                            AssetManager._loadedBundles.Remove(bundleName);
                             yield break;
                         }
 
@@ -492,6 +493,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                     if (!string.IsNullOrEmpty(www.error))
                     {
                         PRIVARADebug.Log("AssetManager.StreamAssetBundle", LogLevel.Warning, string.Format("Error downloading assetbundle {0} from {1}. Error: {2}", bundleName, assetBundleURL, www.error));
+                        AssetManager._loadedBundles.Remove(bundleName);
                         yield break;
                     }
 
