@@ -108,6 +108,7 @@ public class AutoDownloader : MonoBehaviour {
     if (_currentAssetIndex >= _assetBundleNameList.Count) {
 			_currentDownloadName = string.Empty;
       _shouldDownloadScene = true;
+      DownloadNext();
       return;
     }
 

@@ -207,8 +207,7 @@ public class BookStaticData
     /// </summary>
     private List<PageData> ScenesInInititalBuild
     {
-        // Returns every page. The limit in SCENE_COUNT_TO_BUILD takes no part here.
-        get { return _initalScenesToPackage ?? (_initalScenesToPackage = GetAllScenePaths()); }
+        get { return _initalScenesToPackage ?? (_initalScenesToPackage = GetEnabledScenePaths()); }
     }
 
     public List<PageData> Pages

@@ -23,7 +23,7 @@ namespace PRIVARA.Tests
             typeof(BookStaticData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
-        private static SceneLoader OpenBook()
+        internal static SceneLoader OpenBook()
         {
             Program.CreateAudioController();
             var sceneLoader = Program.CreateBook(Program.CreateUIRoot());
@@ -89,10 +89,10 @@ namespace PRIVARA.Tests
             Assert.Same(pages[2], sceneLoader.GetNextPage(PageData.PageTypeFlag.HasMinigame));
             Assert.Same(pages[3], sceneLoader.GetNextPage(PageData.PageTypeFlag.ChapterPage));
             Assert.False(sceneLoader.IsPreviousPageAvailable());
-            sceneLoader.LoadPage(4);
+            sceneLoader.LoadPage(8);
             Assert.False(sceneLoader.IsNextPageAvailable(PageData.PageTypeFlag.None));
             Assert.Same(pages[2], sceneLoader.GetPreviousPage(PageData.PageTypeFlag.HasMinigame));
-            Assert.Same(pages[3], sceneLoader.GetPreviousPage());
+            Assert.Same(pages[7], sceneLoader.GetPreviousPage());
         }
 
         [Fact]
@@ -111,7 +111,7 @@ namespace PRIVARA.Tests
             pages.VisiblePage.SelectItem(0);
             Frames(3);
 
-            Assert.Equal(new[] { "1 page02_icon 1", "1 page03_icon 2", "2 page05_icon 4" }, listed);
+            Assert.Equal(new[] { "1 page02_icon 1", "1 page03_icon 2", "2 page05_icon 4", "3 account_unlinked 6", "3 account_unlinked 7", "3 account_unlinked 8" }, listed);
             Assert.Equal("2", contents.ChapterName);
             Assert.Equal("Page05", Application.loadedLevelName);
             Assert.False(finishedBeforeChoice);
@@ -147,13 +147,13 @@ namespace PRIVARA.Tests
             var page05 = book.GetPage("Page05");
 
             Assert.Equal(4, book.GetPageIndex(page05));
-            Assert.Equal(-1, book.GetPageIndex("Page06"));
-            Assert.Equal("InvalidSceneIndex", book.GetPageName(5));
+            Assert.Equal(-1, book.GetPageIndex("Page10"));
+            Assert.Equal("InvalidSceneIndex", book.GetPageName(9));
             Assert.Equal(0, book.GetFirstNavigatablePageIndex());
             Assert.Equal(1, book.GetChapterIndex(page05));
             Assert.Equal("chapter02", book.GetChapter(page05).ThumbnailName);
             Assert.Equal("page05_icon", page05.ThumbnailName);
-            Assert.Equal(new[] { "Bootstrap", "Page01", "Page02", "Page03", "Page04", "Page05", "GigglePigs", "SilverWingFlyer" }, book.SceneNamesInInitialBuild);
+            Assert.Equal(new[] { "Bootstrap", "Page01", "Page02", "Page03", "Page04", "Page05", "Page06", "Page07", "Page08", "GigglePigs", "SilverWingFlyer" }, book.SceneNamesInInitialBuild);
             Assert.NotNull(book.BookThumbAtlas.GetSprite("page03_icon_minigame"));
         }
     }
@@ -161,16 +161,36 @@ namespace PRIVARA.Tests
     public partial class BundleTests
     {
         [Fact]
-        public void AutoDownloaderResumesPrefetchingAtTheBundleItHadReached()
+        public void AutoDownloaderResumesPrefetchingAtTheBundleItHadReachedThenPrefetchesTheRoomsPastTheInitialBuild()
         {
             PlayerPrefs.SetInt("_currentAssetIndex", 1);
             var bootstrap = new GameObject("Bootstrap");
             bootstrap.AddComponent<AssetManager>();
             bootstrap.AddComponent<AutoDownloader>();
-            FramesUntil(() => PlayerPrefs.GetInt("_currentAssetIndex") == 2);
+            FramesUntil(() => PlayerPrefs.GetInt("_currentRoomIndex") == 9);
 
             Assert.Contains("StandaloneWindows/props.unity3d", _cdn.Served);
             Assert.DoesNotContain("StandaloneWindows/characters.unity3d", _cdn.Served);
+            Assert.Equal(new[] { "StandaloneWindows/SD/Page09.unity3d" }, _cdn.Served.Where(p => p.Contains("/SD/")));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void PagePastTheInitialBuildOpensFromItsRoomBundleOrWithTheShippedSettingsAsALevel(bool remote)
+        {
+            if (!remote)
+            {
+                WriteSettings();
+            }
+
+            PlayerPrefs.SetInt("RequestedPage", 8);
+            BookTests.OpenBook();
+            FramesUntil(() => Application.loadedLevelName == "Page09");
+
+            Assert.Equal("Page09", Application.loadedLevelName);
+            Assert.Equal(remote, _cdn.Served.Contains("StandaloneWindows/SD/Page09.unity3d"));
+            Assert.Equal(remote, GameObject.Find("Page09Room") != null);
         }
     }
 }

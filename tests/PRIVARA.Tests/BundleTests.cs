@@ -15,7 +15,7 @@ namespace PRIVARA.Tests
     /// <summary>
     /// Manifests and bundles come from the CDN stand-in, started on a free port that the settings
     /// point at, with loading from the remote server on. The manifests and bundles that the
-    /// bundling code keeps for the session are cleared for each test.
+    /// bundling code keeps for the session, and the book's data, are cleared for each test.
     /// </summary>
     public partial class BundleTests : TestEngine
     {
@@ -36,6 +36,7 @@ namespace PRIVARA.Tests
             typeof(ManifestHelper).GetField("_assetManifest", statics).SetValue(null, null);
             typeof(LoadSceneExtension).GetField("_downloadedBundles", statics).SetValue(null, null);
             typeof(AssetManager).GetField("_loadedBundles", statics).SetValue(null, new Dictionary<string, AssetBundle>());
+            typeof(BookStaticData).GetField("_instance", statics).SetValue(null, null);
         }
 
         private static void FramesUntil(Func<bool> done)
