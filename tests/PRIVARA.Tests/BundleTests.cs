@@ -15,7 +15,7 @@ namespace PRIVARA.Tests
     /// <summary>
     /// Manifests and bundles come from the CDN stand-in, started on a free port that the settings
     /// point at, with loading from the remote server on. The manifests and bundles that the
-    /// bundling code keeps for the session are cleared for each test.
+    /// bundling code keeps for the session, and the book's data, are cleared for each test.
     /// </summary>
     public partial class BundleTests : TestEngine
     {
@@ -36,6 +36,7 @@ namespace PRIVARA.Tests
             typeof(ManifestHelper).GetField("_assetManifest", statics).SetValue(null, null);
             typeof(LoadSceneExtension).GetField("_downloadedBundles", statics).SetValue(null, null);
             typeof(AssetManager).GetField("_loadedBundles", statics).SetValue(null, new Dictionary<string, AssetBundle>());
+            typeof(BookStaticData).GetField("_instance", statics).SetValue(null, null);
         }
 
         private static void FramesUntil(Func<bool> done)
@@ -94,6 +95,24 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void AutoDownloaderDownloadsABundleThatFailedWhileTheCdnWasDownOnceItIsBack()
+        {
+            _server.Dispose();
+            var bootstrap = new GameObject("Bootstrap");
+            bootstrap.AddComponent<AssetManager>();
+            bootstrap.AddComponent<AutoDownloader>();
+            FramesUntil(() => Output.ToString().Contains("Error downloading bundle"));
+            using (var back = new StandInServer(_server.Port, _cdn))
+            {
+                back.Start();
+                FramesUntil(() => PlayerPrefs.GetInt("_currentAssetIndex") == 2);
+            }
+
+            Assert.Equal(2, PlayerPrefs.GetInt("_currentAssetIndex"));
+            Assert.Contains("StandaloneWindows/characters.unity3d", _cdn.Served);
+        }
+
+        [Fact]
         public void RoomSceneIsLoadedFromItsBundleInPlaceOfTheLevelAndItsObjects()
         {
             var assetManager = CreateAssetManager();
@@ -109,9 +128,16 @@ namespace PRIVARA.Tests
             Assert.True(assetManager != null);
         }
 
-        [Fact]
-        public void PlaceHolderIsReplacedByTheAssetFromItsBundle()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void PlaceHolderIsReplacedByTheAssetFromItsBundleOrWithTheShippedSettingsFromResources(bool remote)
         {
+            if (!remote)
+            {
+                WriteSettings();
+            }
+
             CreateAssetManager();
             var shelf = new GameObject("Shelf");
             var holder = new GameObject("Minkus");
