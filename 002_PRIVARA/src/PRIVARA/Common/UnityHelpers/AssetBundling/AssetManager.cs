@@ -402,7 +402,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
                 }
 
                 //Check if the file is already loaded
-                if (AssetManager._loadedBundles.GetValueOrDefault(ManifestHelper.AssetManifest.BundleNameForAsset(assetName)) == null)
+                if (!AssetManager._loadedBundles.ContainsKey(bundleName) || AssetManager._loadedBundles[ManifestHelper.AssetManifest.BundleNameForAsset(assetName)] == null)
                 {
                     //Get file version
                     var version = ManifestHelper.AssetManifest[assetName];
