@@ -111,7 +111,7 @@ namespace PRIVARA.Tests
             pages.VisiblePage.SelectItem(0);
             Frames(3);
 
-            Assert.Equal(new[] { "1 page02_icon 1", "1 page03_icon 2", "2 page05_icon 4", "3 account_unlinked 6", "3 account_unlinked 7", "3 account_unlinked 8" }, listed);
+            Assert.Equal(new[] { "1 page02_icon 1", "1 page03_icon 2", "2 page05_icon 4", "3 page07_icon 6", "3 page08_icon 7", "3 page09_icon 8" }, listed);
             Assert.Equal("2", contents.ChapterName);
             Assert.Equal("Page05", Application.loadedLevelName);
             Assert.False(finishedBeforeChoice);

@@ -47,7 +47,7 @@ namespace PRIVARA.Tests
         public void BookmarkViewShowsTheReadersBookmarkAndContinuesThereOrRestartsTheBook()
         {
             ReaderManager.CreateReader("Anna");
-            ReaderManager.GetReader("Anna").Settings.BookmarkPage = 3;
+            ReaderManager.GetReader("Anna").Settings.BookmarkPage = 6;
             ReaderManager.UpdatePrefs();
             Restart();
             var uiRoot = GameObject.Find("UI Root");
@@ -69,8 +69,8 @@ namespace PRIVARA.Tests
             Click(view, "RestartStory");
             Frames(3);
 
-            Assert.Equal(new[] { "Anna", "chapter02", "chapter01" }, shown);
-            Assert.Equal("Page04", continued);
+            Assert.Equal(new[] { "Anna", "chapter03", "chapter01" }, shown);
+            Assert.Equal("Page07", continued);
             Assert.Equal("Page01", Application.loadedLevelName);
         }
     }
