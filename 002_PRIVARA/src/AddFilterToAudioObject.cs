@@ -45,8 +45,8 @@ public class AddFilterToAudioObject : MonoBehaviour {
 	
 	void OnDisable() {
 		
-		// The settings are restored only if the audio is still playing at disable time.
-		if(AudioController.IsPlaying(audioID)) {
+		// The settings are restored whenever OnEnable changed them.
+		if(_audioItem != null) {
 			if(_hasAddedAudioPrefab) {
 				_audioItem.AudioObjectPrefab = null;
 			} else {
@@ -57,6 +57,10 @@ public class AddFilterToAudioObject : MonoBehaviour {
 				}
 			}
 			
+			_audioItem = null;
+			_hasAddedAudioPrefab = false;
+		}
+		if(AudioController.IsPlaying(audioID)) {
 			foreach (AudioObject item in AudioController.GetPlayingAudioObjects(audioID)) {
 				AudioMixManager.RemoveLPFAudioObject(item, fadeOutTime);
 			}

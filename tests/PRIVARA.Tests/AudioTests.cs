@@ -315,6 +315,24 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void SoundFilterIsTakenOffWhenDisabledAfterTheSoundStopped()
+        {
+            AudioController.Play(Sounds.Music.IN_GAME_MUSIC);
+            var filter = new GameObject("Filter");
+            filter.SetActive(false);
+            var add = filter.AddComponent<AddFilterToAudioObject>();
+            add.audioID = Sounds.Music.IN_GAME_MUSIC;
+            add.frequency = 500f;
+            add.resonanceQ = 2f;
+            filter.SetActive(true);
+            AudioController.Stop(Sounds.Music.IN_GAME_MUSIC);
+            Frames(1);
+            filter.SetActive(false);
+
+            Assert.Null(AudioController.Play(Sounds.Music.IN_GAME_MUSIC).GetComponent<AudioLowPassFilter>());
+        }
+
+        [Fact]
         public void LowPassCategoryPlaysSoundAfterSound()
         {
             AudioController.Play(Sounds.Fishing.STRUGGLE);
