@@ -89,7 +89,7 @@ public class AnimationControllerCommon : MonoBehaviour
 		// Timer is needed otherwise animation will loop forever until canceled manually.
 		if (timerInSeconds > 0)
 		{
-			StartCoroutine(StopAnimationTimer(animationName, timerInSeconds, successStateAfterTimer));
+			StartCoroutine(StopNonActionAnimationTimer(animationName, timerInSeconds, successStateAfterTimer));
 		}
 	}
 
@@ -97,7 +97,7 @@ public class AnimationControllerCommon : MonoBehaviour
     {
 	    if (isActionAnimation)
 	    {
-		    // Any stop, action or not, clears IsInActionAnimation through StopAnimation.
+		    // Any stop through StopAnimation, action or not, clears IsInActionAnimation.
 		    IsInActionAnimation = state;
 	    }
 	    
@@ -117,6 +117,14 @@ public class AnimationControllerCommon : MonoBehaviour
 		// Success is set before the bool goes down, so the Animator sees both on the same update.
 		AnimateSuccessState(successStateAfterTimer);
         StopAnimation(animationName);
+    }
+
+    private IEnumerator StopNonActionAnimationTimer(string animationName, float timerInSeconds, bool successStateAfterTimer)
+    {
+        yield return new WaitForSeconds(timerInSeconds);
+        
+		AnimateSuccessState(successStateAfterTimer);
+        SetAnimation(animationName, false, false);
     }
 
     private void EnableLayer(int layer, bool layerState)
