@@ -69,6 +69,7 @@ public class BlurMaskReadType : MonoBehaviour
         Camera c = UIManager.FindCamera(gameObject);
 		_isOriginal = ReaderManager.CurrentReader.Settings.IsOriginalVersion;
 
+        List<MaskedBlur> addedBlurs = new List<MaskedBlur>();
         foreach (MaskedBlur blur in maskedBlurs)
         {
             // The source blur is disabled and a copy with the same mask settings is added to the
@@ -80,11 +81,12 @@ public class BlurMaskReadType : MonoBehaviour
             dynamicAddedBlur.blurRange = blur.blurRange;
             dynamicAddedBlur.usePreviewShader = blur.usePreviewShader;
             dynamicAddedBlur.invertVertically = blur.invertVertically;
+            addedBlurs.Add(dynamicAddedBlur);
         }
 
-        // Collects every blur on the camera, including any added by other pages, and sorts them by
+        // Collects the blurs this page added to the camera and sorts them by
         // the marker in their mask name.
-        MaskedBlur[] camMaskedBlurs = c.gameObject.GetComponents<MaskedBlur>();
+        MaskedBlur[] camMaskedBlurs = addedBlurs.ToArray();
                 
         foreach (MaskedBlur blur in camMaskedBlurs) {
             // A mask name holding neither marker is never toggled by this class.

@@ -218,6 +218,27 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void BlursAnEarlierPageLeftOnTheCameraStayOff()
+        {
+            new GameObject("Camera", typeof(Camera));
+            var earlier = new GameObject("Masks");
+            earlier.AddComponent<MaskedBlur>().blurMask = new Texture { name = "Page01_OR_A" };
+            earlier.AddComponent<BlurMaskReadType>();
+            this.PostEvent(new LoadingPageEvent());
+            Object.DestroyImmediate(earlier);
+            var masks = new GameObject("Masks");
+            masks.AddComponent<MaskedBlur>().blurMask = new Texture { name = "Page02_OR_A" };
+            masks.AddComponent<BlurMaskReadType>();
+            Page();
+            Frames(3);
+
+            ReaderManager.CurrentReader.Settings.IsOriginalVersion = true;
+            Frames(1);
+
+            Assert.Equal(new[] { false, true }, UIManager.FindCamera(masks).GetComponents<MaskedBlur>().Select(b => b.enabled));
+        }
+
+        [Fact]
         public void AGroupMergedWithTheNextGoesOnInOneBreathAndAMusicGroupPlaysAsMusic()
         {
             ReaderManager.CurrentReader.Settings.IsOriginalVersion = true;
