@@ -67,9 +67,11 @@ public class BookStaticData
         get
         {
             // This is cached the same way as BookAsset. A failed load is retried on the next read.
+            bool loadedNow = false;
             if (_miniGameAssetData == null)
             {
                 _miniGameAssetData = Resources.Load("MiniGameData", typeof(MiniGameAssetData)) as MiniGameAssetData;
+                loadedNow = true;
             }
 
             if (_miniGameAssetData == null)
@@ -78,11 +80,10 @@ public class BookStaticData
             }
             else
             {
-                // Outside the editor, every successful read drops the CommonAtlas reference and
-                // asks Unity to unload assets nothing references. This runs on each access, not
-                // only on the first load, so MiniGamesThumbAtlas reads this getter after the atlas
-                // has been cleared.
-                if (!Application.isEditor) // clear cache of resources
+                // Outside the editor, a read that has just loaded the asset drops the CommonAtlas
+                // reference and asks Unity to unload assets nothing references. Later reads keep
+                // the atlas, so a value assigned afterwards is not cleared.
+                if (loadedNow && !Application.isEditor) // clear cache of resources
                 {
                     _miniGameAssetData.CommonAtlas = null;
                     Resources.UnloadUnusedAssets();
@@ -379,9 +380,8 @@ public class BookStaticData
             return -1;
         }
 
-        // This passes PageName into a lookup that compares against CurrentSceneFileName, so it
-        // finds the page only when those two values are equal for that page.
-        return GetPageIndex(page.PageName);
+        // This passes CurrentSceneFileName into a lookup that compares against the same field.
+        return GetPageIndex(page.CurrentSceneFileName);
     }
 
     /// <summary>
@@ -494,8 +494,8 @@ public class BookStaticData
     {
         get
         {
-            // MiniGameAsset is read up to three times here. Outside the editor, each read clears
-            // CommonAtlas, so this check sees null there.
+            // MiniGameAsset is read up to three times here. Outside the editor, only the read that
+            // first loads the asset clears CommonAtlas.
             if (MiniGameAsset == null || MiniGameAsset.CommonAtlas == null)
             {
                 PRIVARADebug.Log(LogLevel.Warning, "Thumb atlas not set (see MiniGameAsset)!");

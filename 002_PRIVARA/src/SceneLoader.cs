@@ -200,7 +200,7 @@ public class SceneLoader : MonoBehaviour
 			ReaderManager.CurrentReader.Settings.BookmarkPage = loadIndex;
 			// Bookmark is only updated for navigable pages, so mini-game or other page types are
 			// never resumed into.
-			BookStaticData.Instance.LastNavigatedPageIndex = BookStaticData.Instance.GetPageIndex( loadedPage.PageName );
+			BookStaticData.Instance.LastNavigatedPageIndex = BookStaticData.Instance.GetPageIndex( loadedPage );
 		}
 
 		screenFadingTexture.enabled = false;
