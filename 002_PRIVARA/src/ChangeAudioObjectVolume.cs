@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 using PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing;
@@ -11,14 +12,16 @@ public class ChangeAudioObjectVolume : MonoBehaviour {
 	AudioObject audioObject;
 
 	void OnEnable () {
-		// Takes the first playing object with this ID, so at least one must be playing at enable
+		// Takes the first playing object with this ID; nothing is faded if none is playing at enable
 		// time.
-		audioObject = AudioController.GetPlayingAudioObjects(audioId)[0];
+		audioObject = AudioController.GetPlayingAudioObjects(audioId).FirstOrDefault();
+		if (audioObject == null) return;
 		AudioMixManager.FadeAudioObject(audioObject, newVolume, fadeTime, false);
 	}
 
 	void OnDisable () {
 		// Fades back to the item's configured volume.
+		if (audioObject == null) return;
 		AudioMixManager.FadeAudioObject(audioObject, AudioController.GetAudioItem(audioId).Volume, fadeTime, false);
 	}
 
