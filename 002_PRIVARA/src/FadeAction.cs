@@ -114,7 +114,7 @@ public class FadeAction : FsmStateAction
         {
             Finish();
         }
-        else if (fadeAmount == HIDDEN_FADE_VALUE)
+        else if (fadeType != FadeType.FadeIn && fadeAmount == HIDDEN_FADE_VALUE)
         {
             Finish();
         }

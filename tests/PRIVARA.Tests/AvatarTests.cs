@@ -468,6 +468,20 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void FadeInStartedWhileTheGameIsPausedShowsTheObjectOnceItGoesOn()
+        {
+            var cloud = new GameObject("Cloud");
+            cloud.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+            Machine(cloud, new FsmState("Fade", new FadeAction { fadeType = FadeType.FadeIn, objectToFade = new FsmOwnerDefault(), duration = 1f }));
+
+            Time.timeScale = 0f;
+            Frames(2);
+            Time.timeScale = 1f;
+            Frames(31);
+            Assert.Equal(1f, cloud.renderer.material.color.a);
+        }
+
+        [Fact]
         public void LightsTweenAlongTheirWavesAndReturn()
         {
             var light = new GameObject("Lamp").AddComponent<Light>();

@@ -97,13 +97,12 @@ namespace PRIVARA.Actions
         void CheckReady(float fadeAmount)
         {
             // The exact comparisons work because Lerp returns the end value exactly once t is
-            // clamped to 1. A fade-in also passes through 0 on its first frame only if elapsedTime
-            // is still 0.
+            // clamped to 1.
             if (fadeType == FadeType.FadeIn && fadeAmount == VISIBLE_VALUE)
             {
                 Finish();
             }
-            else if (fadeAmount == HIDDEN_FADE_VALUE)
+            else if (fadeType != FadeType.FadeIn && fadeAmount == HIDDEN_FADE_VALUE)
             {
                 Finish();
             }
