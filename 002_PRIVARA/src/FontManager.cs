@@ -59,9 +59,20 @@ public class FontManager
 
     public static void LoadFonts()
     {
-        // Scans the project's Assets folder on disk, so this list reflects the source files rather
-        // than a built player's contents.
+        // Scans the project's Assets folder on disk when it exists; otherwise lists the fonts
+        // packed into the built player's Resources.
         var directory = string.Format("{0}/Resources/{1}", Application.dataPath, FONT_RESOURCE_MODE);
+        if (!Directory.Exists(directory))
+        {
+            foreach (var font in Resources.LoadAll(FONT_RESOURCE_MODE.TrimEnd('/'), typeof(Font)))
+            {
+                if (font != null && !availableFonts.Contains(font.name))
+                {
+                    availableFonts.Add(font.name);
+                }
+            }
+            return;
+        }
         string[] fileEntries = Directory.GetFiles(directory);
 
         foreach (var file in fileEntries)
