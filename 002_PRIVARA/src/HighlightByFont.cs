@@ -51,13 +51,12 @@ public class HighlightByFont : MonoBehaviour
 			foreach (var word in _allSentences)
 			{
 
-				// Restarts at the first word when past the end; the shared index is reset by the
-				// first sentence that is shorter, so all sentences wrap together.
-				if (_currentWordIndex >= word.Length ||
-					_currentWordIndex == 0)
+				// Restarts at the first word when past the end; each sentence wraps on its own.
+				var wordIndex = _currentWordIndex % word.Length;
+				if (wordIndex == 0 && word.Length > 1)
 				{
 					// The last two clones are compared so the last word does not keep the
-					// highlight font after wrapping; needs at least two words per sentence.
+					// highlight font after wrapping; only applies to sentences of two or more words.
 					var originalLabelTemplate = word[word.Length - 2];
 					var destinationLabel = word[word.Length - 1];
 
@@ -66,13 +65,11 @@ public class HighlightByFont : MonoBehaviour
 					{
 						destinationLabel.bitmapFont = originalLabelTemplate.bitmapFont;
 					}
-
-					_currentWordIndex = 0;
 				}
 				// Set Previous word's font to the previous font
 				//Previous label of the word
-				UILabel previousLabel = _currentWordIndex == 0 ? null : word[_currentWordIndex - 1];
-				UILabel currentLabel = word[_currentWordIndex];
+				UILabel previousLabel = wordIndex == 0 ? null : word[wordIndex - 1];
+				UILabel currentLabel = word[wordIndex];
 				if (previousLabel != null)
 				{
 					// Restores the font the previous word had before it was highlighted.

@@ -58,6 +58,22 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void FontHighlightMovesAlongEachSentenceOnItsOwnAndStaysOnASingleWord()
+        {
+            var page = new GameObject("Page");
+            UIFont plain = new GameObject("Plain").AddComponent<UIFont>(), bold = new GameObject("Bold").AddComponent<UIFont>();
+            var labels = new[] { Sentence(page, "Look", plain), Sentence(page, "Hi there", plain), Sentence(page, "Once upon a", plain) };
+            page.SetActive(false);
+            var highlight = page.AddComponent<HighlightByFont>();
+            highlight.labels = labels;
+            highlight.ReplaceWithFont = new[] { bold, bold, bold };
+            page.SetActive(true);
+
+            Frames(65);
+            Assert.Equal(new[] { true, true, false, false, false, true }, page.GetComponentsInChildren<UILabel>().Select(word => word.bitmapFont == bold));
+        }
+
+        [Fact]
         public void SpokenTextIsFetchedFromTheServiceAndPlayedInParts()
         {
             int port = FreePort();
