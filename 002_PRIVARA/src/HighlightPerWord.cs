@@ -51,12 +51,8 @@ public class HighlightPerWord : MonoBehaviour
 			var index = 0;
 			foreach (var word in _allSentences)
 			{
-				if (_currentWordIndex >= word.Length)
-				{
-					_currentWordIndex = 0;
-				}
-
-				var currentLabel = word[_currentWordIndex];
+				var wordIndex = _currentWordIndex % word.Length;
+				var currentLabel = word[wordIndex];
 
 				// The marker is reparented to the current word and sized to it, sitting 5.5 units
 				// below its centre.

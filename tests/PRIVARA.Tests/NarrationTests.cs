@@ -57,6 +57,36 @@ namespace PRIVARA.Tests
             Assert.Equal(new Vector3(0f, -5.5f, 0f), marker.transform.localPosition);
         }
 
+        /// <summary>A one-line label under the page in the given font.</summary>
+        private static UILabel Sentence(GameObject page, string text, UIFont font)
+        {
+            var label = new GameObject(text).AddComponent<UILabel>();
+            label.transform.parent = page.transform;
+            label.text = text;
+            label.width = 400;
+            label.height = 40;
+            label.fontSize = 20;
+            label.bitmapFont = font;
+            return label;
+        }
+
+        [Fact]
+        public void EachSentenceMovesItsMarkerAlongItsOwnWords()
+        {
+            var page = new GameObject("Page");
+            var font = new GameObject("Font").AddComponent<UIFont>();
+            var labels = new[] { Sentence(page, "Hi there", font), Sentence(page, "Once upon a", font) };
+            var markers = new UIWidget[] { new GameObject("Short").AddComponent<UISprite>(), new GameObject("Long").AddComponent<UISprite>() };
+            page.SetActive(false);
+            var highlight = page.AddComponent<HighlightPerWord>();
+            highlight.labels = labels;
+            highlight.highlight = markers;
+            page.SetActive(true);
+
+            Frames(65);
+            Assert.Equal(new[] { "0.Hi", "2.a" }, markers.Select(marker => marker.transform.parent.name));
+        }
+
         [Fact]
         public void FontHighlightMovesAlongEachSentenceOnItsOwnAndStaysOnASingleWord()
         {
