@@ -122,7 +122,7 @@ public class HighlightToggle : MonoBehaviour
 			_currentHighlightedIndex++;
 		}
 
-		if (shouldLoop)
+		if (shouldLoop && highlight)
 		{
 			_currentHighlightedIndex = 0;
 			StartCoroutine(HighlightUpdate());
@@ -174,6 +174,7 @@ public class HighlightToggle : MonoBehaviour
 
 	private void ResetHighlight()
 	{
+		StopAllCoroutines();
 		highlight = true;
 		_currentHighlightedIndex = 0;
 		ResetAllText();

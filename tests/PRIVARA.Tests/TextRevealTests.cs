@@ -148,6 +148,16 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void NarrationSwitchedOnAgainRestartsTheHighlightOnce()
+        {
+            var page = Page();
+            Frames(15);
+            this.PostEvent(new NarrationToggledEvent(true));
+            Frames(26);
+            Assert.Equal(new[] { "Tom", "has", "[FF0000]a", "red", "kite." }, Words(page, 0));
+        }
+
+        [Fact]
         public void AutoPlayMovesOnAfterTheGroupsWaitAndTheWaitBeforeTheNextGroup()
         {
             var page = Page(typeof(AutoPlayTextRevealButton), typeof(WaitTimeForNextTextReveal));
