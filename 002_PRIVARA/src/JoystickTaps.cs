@@ -91,7 +91,7 @@ public class JoystickTaps : MonoBehaviour
 		
 		
 		//process a double tap
-		if (currentListOfTouches.Length == 1 && currentListOfTouches[0].tapCount == 2)
+		if (currentListOfTouches.Length == 1 && currentListOfTouches[0].tapCount == 2 && currentListOfTouches[0].phase == TouchPhase.Ended)
 		{
 			switch (_currentLocomotionState) 
 			{
