@@ -24,13 +24,19 @@ public class LoadMediaPlayerAction : FsmStateAction
   #endregion
 
   /// <summary>
-  /// Only the PC URL is used; the iOS and Android URLs are never read.
+  /// Returns the movie URL for the current platform.
   /// </summary>
   private string MovieURL
   {
     get
     {
+#if UNITY_IOS || UNITY_IPHONE
+      return iOSMovieUrl.Value;
+#elif UNITY_ANDROID
+      return androidMovieUrl.Value;
+#else
       return pcMovieUrl.Value;
+#endif
     }
   }
 
