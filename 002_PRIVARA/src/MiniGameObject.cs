@@ -7,10 +7,10 @@ public class MiniGameObject : MonoBehaviour
 	public Action onThreatListChanged;
 
 	/// <summary>
-	/// Threat positions keyed by object; the dictionary only exists after Start, so Threats and
-	/// AddThreat cannot be used before then.
+	/// Threat positions keyed by object; the dictionary exists from construction, so Threats and
+	/// AddThreat can be used before Start.
 	/// </summary>
-	Dictionary<GameObject, Vector3> _threats;
+	Dictionary<GameObject, Vector3> _threats = new Dictionary<GameObject, Vector3>();
 
 	public ICollection<Vector3> Threats
 	{
@@ -20,11 +20,6 @@ public class MiniGameObject : MonoBehaviour
 		}
 	}
 	
-	private void Start()
-	{
-		_threats = new Dictionary<GameObject, Vector3>();
-	}
-
 	public void AddThreat(GameObject obj, Vector3 point)
 	{
 		// Only a newly added object raises the change callback; updating a position or removing an

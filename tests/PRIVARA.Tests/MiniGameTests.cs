@@ -396,6 +396,19 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void PigFleesOnItsFirstFrameBeforeItsMiniGameObjectHasStarted()
+        {
+            var pig = new GameObject("Pig");
+            var target = new GameObject("EscapeTarget");
+            pig.AddComponent<PlayMakerFSM>().Fsm.States = new[] { new FsmState("Flee", Action<MiniGameEscapeAction>(a => { a.escapeDistance = 5f; a.escapeTargetObject = target; a.rotationAngleToTarget = new FsmFloat(); a.avoidObjectsWithTags = new FsmString[0]; })) };
+            pig.AddComponent<MiniGameObject>();
+
+            Frames(1);
+
+            Assert.Equal(5f, target.transform.position.magnitude, 3);
+        }
+
+        [Fact]
         public void ZapStretchesTheBoltFromItsPivotToTheWhimAndCountsIt()
         {
             var pivot = new GameObject("LightningPivot");
