@@ -15,7 +15,7 @@ public class MiniGameThreatPerception : MonoBehaviour
 	void Start()
 	{
 		// This can work attached to the parent object (instead of the child sphere) in that case.
-		_miniGameObject = transform.parent.GetComponent<MiniGameObject>(); //looks on the parent object
+		_miniGameObject = transform.parent != null ? transform.parent.GetComponent<MiniGameObject>() : null; //looks on the parent object
 		if (_miniGameObject == null)
 		{
 			_miniGameObject = gameObject.GetComponent<MiniGameObject>();

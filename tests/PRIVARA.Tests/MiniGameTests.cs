@@ -409,6 +409,22 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void PerceptionOnThePigItselfRecordsAThreatThatComesNear()
+        {
+            var pig = new GameObject("Pig");
+            var miniGameObject = pig.AddComponent<MiniGameObject>();
+            pig.AddComponent<SphereCollider>().isTrigger = true;
+            typeof(MiniGameThreatPerception).GetField("_threatTags", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(pig.AddComponent<MiniGameThreatPerception>(), new List<string> { "Wolf" });
+            var wolf = new GameObject("Wolf") { tag = "Wolf" };
+            wolf.AddComponent<BoxCollider>();
+
+            Frames(1);
+
+            Assert.Single(miniGameObject.Threats);
+        }
+
+        [Fact]
         public void ZapStretchesTheBoltFromItsPivotToTheWhimAndCountsIt()
         {
             var pivot = new GameObject("LightningPivot");
