@@ -443,6 +443,12 @@ namespace PRIVARA.Tests
             Assert.Equal("Merged material", merged.sharedMaterial.name);
             Assert.Single(pig.GetComponentsInChildren<SkinnedMeshRenderer>(true));
             Assert.Equal(AnimatorCullingMode.CullUpdateTransforms, animator.cullingMode);
+
+            pig.SetActive(false);
+            pig.SetActive(true);
+            Frames(1);
+            Assert.True(pig.activeSelf);
+            Assert.Same(merged, pig.GetComponentsInChildren<SkinnedMeshRenderer>(true).Single());
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace PRIVARA.Character
 		{
 			if (Application.isPlaying)
 			{
-				if (mergeAtStartup)
+				if (mergeAtStartup && !HasMergedMesh)
 				{
 					Merge();
 				}
