@@ -47,6 +47,8 @@ namespace PRIVARA.Character
 					_shadows.Add(smr.gameObject);
 				}
 			}
+			// Match the flag to the shadows' starting state.
+			_shadowVisible = _shadows.Exists(s => s.activeSelf);
 		}
 	}
 }
