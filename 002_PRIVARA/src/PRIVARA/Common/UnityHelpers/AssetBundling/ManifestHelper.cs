@@ -90,7 +90,7 @@ namespace PRIVARA.Common.UnityHelpers.AssetBundling
         /// <returns></returns>
         public static bool DoesManifestContainAsset(string assetPath)
         {
-            if (AssetManifest.ContainsAsset(assetPath) || RoomManifest.ContainsAsset(assetPath))
+            if ((AssetManifest != null && AssetManifest.ContainsAsset(assetPath)) || (RoomManifest != null && RoomManifest.ContainsAsset(assetPath)))
             {
                 return true;
             }
