@@ -41,19 +41,19 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
 		public static void ApplyFadeIn(this AudioClip audioClip, float time, float offset)
 		{
 			// Fade length in interleaved floats: 0.5 s at 44100 Hz stereo gives 44100 floats. The
-			// offset goes through the same conversion.
+			// offset is in frames, so it is not multiplied by channels.
 			var samples = new float[(int)(time * audioClip.frequency * audioClip.channels)];
 			// At least two floats are needed, because the ramp divides by Length - 1.
 			if(samples.Length <=1) return;
 
-			audioClip.GetData(samples, (int)(offset * audioClip.frequency * audioClip.channels));
+			audioClip.GetData(samples, (int)(offset * audioClip.frequency));
 			
 			for (var i = 0; i < samples.Length; i++) {
 				// Linear gain from 0 on the first float to 1 on the last.
 				samples[i] *= i / (float)(samples.Length - 1);
 			}
 			
-			audioClip.SetData(samples, (int)(offset * audioClip.frequency * audioClip.channels));
+			audioClip.SetData(samples, (int)(offset * audioClip.frequency));
 		}
 		
 		public static void ApplyFadeIn(this AudioClip audioclip, float time)
@@ -66,14 +66,14 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
 			var samples = new float[(int)(time * audioClip.frequency * audioClip.channels)];
 			if(samples.Length <=1) return;
 				
-			audioClip.GetData(samples, (int)(offset * audioClip.frequency * audioClip.channels));
+			audioClip.GetData(samples, (int)(offset * audioClip.frequency));
 			
 			for (var i = 0; i < samples.Length; i++) {
 				// Linear gain from 1 on the first float down to 0 on the last.
 				samples[i] *= 1 - (i / (float)(samples.Length - 1));
 			}
 			
-			audioClip.SetData(samples, (int)(offset * audioClip.frequency * audioClip.channels));
+			audioClip.SetData(samples, (int)(offset * audioClip.frequency));
 		}
 		
 		public static void ApplyFadeOut(this AudioClip audioClip, float time)
@@ -104,7 +104,7 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
 				trimmedAudio[i] = samples[i + startIndex];
 			}
 									
-			AudioClip crimpedClip = AudioClip.Create("trimmedAudio", trimedAudioLength, audioClip.channels, audioClip.frequency, false, false);
+			AudioClip crimpedClip = AudioClip.Create("trimmedAudio", (trimedAudioLength + audioClip.channels - 1) / audioClip.channels, audioClip.channels, audioClip.frequency, false, false);
 			
 			crimpedClip.SetData(trimmedAudio,0);
 			
@@ -130,7 +130,7 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
 				trimmedAudio[i] = samples[i];
 			}
 			
-			AudioClip crimpedClip = AudioClip.Create("trimmedAudio", trimedAudioLength, audioClip.channels, audioClip.frequency, false, false);
+			AudioClip crimpedClip = AudioClip.Create("trimmedAudio", (trimedAudioLength + audioClip.channels - 1) / audioClip.channels, audioClip.channels, audioClip.frequency, false, false);
 			
 			crimpedClip.SetData(trimmedAudio,0);
 			
