@@ -27,11 +27,11 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
       var bounds = GetWorldTransformBounds(activeTransform);
 
       var localBoundsCenter = activeTransform.InverseTransformPoint(bounds.center);
-      // Dividing by lossy scale and multiplying by local scale removes the parents' scale. With
-      // lossy 4 and local 2, a world size of 8 becomes 4.
-      var localBoundsSize = new Vector3( bounds.size.x / activeTransform.lossyScale.x * activeTransform.localScale.x
-                                        ,bounds.size.y / activeTransform.lossyScale.y * activeTransform.localScale.y
-                                        ,bounds.size.z / activeTransform.lossyScale.z * activeTransform.localScale.z);
+      // Dividing by lossy scale removes the whole scale, matching the local-space center. With
+      // lossy 4, a world size of 8 becomes 2.
+      var localBoundsSize = new Vector3( bounds.size.x / activeTransform.lossyScale.x
+                                        ,bounds.size.y / activeTransform.lossyScale.y
+                                        ,bounds.size.z / activeTransform.lossyScale.z);
 
       var localBounds = new Bounds(localBoundsCenter, localBoundsSize);
       return localBounds;
