@@ -142,7 +142,7 @@ namespace PRIVARA.Common.UnityHelpers.FSM
         return false;
       }
 
-      // An unmapped transition yields the first enum value, which passes this check if a state
+      // An unmapped transition yields NULL_STATE_ID (0), which passes this check only if a state
       // with that ID was created.
       var outputState = _currentState.GetOutputState(transition);
       if (!_states.ContainsKey(outputState))

@@ -61,8 +61,8 @@ namespace PRIVARA.Common.UnityHelpers.FSM
             {
                 return _transitions[transition];
             }
-            // Unmapped transitions return the first value that Enum.GetValues yields for TState.
-            return (TState)Enum.GetValues(typeof(TState)).GetValue(0);
+            // Unmapped transitions return the zero value of TState (NULL_STATE_ID).
+            return default(TState);
         }
 
         #region OnEnter()
