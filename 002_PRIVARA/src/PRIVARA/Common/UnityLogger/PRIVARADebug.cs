@@ -260,7 +260,10 @@ namespace PRIVARA.Common.UnityLogger
 
         public static void UpdateServerLoggerIdentity(string identity)
         {
-            _serverLogger.UpdateLogSet(identity);
+            if (_serverLogger != null)
+            {
+                _serverLogger.UpdateLogSet(identity);
+            }
         }
 
         #endregion Public Methods
