@@ -219,7 +219,16 @@ namespace PRIVARA.Common.UnityLogger
 
             for (int i = 0; i < logsToProcess; i++)
             {
-                var currentLog = _logs.Dequeue() as LogEntry;
+                LogEntry currentLog;
+                lock (_logs.SyncRoot)
+                {
+                    // The queue may have been cleared since the count was taken.
+                    if (_logs.Count == 0)
+                    {
+                        break;
+                    }
+                    currentLog = _logs.Dequeue() as LogEntry;
+                }
                 currentLog.logSetID = logSetId;
                 ProcessLogEntry(currentLog);
             }
