@@ -243,6 +243,21 @@ namespace PRIVARA.Tests
             Assert.Equal("reader 7", (string)_logServer.LogSets[0]["identity"]);
         }
 
+        [Fact]
+        public void UdpLoggerGivesUpWhenTheUdpTargetIsOffline()
+        {
+            _udpTarget.Dispose();
+            new GameObject("Bootstrap").AddComponent<PRIVARADebug>();
+            PRIVARADebug.Log("Test.First", LogLevel.Warning, "no log set yet");
+            PRIVARADebug.Log("Test.Second", LogLevel.Warning, "still no log set");
+            Thread.Sleep(500);
+            PRIVARADebug.Log("Test.After", LogLevel.Error, "still logging");
+            Frames(5);
+
+            Assert.Contains("PRIVARADebug cannot get a LogSetID", Output.ToString());
+            Assert.Contains("Test.After - still logging", Output.ToString());
+        }
+
         public override void Dispose()
         {
             base.Dispose();

@@ -215,19 +215,34 @@ namespace PRIVARA.Common.UnityLogger
             // Async receive of the log set id is important because the UDP server can be offline and this will not lock
             // the thread for more than the socket timeout.
             byte[] logSetIDBuffer = new byte[20];
+            var receiveSocket = _sendSocket;
             _sendSocket.BeginReceiveFrom(logSetIDBuffer, 0, logSetIDBuffer.Length, SocketFlags.None, ref _sendEndPoint, ar =>
             {
-                // Set before parsing, so a malformed reply still marks the id as present and
-                // logging proceeds with the old id.
-                HasLogSetId = true;
-
-                // Keeps the first id received; later replies never overwrite a nonzero id.
-                if (_logSetID == 0)
+                try
                 {
-                    _logSetID = int.Parse(Encoding.ASCII.GetString(logSetIDBuffer));
-                }
+                    int received = receiveSocket.EndReceiveFrom(ar, ref _sendEndPoint);
+                    int logSetID;
 
-                _sendSocket.EndReceiveFrom(ar, ref _sendEndPoint);
+                    // The id is marked present only after a reply has been received and parsed.
+                    if (received > 0 && int.TryParse(Encoding.ASCII.GetString(logSetIDBuffer, 0, received), out logSetID))
+                    {
+                        // Keeps the first id received; later replies never overwrite a nonzero id.
+                        if (_logSetID == 0)
+                        {
+                            _logSetID = logSetID;
+                        }
+
+                        HasLogSetId = true;
+                    }
+                }
+                catch (SocketException)
+                {
+                    Debug.Log("Failed to receive a log set id from the UDP Logger Service.");
+                }
+                catch (ObjectDisposedException)
+                {
+                    // The socket was closed while the receive was pending.
+                }
             }, null);
         }
 
