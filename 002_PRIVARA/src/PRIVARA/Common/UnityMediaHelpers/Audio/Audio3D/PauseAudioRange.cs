@@ -62,7 +62,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
                 }
 
                 //if audio is playing and outside of audible distance, pause it
-                if (this._audioObject.IsPlaying() && Vector3.Distance(this._audioListener.transform.position, this.transform.position) > this.audio.maxDistance)
+                if (this._audioListener != null && this._audioObject.IsPlaying() && Vector3.Distance(this._audioListener.transform.position, this.transform.position) > this.audio.maxDistance)
                 {
                     // The sound is paused rather than stopped so that the IsPaused check below can
                     // pick it up again.
@@ -70,7 +70,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
                 }
 
                 //if audio is paused and we are closer, resume it
-                if (this._audioObject.IsPaused() && Vector3.Distance(this._audioListener.transform.position, this.transform.position) < this.audio.maxDistance)
+                if (this._audioListener != null && this._audioObject.IsPaused() && Vector3.Distance(this._audioListener.transform.position, this.transform.position) < this.audio.maxDistance)
                 {
                     // The comparisons are strict, so at exactly maxDistance the state is left as
                     // it is.
