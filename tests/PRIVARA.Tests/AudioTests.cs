@@ -1,6 +1,7 @@
 using System.Linq;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
+using PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D;
 using PRIVARA.Common.UnityMediaHelpers.Audio.AudioControllerHelpers;
 using PRIVARA.Common.UnityMediaHelpers.Audio.BackgroundSound;
 using PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing;
@@ -345,6 +346,22 @@ namespace PRIVARA.Tests
             Frames(1);
 
             Assert.NotNull(AudioController.Play(Sounds.Fishing.FAIL).GetComponent<AudioLowPassFilter>());
+        }
+
+        [Fact]
+        public void SoundOfADisabledObjectStopsOnlyItsOwnPlay()
+        {
+            var source = new GameObject("Torch");
+            source.SetActive(false);
+            var sound = source.AddComponent<Play3DSound>();
+            sound.soundToPlay = Sounds.Fishing.STRUGGLE;
+            sound.fadeOutTime = 0f;
+            source.SetActive(true);
+            Frames(32);
+            AudioObject elsewhere = AudioController.Play(Sounds.Fishing.STRUGGLE);
+            source.SetActive(false);
+
+            Assert.True(elsewhere.IsPlaying());
         }
 
         [Fact]

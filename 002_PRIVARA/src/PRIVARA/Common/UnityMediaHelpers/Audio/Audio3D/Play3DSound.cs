@@ -36,9 +36,9 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
         public bool parentToObject;
 
         /// <summary>
-        /// The attached audio object.
+        /// The attached audio object; it reads null once the object has gone back to its pool.
         /// </summary>
-        private AudioObject _audioObject;
+        private PoolableReference<AudioObject> _audioObject = new PoolableReference<AudioObject>();
 
         /// <summary>
         /// How much time it'll take before the audio is completely faded out before being stopped.
@@ -59,7 +59,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
             // restarts each time the object is enabled.
             if (this.onFunction == UnityFunction.Enable)
             {
-                this._audioObject = this.PlayAudio();
+                this._audioObject.Set(this.PlayAudio(), true);
             }
         }
 
@@ -72,7 +72,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
             {
                 // Start runs once per component, so in Start mode the sound plays once even if the
                 // object is disabled and enabled again.
-                this._audioObject = this.PlayAudio();
+                this._audioObject.Set(this.PlayAudio(), true);
             }
         }
 
@@ -82,11 +82,11 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
         /// </summary>
         private void OnDestroy()
         {
-            if (this.parentToObject && this._audioObject != null)
+            if (this.parentToObject && this._audioObject.Get() != null)
             {
                 // The audio object is moved under the controller so it is not destroyed along with
                 // this object's hierarchy.
-                this._audioObject.transform.parent = AudioController.Instance.transform;
+                this._audioObject.Get().transform.parent = AudioController.Instance.transform;
             }
 
             this.StopAudio();
@@ -103,9 +103,9 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
             // object's hierarchy.
             if (this.parentToObject)
             {
-                if (this._audioObject != null)
+                if (this._audioObject.Get() != null)
                 {
-                    Destroy(this._audioObject.gameObject);
+                    Destroy(this._audioObject.Get().gameObject);
                 }
             }
             else
@@ -119,11 +119,11 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
         /// </summary>
         private void StopAudio()
         {
-            // The playing check is done by item name through the controller. The stop then fades
+            // The playing check is done on this component's own audio object. The stop then fades
             // over fadeOutTime seconds.
-            if (AudioController.IsPlaying(this.soundToPlay))
+            if (this._audioObject.Get() != null && this._audioObject.Get().IsPlaying())
             {
-                this._audioObject.Stop(this.fadeOutTime);
+                this._audioObject.Get().Stop(this.fadeOutTime);
             }
         }
 
