@@ -28,6 +28,8 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.BackgroundSound
 		
 		protected bool _changed = false;
 		
+		private Coroutine _restoreRoutine;
+		
 		
 		/// <summary>
 		/// Counts time for any collider staying in the trigger. The count carries over between
@@ -51,6 +53,11 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.BackgroundSound
 			// Switches once, then stays switched until RestoreMusicToOriginal clears the flag.
 			if(_timeInTrigger>timeInTriggerForChange && !_changed) {
 				
+				if(_restoreRoutine != null){
+					StopCoroutine(_restoreRoutine);
+					_restoreRoutine = null;
+				}
+				
 				// The fifth argument is two thirds of pitchingTimeIn, so 1.5 s gives 1.0 s.
 				ChangeMusic.ChangeMusicWithPitch(musicToPlay, transitionMusic, transitionLength, pitchingTimeIn, (2.0f*pitchingTimeIn/3.0f), null);
 				_changed = true;
@@ -70,7 +77,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.BackgroundSound
 				// waits 6 s, and 12 s played waits 0.
 				float timeToWait = Mathf.Clamp(letTrackPlayForTime-(Time.time-_timeAtPlay), 0, letTrackPlayForTime);
 				
-				StartCoroutine(ChangeBackToOriginalMusic(timeToWait,originalMusicName));
+				_restoreRoutine = StartCoroutine(ChangeBackToOriginalMusic(timeToWait,originalMusicName));
 				
 				_changed = false;
 			}
