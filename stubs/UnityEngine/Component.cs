@@ -189,5 +189,10 @@ namespace UnityEngine
         {
             Engine.CancelInvokes(this, methodName);
         }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Engine.IsInvoking(this, methodName);
+        }
     }
 }

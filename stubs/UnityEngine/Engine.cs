@@ -464,6 +464,11 @@ namespace UnityEngine
             _invokes.RemoveAll(i => i.owner == owner && i.methodName == methodName);
         }
 
+        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
+        {
+            return _invokes.Any(i => i.owner == owner && i.methodName == methodName);
+        }
+
         private static void RunInvokes()
         {
             foreach (var invocation in _invokes.Where(i => i.time <= Time.time).ToArray())

@@ -252,6 +252,26 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void MusicInTimeStaysStoppedWhileDisabledAndPlaysAgainWhenEnabled()
+        {
+            var level = new GameObject("Level");
+            level.SetActive(false);
+            var music = level.AddComponent<PlayMusicInTime>();
+            music.musicName = Sounds.Music.IN_GAME_MUSIC;
+            music.isManualLoop = true;
+            music.loopAtTime = 1f;
+            level.SetActive(true);
+            Frames(10);
+            music.enabled = false;
+            Frames(40);
+            Assert.False(AudioController.IsPlaying(Sounds.Music.IN_GAME_MUSIC));
+
+            music.enabled = true;
+            Frames(1);
+            Assert.True(AudioController.IsPlaying(Sounds.Music.IN_GAME_MUSIC));
+        }
+
+        [Fact]
         public void TriggerBendsTheMusicDownAndBridgesToTheNewTrack()
         {
             AudioController.PlayMusic(Sounds.Music.IN_GAME_MUSIC);

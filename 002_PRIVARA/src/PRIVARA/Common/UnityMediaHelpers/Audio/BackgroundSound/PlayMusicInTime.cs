@@ -14,6 +14,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.BackgroundSound
 		public float loopAtTime;
 		
 		private AudioObject _audioObject;
+		private bool _resumePlay;
 	
 		private void Start()
 		{
@@ -57,8 +58,19 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.BackgroundSound
 			}
 		}
 		
+		private void OnEnable()
+		{
+			if(_resumePlay)
+			{
+				_resumePlay = false;
+				Play();
+			}
+		}
+		
 		private void OnDisable()
 		{
+			_resumePlay = IsInvoking("Play");
+			CancelInvoke("Play");
 			if(AudioController.IsPlaying(musicName))
 			{
 				AudioController.Stop(musicName);
