@@ -7,10 +7,10 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing
 	public class AudioCompressor : MonoBehaviour 
 	{
 		[SerializeField]
-		private float _threshold;
+		private float _threshold = 0.1f;
 
-		public float ratio;
-		public float makeupGain;
+		public float ratio = 1f;
+		public float makeupGain = 1f;
 
 		public float threshold
 		{
