@@ -33,14 +33,18 @@ public class XPositionToPan : MonoBehaviour {
 
     IEnumerator PanSoundCoroutine()
     {
-        while(enabled)
+        // The pan follows x only while the component is enabled.
+        while(true)
         {
             // InverseLerp clamps, so x outside minValue..maxValue holds the pan at minPan or
             // maxPan.
             var currentParamenter = Mathf.InverseLerp(minValue, maxValue, transform.position.x);
             var pan = Mathf.Lerp(minPan, maxPan, currentParamenter);
 
-            _audioObject.audio.pan = pan;
+            if(enabled)
+            {
+                _audioObject.audio.pan = pan;
+            }
 
             yield return new WaitForSeconds(UPDATE_TIME);
         }

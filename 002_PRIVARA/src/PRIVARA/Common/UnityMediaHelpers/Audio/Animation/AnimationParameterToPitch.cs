@@ -75,11 +75,11 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Animation
         /// <returns>The <see cref="IEnumerator"/>.</returns>
         private IEnumerator ChangePitchWithParameterCoroutine()
         {
-            // Once disabled, the loop exits at its next check. Re-enabling does not restart it,
-            // because Start runs only once.
-            while (this.enabled)
+            // The loop outlives a disable, because Start runs only once; the pitch follows the
+            // parameter only while the component is enabled.
+            while (true)
             {
-                if (this._animator != null)
+                if (this.enabled && this._animator != null)
                 {
                     // The absolute value lets negative parameter values raise pitch as much as
                     // positive ones. With an original pitch of 1, a parameter of -2 and a

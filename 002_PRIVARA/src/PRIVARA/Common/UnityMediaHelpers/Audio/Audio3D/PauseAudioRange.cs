@@ -50,8 +50,9 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
         private IEnumerator CheckDistance()
         {
             // The range is checked every updateRate seconds, so a sound can keep playing out of
-            // range for up to that long.
-            while (this.enabled)
+            // range for up to that long. While the component is disabled the sound is left as
+            // it is.
+            while (true)
             {
                 //check audiolistener
                 if (this._audioListener == null || !this._audioListener.gameObject.activeInHierarchy)
@@ -62,7 +63,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
                 }
 
                 //if audio is playing and outside of audible distance, pause it
-                if (this._audioListener != null && this._audioObject.IsPlaying() && Vector3.Distance(this._audioListener.transform.position, this.transform.position) > this.audio.maxDistance)
+                if (this.enabled && this._audioListener != null && this._audioObject.IsPlaying() && Vector3.Distance(this._audioListener.transform.position, this.transform.position) > this.audio.maxDistance)
                 {
                     // The sound is paused rather than stopped so that the IsPaused check below can
                     // pick it up again.
@@ -70,7 +71,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D
                 }
 
                 //if audio is paused and we are closer, resume it
-                if (this._audioListener != null && this._audioObject.IsPaused() && Vector3.Distance(this._audioListener.transform.position, this.transform.position) < this.audio.maxDistance)
+                if (this.enabled && this._audioListener != null && this._audioObject.IsPaused() && Vector3.Distance(this._audioListener.transform.position, this.transform.position) < this.audio.maxDistance)
                 {
                     // The comparisons are strict, so at exactly maxDistance the state is left as
                     // it is.

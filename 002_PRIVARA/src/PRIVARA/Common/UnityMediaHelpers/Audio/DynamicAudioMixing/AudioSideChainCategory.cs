@@ -89,9 +89,10 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing
 
 		private IEnumerator CompressCategoryVolume()
 		{
-			while (enabled)
+			while (true)
 			{
-				bool thresholdPass = (_dbValue > threshold);
+				// While the component is disabled the categories are let back to their saved volume.
+				bool thresholdPass = enabled && (_dbValue > threshold);
 				float absThresh = Mathf.Abs(threshold);
 				// Depth of ducking from 0 to 1. Example: threshold -20 and level -10 give (20 -
 				// 10) / 20 = 0.5.
