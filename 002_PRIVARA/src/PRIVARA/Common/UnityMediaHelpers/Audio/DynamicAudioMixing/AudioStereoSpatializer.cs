@@ -52,7 +52,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing
 				}
 				else if (i < numSamples)
 				{
-					data[i] = previousData[previousData.Length - evenOrOdd - numSamples + i];
+					data[i] = previousData[previousData.Length - numSamples + i];
 				}
 			}
 
