@@ -88,7 +88,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing.Fading
 
 				// The sign flips when this step would pass the target, so the volume snaps to the
 				// target and the fade ends.
-				if (Mathf.Sign(targetVolume - volume) != Mathf.Sign(targetVolume - newVolume))
+				if (newVolume == targetVolume || Mathf.Sign(targetVolume - volume) != Mathf.Sign(targetVolume - newVolume))
 				{
 					category.Volume = targetVolume;
 					EndFade(category);

@@ -81,7 +81,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing.Fading
 				float targetVolume = _currentlyFadingAudioItems[audio.Name].targetVolume;
 				float newVolume = volume + _currentlyFadingAudioItems[audio.Name].speed * Time.deltaTime;
 
-				if (Mathf.Sign(targetVolume - volume) != Mathf.Sign(targetVolume - newVolume))
+				if (newVolume == targetVolume || Mathf.Sign(targetVolume - volume) != Mathf.Sign(targetVolume - newVolume))
 				{
 					audio.Volume = targetVolume;
 					break;
