@@ -121,9 +121,9 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing.Fading
 				interpolant += Time.deltaTime * rate;
 				float newFreq = LogInterpolate(initialFrequency, finalFrequency, interpolant); // los datos obtenidos se imprimen de manera exponencial, no de manera linear
 
-				// Ends when the target is crossed or the filter is fully open, which stops a sweep
-				// up from ending early.
-				if (Mathf.Sign(finalFrequency - lowPassFilter.cutoffFrequency) != Mathf.Sign(finalFrequency - newFreq) || newFreq == MAX_FREQUENCY) //y el signo de la diferencia es distinto
+				// Ends when the target is crossed or reached, or the filter is fully open, which
+				// stops a sweep up from ending early.
+				if (Mathf.Sign(finalFrequency - lowPassFilter.cutoffFrequency) != Mathf.Sign(finalFrequency - newFreq) || newFreq == MAX_FREQUENCY || interpolant >= 1.0f) //y el signo de la diferencia es distinto
 				{
 					lowPassFilter.cutoffFrequency = finalFrequency;
 					EndFiltering(audioToFade);
