@@ -77,7 +77,7 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing.Fading
 				float targetVolume = _currentlyFadingAudioObjects[audio].targetVolume;
 				float newVolume = volume + _currentlyFadingAudioObjects[audio].speed * Time.deltaTime;
 
-				if (Mathf.Sign(targetVolume - volume) != Mathf.Sign(targetVolume - newVolume))
+				if (volume == targetVolume || Mathf.Sign(targetVolume - volume) != Mathf.Sign(targetVolume - newVolume))
 				{
 					audio._volumeExcludingCategory = targetVolume;
 					// The field change has no effect until _ApplyVolume is called.
