@@ -13,9 +13,20 @@ namespace PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing.Helpers
 		public float volume;
 		public float fadeTime;
 
+		private bool _started;
+
 		private void Start()
 		{
 			AudioMixManager.FadeCategory(category, volume, fadeTime);
+			_started = true;
+		}
+
+		private void OnEnable()
+		{
+			if (_started)
+			{
+				AudioMixManager.FadeCategory(category, volume, fadeTime);
+			}
 		}
 
 		private void OnDisable()
