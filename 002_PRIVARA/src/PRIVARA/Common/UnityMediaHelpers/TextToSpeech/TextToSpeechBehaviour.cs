@@ -324,7 +324,11 @@ namespace PRIVARA.Common.UnityMediaHelpers.TextToSpeech
 
             // Stores the clip in the part at the same list position that GenerateTextToSpeechAudio
             // recorded.
-            _audioCache[clipName].textToSpeechAudioParts[partIndex].Clip(clip);
+            TextToSpeechAudioContainer container;
+            if (_audioCache.TryGetValue(clipName, out container))
+            {
+              container.textToSpeechAudioParts[partIndex].Clip(clip);
+            }
           }
         }
         else
