@@ -37,6 +37,16 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void SettingsFileBesideTheProgramWithABadLineLeavesTheBuiltInOne()
+        {
+            File.WriteAllText(Path.Combine(Directory.GetParent(Application.dataPath).FullName, "Settings.txt"), "CDNPath http://127.0.0.1:1/\nBad\n");
+            typeof(PRIVARASettings).GetField("_settingsParser", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+
+            Assert.Throws<SettingsParserException>(() => PRIVARASettings.Get<string>("CDNPath"));
+            Assert.True(PRIVARASettings.Get<bool>("K9EditorLoggerEnabled"));
+        }
+
+        [Fact]
         public void BadLineIsRefused()
         {
             Assert.Throws<SettingsParserException>(() => new SettingsParser("Good 1\nBad\n").Initialize());

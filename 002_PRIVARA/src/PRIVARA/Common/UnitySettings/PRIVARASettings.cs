@@ -50,8 +50,9 @@ namespace PRIVARA.Common.UnitySettings
             if (File.Exists(settingsPath))
             {
                 string text = File.ReadAllText(settingsPath);
-                _settingsParser = new SettingsParser(text);
-				_settingsParser.Initialize();
+                SettingsParser overrideParser = new SettingsParser(text);
+				overrideParser.Initialize();
+                _settingsParser = overrideParser;
             }
 			
 			if (_settingsParser == null)
