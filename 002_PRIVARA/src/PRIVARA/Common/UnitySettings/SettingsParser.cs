@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace PRIVARA.Common.UnitySettings
@@ -156,8 +157,8 @@ namespace PRIVARA.Common.UnitySettings
 
         private bool TryGetInt(string value, out int result)
         {
-            // Parsed with the current culture. For float this means the decimal separator follows
-            // the machine's settings.
+            // Parsed with the current culture. Float values use the invariant culture, so the
+            // decimal separator is always a dot.
             if (Int32.TryParse(value, out result))
             {
                 return true;
@@ -168,7 +169,7 @@ namespace PRIVARA.Common.UnitySettings
 
         private bool TryGetFloat(string value, out float result)
         {
-            if (Single.TryParse(value, out result))
+            if (Single.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
             {
                 return true;
             }
