@@ -130,6 +130,7 @@ namespace PRIVARA.Common.UnityUISystem.Core
             // Activation runs before the positions are recorded, because AdjustObjectPositioning
             // rewrites z and the stored entry.
             ActivateObject(gameObject, layerDepth);
+            position.layerDepth = layerDepth;
 
 
             // The current position becomes the on-screen target, so call this while the object is
@@ -238,6 +239,11 @@ namespace PRIVARA.Common.UnityUISystem.Core
 
             var objectsToAdjust = _objectPositions[layerDepth];
             ObjectPosition objectToActivate = _gameObjectToObjectPosition[gameObject];
+            if (objectToActivate.layerDepth != layerDepth)
+            {
+                RemoveObject(gameObject);
+                _gameObjectToObjectPosition.Add(gameObject, objectToActivate);
+            }
             Stack<ObjectPosition> tempStack = new Stack<ObjectPosition>();
 
             // Pops objects off the layer stack onto tempStack until the target is found or the
