@@ -159,6 +159,30 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void AnObjectIsPlacedByTheCameraThatTakesItsLayersTouches()
+        {
+            UnityEngine.Object.FindObjectOfType<UICamera>().eventReceiverMask = -1;
+            new GameObject("Overlay Camera").AddComponent<Camera>();
+
+            var panel = UIManager.CreateUIObject(Prefab("Panel"), ObjectState.Enabled);
+            Assert.Equal(3 * 100000, panel.GetComponent<UIPanel>().depth);
+        }
+
+        [Fact]
+        public void ClosingAnObjectTellsItsListenersOnce()
+        {
+            var panel = UIManager.CreateUIObject(Prefab("Panel"), ObjectState.Enabled);
+            int closed = 0;
+            panel.OnUISystemObjectClosed += uiObject => closed++;
+            Frames(15);
+            panel.SetState(ObjectState.Closed);
+            Frames(15);
+
+            Assert.True(panel == null);
+            Assert.Equal(1, closed);
+        }
+
+        [Fact]
         public void GroupStateOverridesTheObjectsOwnState()
         {
             var prefab = Prefab("Panel");

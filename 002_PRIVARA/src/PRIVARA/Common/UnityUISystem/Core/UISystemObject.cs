@@ -384,8 +384,8 @@ namespace PRIVARA.Common.UnityUISystem.Core
         public void OnDestroy()
         {
             // Destroying the object by any route still raises the Closed event. A close through
-            // the state machine raises it twice, once in OnUIObjectClosed and once here.
-            if (this.OnUISystemObjectClosed != null)
+            // the state machine already raised it in OnUIObjectClosed, so it is not raised again here.
+            if (this.OnUISystemObjectClosed != null && (_objectStateMachine == null || _objectStateMachine.CurrentStateID != ObjectState.Closed))
             {
                 this.OnUISystemObjectClosed(this);
             }
@@ -679,9 +679,9 @@ namespace PRIVARA.Common.UnityUISystem.Core
                     renderingCamera = iterCamera;
 
                     UICamera uiCamera = iterCamera.GetComponent<UICamera>();
-                    // This compares against the raw layer index rather than the bit mask (1 <<
-                    // layer), so the check behaves differently from the culling test above.
-                    if (uiCamera == null || (uiCamera.eventReceiverMask & this.gameObject.layer) == this.gameObject.layer)
+                    // The search goes on past a camera that takes no touches on this layer; the
+                    // event mask is tested against the layer bit, as the culling mask is above.
+                    if (uiCamera == null || (uiCamera.eventReceiverMask & (1 << this.gameObject.layer)) != (1 << this.gameObject.layer))
                     {
                         continue;
                     }
