@@ -164,6 +164,10 @@ namespace PRIVARA.Common.UnityUISystem.NDataExtensions
                     VisiblePage.Remove(VisiblePage.Count - 1);
                 }
             }
+            else if (!IsPageByPageScroll && position < _cursorItemIndex)
+            {
+                ++_cursorItemIndex;
+            }
 
             OnVisiblePageChaged();
 
@@ -211,6 +215,10 @@ namespace PRIVARA.Common.UnityUISystem.NDataExtensions
                         DecreaseCursorItemIndex();
                     }
                 }
+            }
+            else if (!IsPageByPageScroll && position < _cursorItemIndex)
+            {
+                --_cursorItemIndex;
             }
 
             OnVisiblePageChaged();
