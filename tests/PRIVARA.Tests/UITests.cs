@@ -308,6 +308,25 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void ATimerShownAgainIsStoppedAgain()
+        {
+            var view = new FsmObject { Name = "timer" };
+            var show = Action<ShowUITimerAction>(a => { a.uiObjectPrefab = Prefab("Timer"); a.destroyOnExit = false; a.uiView = view; a.duration = 0.5f; a.onExpiredEvent = new FsmEvent("EXPIRED"); });
+            var stopped = new FsmState("Stopped", Action<StopUITimer>(a => a.uiTimerView = view)) { Transitions = new[] { new FsmTransition("AGAIN", "Counting"), new FsmTransition("EXPIRED", "Expired") } };
+            var machine = Machine(State("Counting", "STOP", "Stopped", show), stopped, new FsmState("Expired"));
+
+            Frames(3);
+            machine.SendEvent("STOP");
+            Frames(1);
+            machine.SendEvent("AGAIN");
+            Frames(3);
+            machine.SendEvent("STOP");
+            Frames(30);
+
+            Assert.Equal("Stopped", machine.Fsm.ActiveStateName);
+        }
+
+        [Fact]
         public void TimerExpiresOnlyBelowZeroAndNotOnceStopped()
         {
             var timer = new GameObject("Timer").AddComponent<PRIVARA.Common.UnityUISystem.UIComponents.Timer.TimerView>();

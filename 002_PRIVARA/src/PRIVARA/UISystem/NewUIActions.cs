@@ -271,9 +271,9 @@ namespace PRIVARA.UISystem {
                 TimerView timer = (uiTimerView.Value) as TimerView;
 
                 // This destroys only the TimerView component, not its GameObject. Clearing the
-                // field stops a second destroy on re-exit.
+                // variable's value stops a second destroy on re-exit.
                 UnityEngine.Object.Destroy(timer);
-                uiTimerView = null;
+                uiTimerView.Value = null;
 			}
 
 			base.OnExit();
