@@ -129,6 +129,29 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void AButtonSetAgainRaisesItsEventOncePerClickAfterTheStateIsLeft()
+        {
+            var prefab = Prefab("ButtonUI");
+            Button(prefab, "Button", Vector3.zero, "Click");
+            var view = new FsmObject { Name = "button" };
+            var show = Action<ShowUIButtonAction>(a => { a.uiObjectPrefab = prefab; a.title = "Play"; a.destroyOnExit = false; a.uiView = view; });
+            var set = Action<SetUIButtonAction>(a => { a.uiButtonView = view; a.title = "Play"; a.onClickEvent = new FsmEvent("CLICK"); });
+            var waiting = new FsmState("Waiting") { Transitions = new[] { new FsmTransition("SET", "Set"), new FsmTransition("CLICK", "Clicked") } };
+            var machine = Machine(State("Show", "SET", "Set", show), State("Set", FsmEvent.FinishedName, "Waiting", set), waiting,
+                State("Clicked", "CLICK", "ClickedTwice"), new FsmState("ClickedTwice"));
+
+            Frames(15);
+            for (int entry = 0; entry < 2; entry++)
+            {
+                machine.SendEvent("SET");
+                Frames(1);
+            }
+            Tap(show.UIObject.transform.Find("Button").gameObject);
+
+            Assert.Equal("Clicked", machine.Fsm.ActiveStateName);
+        }
+
+        [Fact]
         public void UIObjectsAndTheirGroupShowHideAndClose()
         {
             var prefab = Prefab("Panel");

@@ -87,13 +87,20 @@ namespace PRIVARA.UISystem
                     viewModel.Background = backgroundSprite;
                 }
             }
-            // Each entry adds another handler to the same view model, so entering the state twice
-            // raises the event twice per click.
+            // An earlier entry's handler is removed first, so a click raises the event once however
+            // often the state is entered. The action finishes at once, so the handler stays after
+            // the state is left.
             if (onClickEvent != null)
             {
-                viewModel.OnClick += () => { Fsm.Event(onClickEvent); };
+                viewModel.OnClick -= OnButtonClick;
+                viewModel.OnClick += OnButtonClick;
             }
             Finish();
+        }
+
+        private void OnButtonClick ()
+        {
+            Fsm.Event (onClickEvent);
         }
     }
 }
