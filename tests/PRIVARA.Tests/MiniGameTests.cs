@@ -199,6 +199,19 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void TapIsReadThroughTheGivenCameraWhenNoneIsTaggedMain()
+        {
+            var move = GridMove(new GameObject("Plane"), new Vector2(0.9f, 0.5f), false, 0f);
+            ((Camera)move.viewPortCamera.Value).tag = "Untagged";
+            var machine = Machine(State("Idle", "TAP", "Move"), State("Move", FsmEvent.FinishedName, "Idle", move));
+            Frames(1);
+
+            machine.SendEvent("TAP");
+
+            Assert.Equal("bankRightAnimation 2", _animation.Value + " " + _x.Value);
+        }
+
+        [Fact]
         public void SwipeAnglesBankThePlaneInBandsOf45Degrees()
         {
             FsmFloat angle = new FsmFloat { Name = "angle" };

@@ -359,7 +359,7 @@ namespace PRIVARA.iBook.MiniGames.SilverwingFlyer {
       Vector3 planeWorldPosition = plane.Value.transform.position;
       // Viewport coordinates run from (0,0) at the bottom-left to (1,1) at the top-right. The tap
       // input and the deadzone distance are compared in this same space.
-      Vector3 planeViewpointPosition3 = Camera.main.WorldToViewportPoint(planeWorldPosition);
+      Vector3 planeViewpointPosition3 = (viewPortCamera.Value as Camera).WorldToViewportPoint(planeWorldPosition);
       Vector2 planeViewportPositionXY = new Vector2(planeViewpointPosition3.x, planeViewpointPosition3.y);
 
       return planeViewportPositionXY;
