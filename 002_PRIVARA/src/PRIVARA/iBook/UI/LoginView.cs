@@ -183,7 +183,7 @@ namespace PRIVARA.iBook.UI
         protected override void Start()
         {
             base.Start();
-            ViewModel.IsLinkValid = true;
+            ViewModel.IsLinkValid = false;
             ViewModel.UsernameText = ReaderManager.CurrentReader.ReaderEmail;
 
             ViewModel.UsernameTextProperty.OnChange += ValidateEmail;
