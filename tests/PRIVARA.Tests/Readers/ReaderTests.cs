@@ -121,6 +121,27 @@ namespace PRIVARA.Tests
             Assert.Contains("Kontagent: customEvent InteractionModeOff", Output.ToString());
         }
 
+        [Fact]
+        public void ReopeningSettingsKeepsTheNarrationTurnedBackOnAfterBedtimeMode()
+        {
+            var view = new GameObject("Settings").AddComponent<SettingsView>();
+            view.UIObjectPrefab = Prefab("Settings", "BedtimeModeEnable", "SpeechEnable");
+            view.UIState = ObjectState.Hidden;
+            Frames(2);
+            view.Show();
+            Frames(15);
+
+            Click(view, "BedtimeModeEnable");
+            Click(view, "SpeechEnable");
+            view.Hide();
+            Frames(15);
+            view.Show();
+            Frames(15);
+
+            var settings = ReaderManager.CurrentReader.Settings;
+            Assert.Equal(new[] { false, true, false }, new[] { settings.MusicOn, settings.NarrationOn, settings.InteractionOn });
+        }
+
         /// <summary>The answer button a person picks, reading the question and the answers shown.</summary>
         private static string AnswerButton(UIObjectInstance gate, bool right)
         {

@@ -130,8 +130,8 @@ namespace PRIVARA.iBook.UI
 
         /// <summary>
         /// Bedtime mode is derived: it counts as on exactly when narration, music and interaction
-        /// are all off. SetBedtimeMode runs only when the derived value differs from the stored
-        /// one.
+        /// are all off. SetBedtimeMode runs only when the derived value is on and differs from the
+        /// stored one.
         /// </summary>
         void RefreshBedtimeModeProperty()
         {
@@ -139,7 +139,10 @@ namespace PRIVARA.iBook.UI
             if (isBedtimeModeEnabledik != ViewModel.IsBedtimeModeEnabled)
             {
                 ViewModel.IsBedtimeModeEnabled = isBedtimeModeEnabledik;
-                SetBedtimeMode(isBedtimeModeEnabledik);
+                if (isBedtimeModeEnabledik)
+                {
+                    SetBedtimeMode(isBedtimeModeEnabledik);
+                }
             }
         }
 
