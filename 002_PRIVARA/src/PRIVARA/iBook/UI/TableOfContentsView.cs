@@ -70,11 +70,8 @@ namespace PRIVARA.iBook.UI
                 int localDataSize = ViewModel.PagesPreviewCollection.VisiblePageSize;
                 foreach (var chapterData in BookStaticData.Instance.Chapters)
                 {
-                    // One less than the page count; this value, not the number of thumbnails
-                    // added, decides how much padding follows.
-                    int pages = chapterData.ChapterPages.Count - 1;
-                    // Array any proper page size..
-                    int numberOfPagesToCreate = localDataSize * (pages / localDataSize + (pages % localDataSize > 0 ? 1 : 0));
+                    // The number of thumbnails added for this chapter decides how much padding follows.
+                    int pages = 0;
 
                     for (int pageIndex = 0; pageIndex < chapterData.ChapterPages.Count; ++pageIndex)
                     {
@@ -83,6 +80,7 @@ namespace PRIVARA.iBook.UI
                         if (page.IsFlagSet(PageData.PageTypeFlag.NavigatablePage) && !page.IsFlagSet(PageData.PageTypeFlag.ChapterPage))
                         {
                             string thunailName = page.ThumbnailName;
+                            ++pages;
                             ViewModel.PagesPreviewCollection.Add(
                                 new PagePreviewViewModel()
                                 {
@@ -95,6 +93,9 @@ namespace PRIVARA.iBook.UI
                             );
                         }
                     }
+
+                    // Array any proper page size..
+                    int numberOfPagesToCreate = localDataSize * (pages / localDataSize + (pages % localDataSize > 0 ? 1 : 0));
 
                     // Add empty thumbnails to fill the page..
                     for (int pageIndex = pages; pageIndex < numberOfPagesToCreate; ++pageIndex)
