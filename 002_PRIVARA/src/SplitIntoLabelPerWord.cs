@@ -61,8 +61,8 @@ public class SplitIntoLabelPerWord
 		}
 
 		//compute the top of the ILabel with the related position
-		var y = uiLabel.transform.position.y;
-		var x = uiLabel.transform.position.x;
+		var y = uiLabel.transform.localPosition.y;
+		var x = uiLabel.transform.localPosition.x;
 
 		var currentY = y + uiLabel.height/2;
 		// Lines split the label height evenly, e.g. height 90 with 3 lines gives 30 per line.
@@ -120,7 +120,7 @@ public class SplitIntoLabelPerWord
 
 				var currentHeight = currentY - h*wordHeight - (wordSize.y/2);
 
-				// Word centre from the label's left edge plus the running offset, using world x of
+				// Word centre from the label's left edge plus the running offset, using local x of
 				// the label.
 				var widthInCua = x - (uiLabel.width / 2) + (wordSize.x / 2) + currentWidth;
 				currentWidth += wordSize.x + spaceWidth;
