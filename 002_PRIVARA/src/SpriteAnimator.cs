@@ -88,7 +88,7 @@ public class SpriteAnimator : MonoBehaviour
         // A zero duration places the sprite at the target at once and avoids dividing by zero.
         if (MoveDuration == 0)
         {
-            spriteObject.transform.position = new Vector3(MoveTowards.x, MoveTowards.y, _startPosition.z);
+            spriteObject.transform.localPosition = new Vector3(MoveTowards.x, MoveTowards.y, _startPosition.z);
             return;
         }
 
