@@ -22,6 +22,7 @@ public class StopAnimationAction : FsmStateAction {
     public override void OnEnter() {
         _animator = Owner.GetComponent<Animator>();
         _animator.SetBool(AnimationConstants.GetAnimation(animationName), false);
+        Finish();
         
     }
 

@@ -115,6 +115,20 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void StoppingAnAnimationFinishesItsState()
+        {
+            var owner = new GameObject("Pig");
+            owner.AddComponent<Animator>();
+            var machine = Machine(owner,
+                new FsmState("Stop", new StopAnimationAction { animationName = AnimationType.PigFlip }) { Transitions = new[] { new FsmTransition(FsmEvent.FinishedName, "Done") } },
+                new FsmState("Done"));
+
+            Frames(1);
+
+            Assert.Equal("Done", machine.Fsm.ActiveStateName);
+        }
+
+        [Fact]
         public void RandomAnimationsPlayForTheirLength()
         {
             var bird = new GameObject("Bird");
