@@ -119,8 +119,8 @@ public class TapToMove : MonoBehaviour
 			_desiredRotation = Quaternion.LookRotation(distance, Vector3.up);
 		}
 		
-		//the actual transition between current angle (lastRotation) and _desiredRotation
-		_lastRotation = Quaternion.Slerp(_lastRotation, _desiredRotation, 5.0f * Time.deltaTime);
+		//the actual transition between the avatar's current angle and _desiredRotation
+		_lastRotation = Quaternion.Slerp(AvatarClient.Instance.transform.rotation, _desiredRotation, 5.0f * Time.deltaTime);
 		
 		AvatarClient.Instance.transform.rotation = _lastRotation;
 	}
