@@ -482,12 +482,12 @@ public class TextRevealManager
             if (_textRevealsData.groupsToPlayAsMusic.Contains(_currentTextRevealGroupID))
             {
                 //text reveal is a continuation from the previous music element
-                if (_textRevealsData.groupsMergedWithNext.Contains(_currentTextRevealGroupID - 1))
+                if (_textRevealsData.groupsMergedWithNext.Contains(_currentTextRevealGroupID - 1) &&
+                    AudioController.GetPlayingAudioObjects(_lastPlayedAudioId).Length > 0)
                 {
                     // Continuation of a merged group: no new audio starts. The highlight attaches
-                    // to the object already playing under _lastPlayedAudioId. This needs that
-                    // audio to still be playing, because element 0 of the returned array is read
-                    // without a check.
+                    // to the object still playing under _lastPlayedAudioId; with none playing, the
+                    // group's own music starts below.
                     highlightComponent.audioObject = AudioController.GetPlayingAudioObjects(_lastPlayedAudioId)[0];
                     StartHighlight(highlightComponent);
 
@@ -515,7 +515,8 @@ public class TextRevealManager
             else
             {
                 //text reveal is a continuation from the previous music element
-                if (_textRevealsData.groupsMergedWithNext.Contains(_currentTextRevealGroupID - 1))
+                if (_textRevealsData.groupsMergedWithNext.Contains(_currentTextRevealGroupID - 1) &&
+                    AudioController.GetPlayingAudioObjects(_lastPlayedAudioId).Length > 0)
                 {
                     highlightComponent.audioObject = AudioController.GetPlayingAudioObjects(_lastPlayedAudioId)[0];
                     StartHighlight(highlightComponent);
@@ -762,7 +763,7 @@ public class TextRevealManager
     public void LoadAssetData(TextRevealReadMode textRevealMode)
     {
         // A previous page's audio is stopped and unregistered before new data replaces it.
-        if (_textRevealsData != null)
+        if (_textRevealsData != null && _textCueAudioPairs != null)
         {
             UnloadVOsFromAudioController(_textCueAudioPairs);
             _textCueAudioPairs.Clear();

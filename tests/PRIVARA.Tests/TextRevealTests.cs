@@ -228,6 +228,26 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void GoingBackToAMergedGroupOnceTheClipBeforeHasEndedPlaysItsOwnClip()
+        {
+            ReaderManager.CurrentReader.Settings.IsOriginalVersion = true;
+            BookStaticData.Instance.CurrentPageIndex = 2;
+            var page = Page();
+            Frames(3);
+            _fsm.SendEvent("Next");
+            Frames(25);
+            _fsm.SendEvent("Next");
+            Frames(120);
+            Assert.Empty(AudioController.GetPlayingAudioObjects());
+
+            _fsm.SendEvent("Previous");
+            Frames(25);
+            Assert.Equal(1, TextRevealManager.Instance.CurrentTextRevealGroupID);
+            Assert.True(AudioController.IsPlaying("Page03_OriginalRead_1"));
+            Assert.Contains(Words(page, 1), word => word.StartsWith("[FF0000]"));
+        }
+
+        [Fact]
         public void BlursAnEarlierPageLeftOnTheCameraStayOff()
         {
             new GameObject("Camera", typeof(Camera));
