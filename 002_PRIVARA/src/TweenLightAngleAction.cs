@@ -50,6 +50,7 @@ public class TweenLightAngleAction : HutongGames.PlayMaker.FsmStateAction
 			return;
 		}
 
+		this.elapsedTimeInSeconds = 0.0f;
 		this._previousAngle = this.light.spotAngle;
     }
 
