@@ -41,6 +41,8 @@ public class TweenLightColourAction : HutongGames.PlayMaker.FsmStateAction
     /// </summary>
     public override void OnEnter()
 	{
+		this.elapsedTimeInSeconds = 0.0f;
+
 		// Returning here skips the capture, yet OnUpdate still uses the light.
 		if (light == null)
 		{
