@@ -39,6 +39,8 @@ public class TweenLightIntensityAction : HutongGames.PlayMaker.FsmStateAction
     /// </summary>
     public override void OnEnter()
 	{
+		this.elapsedTimeInSeconds = 0.0f;
+
 		// Leaving early skips the capture while OnUpdate still uses the light.
 		if (light == null)
 		{

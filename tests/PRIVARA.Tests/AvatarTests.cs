@@ -505,7 +505,7 @@ namespace PRIVARA.Tests
         public void LightsTweenAlongTheirWavesAndReturn()
         {
             var light = new GameObject("Lamp").AddComponent<Light>();
-            Machine(light.gameObject, new FsmState("Flicker",
+            var machine = Machine(light.gameObject, new FsmState("Flicker",
                 new TweenLightIntensityAction { light = light, intensity = 3f, duration = 1f, waveType = ValueFromWave.WaveType.Sine },
                 new TweenLightColourAction { light = light, colour = Color.black, durationInSeconds = 1f, waveType = ValueFromWave.WaveType.Triangle },
                 new TweenLightAngleAction { light = light, angleInDegrees = 60f, durationInSeconds = 1f, waveType = ValueFromWave.WaveType.Linear }));
@@ -520,6 +520,12 @@ namespace PRIVARA.Tests
             Assert.Equal(1f, light.intensity);
             Assert.Equal(Color.white, light.color);
             Assert.Equal(30f, light.spotAngle);
+
+            machine.SendEvent("Flicker");
+            Frames(15);
+            Assert.Equal(3f, light.intensity, 3);
+            Assert.Equal(0f, light.color.r, 3);
+            Assert.Equal(45f, light.spotAngle, 3);
         }
 
         [Fact]
