@@ -1,6 +1,7 @@
 using System.Linq;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
+using PRIVARA.Common.UnityMediaHelpers.Audio.Audio3D;
 using PRIVARA.Common.UnityMediaHelpers.Audio.AudioControllerHelpers;
 using PRIVARA.Common.UnityMediaHelpers.Audio.BackgroundSound;
 using PRIVARA.Common.UnityMediaHelpers.Audio.DynamicAudioMixing;
@@ -232,6 +233,28 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void DuckingLetsTheMusicBackWhileDisabledAndDucksAgainWhenEnabled()
+        {
+            var prefab = new GameObject("Narration");
+            prefab.SetActive(false);
+            prefab.AddComponent<AudioObject>();
+            prefab.AddComponent<AudioSideChainCategory>().categoriesToCompress = new[] { new CategoryToCompress { categoryName = Sounds.Category.Music, ratio = 0.5f } };
+            AudioItem narration = AudioController.GetAudioItem("textToSpeech");
+            narration.AudioObjectPrefab = prefab;
+            narration.subItems[0].Clip = Clip("speech", 3f, 0.05f);
+
+            AudioController.PlayMusic(Sounds.Music.IN_GAME_MUSIC);
+            var ducking = AudioController.Play("textToSpeech").GetComponent<AudioSideChainCategory>();
+            Frames(10);
+            ducking.enabled = false;
+            Frames(20);
+            Assert.Equal(1f, AudioController.GetCategoryVolume(Sounds.Category.Music), 2);
+            ducking.enabled = true;
+            Frames(10);
+            Assert.Equal(0.65f, AudioController.GetCategoryVolume(Sounds.Category.Music), 2);
+        }
+
+        [Fact]
         public void CategoryIsLoweredNearTheSoundAndComesBackWhenLeft()
         {
             var source = new GameObject("Waterfall").AddComponent<LowerCategoriesProximity>();
@@ -248,6 +271,26 @@ namespace PRIVARA.Tests
             listener.transform.position = new Vector3(20f, 0f, 0f);
             Frames(32);
             Assert.Equal(1f, AudioController.GetCategoryVolume(Sounds.Category.Music));
+        }
+
+        [Fact]
+        public void MusicInTimeStaysStoppedWhileDisabledAndPlaysAgainWhenEnabled()
+        {
+            var level = new GameObject("Level");
+            level.SetActive(false);
+            var music = level.AddComponent<PlayMusicInTime>();
+            music.musicName = Sounds.Music.IN_GAME_MUSIC;
+            music.isManualLoop = true;
+            music.loopAtTime = 1f;
+            level.SetActive(true);
+            Frames(10);
+            music.enabled = false;
+            Frames(40);
+            Assert.False(AudioController.IsPlaying(Sounds.Music.IN_GAME_MUSIC));
+
+            music.enabled = true;
+            Frames(1);
+            Assert.True(AudioController.IsPlaying(Sounds.Music.IN_GAME_MUSIC));
         }
 
         [Fact]
@@ -315,6 +358,24 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void SoundFilterIsTakenOffWhenDisabledAfterTheSoundStopped()
+        {
+            AudioController.Play(Sounds.Music.IN_GAME_MUSIC);
+            var filter = new GameObject("Filter");
+            filter.SetActive(false);
+            var add = filter.AddComponent<AddFilterToAudioObject>();
+            add.audioID = Sounds.Music.IN_GAME_MUSIC;
+            add.frequency = 500f;
+            add.resonanceQ = 2f;
+            filter.SetActive(true);
+            AudioController.Stop(Sounds.Music.IN_GAME_MUSIC);
+            Frames(1);
+            filter.SetActive(false);
+
+            Assert.Null(AudioController.Play(Sounds.Music.IN_GAME_MUSIC).GetComponent<AudioLowPassFilter>());
+        }
+
+        [Fact]
         public void LowPassCategoryPlaysSoundAfterSound()
         {
             AudioController.Play(Sounds.Fishing.STRUGGLE);
@@ -327,6 +388,22 @@ namespace PRIVARA.Tests
             Frames(1);
 
             Assert.NotNull(AudioController.Play(Sounds.Fishing.FAIL).GetComponent<AudioLowPassFilter>());
+        }
+
+        [Fact]
+        public void SoundOfADisabledObjectStopsOnlyItsOwnPlay()
+        {
+            var source = new GameObject("Torch");
+            source.SetActive(false);
+            var sound = source.AddComponent<Play3DSound>();
+            sound.soundToPlay = Sounds.Fishing.STRUGGLE;
+            sound.fadeOutTime = 0f;
+            source.SetActive(true);
+            Frames(32);
+            AudioObject elsewhere = AudioController.Play(Sounds.Fishing.STRUGGLE);
+            source.SetActive(false);
+
+            Assert.True(elsewhere.IsPlaying());
         }
 
         [Fact]

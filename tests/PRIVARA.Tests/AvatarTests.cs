@@ -115,6 +115,20 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void StoppingAnAnimationFinishesItsState()
+        {
+            var owner = new GameObject("Pig");
+            owner.AddComponent<Animator>();
+            var machine = Machine(owner,
+                new FsmState("Stop", new StopAnimationAction { animationName = AnimationType.PigFlip }) { Transitions = new[] { new FsmTransition(FsmEvent.FinishedName, "Done") } },
+                new FsmState("Done"));
+
+            Frames(1);
+
+            Assert.Equal("Done", machine.Fsm.ActiveStateName);
+        }
+
+        [Fact]
         public void RandomAnimationsPlayForTheirLength()
         {
             var bird = new GameObject("Bird");
@@ -443,6 +457,12 @@ namespace PRIVARA.Tests
             Assert.Equal("Merged material", merged.sharedMaterial.name);
             Assert.Single(pig.GetComponentsInChildren<SkinnedMeshRenderer>(true));
             Assert.Equal(AnimatorCullingMode.CullUpdateTransforms, animator.cullingMode);
+
+            pig.SetActive(false);
+            pig.SetActive(true);
+            Frames(1);
+            Assert.True(pig.activeSelf);
+            Assert.Same(merged, pig.GetComponentsInChildren<SkinnedMeshRenderer>(true).Single());
         }
 
         [Fact]
@@ -468,10 +488,24 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void FadeInStartedWhileTheGameIsPausedShowsTheObjectOnceItGoesOn()
+        {
+            var cloud = new GameObject("Cloud");
+            cloud.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+            Machine(cloud, new FsmState("Fade", new FadeAction { fadeType = FadeType.FadeIn, objectToFade = new FsmOwnerDefault(), duration = 1f }));
+
+            Time.timeScale = 0f;
+            Frames(2);
+            Time.timeScale = 1f;
+            Frames(31);
+            Assert.Equal(1f, cloud.renderer.material.color.a);
+        }
+
+        [Fact]
         public void LightsTweenAlongTheirWavesAndReturn()
         {
             var light = new GameObject("Lamp").AddComponent<Light>();
-            Machine(light.gameObject, new FsmState("Flicker",
+            var machine = Machine(light.gameObject, new FsmState("Flicker",
                 new TweenLightIntensityAction { light = light, intensity = 3f, duration = 1f, waveType = ValueFromWave.WaveType.Sine },
                 new TweenLightColourAction { light = light, colour = Color.black, durationInSeconds = 1f, waveType = ValueFromWave.WaveType.Triangle },
                 new TweenLightAngleAction { light = light, angleInDegrees = 60f, durationInSeconds = 1f, waveType = ValueFromWave.WaveType.Linear }));
@@ -486,6 +520,12 @@ namespace PRIVARA.Tests
             Assert.Equal(1f, light.intensity);
             Assert.Equal(Color.white, light.color);
             Assert.Equal(30f, light.spotAngle);
+
+            machine.SendEvent("Flicker");
+            Frames(15);
+            Assert.Equal(3f, light.intensity, 3);
+            Assert.Equal(0f, light.color.r, 3);
+            Assert.Equal(45f, light.spotAngle, 3);
         }
 
         [Fact]

@@ -199,6 +199,19 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void TapIsReadThroughTheGivenCameraWhenNoneIsTaggedMain()
+        {
+            var move = GridMove(new GameObject("Plane"), new Vector2(0.9f, 0.5f), false, 0f);
+            ((Camera)move.viewPortCamera.Value).tag = "Untagged";
+            var machine = Machine(State("Idle", "TAP", "Move"), State("Move", FsmEvent.FinishedName, "Idle", move));
+            Frames(1);
+
+            machine.SendEvent("TAP");
+
+            Assert.Equal("bankRightAnimation 2", _animation.Value + " " + _x.Value);
+        }
+
+        [Fact]
         public void SwipeAnglesBankThePlaneInBandsOf45Degrees()
         {
             FsmFloat angle = new FsmFloat { Name = "angle" };
@@ -393,6 +406,35 @@ namespace PRIVARA.Tests
             fox.transform.position = new Vector3(0f, 0f, 2f);
             Frames(1);
             Assert.InRange(target.transform.position.z, -5f, -4.3f);
+        }
+
+        [Fact]
+        public void PigFleesOnItsFirstFrameBeforeItsMiniGameObjectHasStarted()
+        {
+            var pig = new GameObject("Pig");
+            var target = new GameObject("EscapeTarget");
+            pig.AddComponent<PlayMakerFSM>().Fsm.States = new[] { new FsmState("Flee", Action<MiniGameEscapeAction>(a => { a.escapeDistance = 5f; a.escapeTargetObject = target; a.rotationAngleToTarget = new FsmFloat(); a.avoidObjectsWithTags = new FsmString[0]; })) };
+            pig.AddComponent<MiniGameObject>();
+
+            Frames(1);
+
+            Assert.Equal(5f, target.transform.position.magnitude, 3);
+        }
+
+        [Fact]
+        public void PerceptionOnThePigItselfRecordsAThreatThatComesNear()
+        {
+            var pig = new GameObject("Pig");
+            var miniGameObject = pig.AddComponent<MiniGameObject>();
+            pig.AddComponent<SphereCollider>().isTrigger = true;
+            typeof(MiniGameThreatPerception).GetField("_threatTags", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(pig.AddComponent<MiniGameThreatPerception>(), new List<string> { "Wolf" });
+            var wolf = new GameObject("Wolf") { tag = "Wolf" };
+            wolf.AddComponent<BoxCollider>();
+
+            Frames(1);
+
+            Assert.Single(miniGameObject.Threats);
         }
 
         [Fact]

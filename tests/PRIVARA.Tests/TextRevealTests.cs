@@ -148,6 +148,16 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void NarrationSwitchedOnAgainRestartsTheHighlightOnce()
+        {
+            var page = Page();
+            Frames(15);
+            this.PostEvent(new NarrationToggledEvent(true));
+            Frames(26);
+            Assert.Equal(new[] { "Tom", "has", "[FF0000]a", "red", "kite." }, Words(page, 0));
+        }
+
+        [Fact]
         public void AutoPlayMovesOnAfterTheGroupsWaitAndTheWaitBeforeTheNextGroup()
         {
             var page = Page(typeof(AutoPlayTextRevealButton), typeof(WaitTimeForNextTextReveal));
@@ -215,6 +225,47 @@ namespace PRIVARA.Tests
             ReaderManager.CurrentReader.Settings.IsOriginalVersion = false;
             Frames(1);
             Assert.Equal(new[] { true, false, false }, blurs.Select(b => b.enabled));
+        }
+
+        [Fact]
+        public void GoingBackToAMergedGroupOnceTheClipBeforeHasEndedPlaysItsOwnClip()
+        {
+            ReaderManager.CurrentReader.Settings.IsOriginalVersion = true;
+            BookStaticData.Instance.CurrentPageIndex = 2;
+            var page = Page();
+            Frames(3);
+            _fsm.SendEvent("Next");
+            Frames(25);
+            _fsm.SendEvent("Next");
+            Frames(120);
+            Assert.Empty(AudioController.GetPlayingAudioObjects());
+
+            _fsm.SendEvent("Previous");
+            Frames(25);
+            Assert.Equal(1, TextRevealManager.Instance.CurrentTextRevealGroupID);
+            Assert.True(AudioController.IsPlaying("Page03_OriginalRead_1"));
+            Assert.Contains(Words(page, 1), word => word.StartsWith("[FF0000]"));
+        }
+
+        [Fact]
+        public void BlursAnEarlierPageLeftOnTheCameraStayOff()
+        {
+            new GameObject("Camera", typeof(Camera));
+            var earlier = new GameObject("Masks");
+            earlier.AddComponent<MaskedBlur>().blurMask = new Texture { name = "Page01_OR_A" };
+            earlier.AddComponent<BlurMaskReadType>();
+            this.PostEvent(new LoadingPageEvent());
+            Object.DestroyImmediate(earlier);
+            var masks = new GameObject("Masks");
+            masks.AddComponent<MaskedBlur>().blurMask = new Texture { name = "Page02_OR_A" };
+            masks.AddComponent<BlurMaskReadType>();
+            Page();
+            Frames(3);
+
+            ReaderManager.CurrentReader.Settings.IsOriginalVersion = true;
+            Frames(1);
+
+            Assert.Equal(new[] { false, true }, UIManager.FindCamera(masks).GetComponents<MaskedBlur>().Select(b => b.enabled));
         }
 
         [Fact]

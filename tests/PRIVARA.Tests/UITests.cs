@@ -129,6 +129,29 @@ namespace PRIVARA.Tests
         }
 
         [Fact]
+        public void AButtonSetAgainRaisesItsEventOncePerClickAfterTheStateIsLeft()
+        {
+            var prefab = Prefab("ButtonUI");
+            Button(prefab, "Button", Vector3.zero, "Click");
+            var view = new FsmObject { Name = "button" };
+            var show = Action<ShowUIButtonAction>(a => { a.uiObjectPrefab = prefab; a.title = "Play"; a.destroyOnExit = false; a.uiView = view; });
+            var set = Action<SetUIButtonAction>(a => { a.uiButtonView = view; a.title = "Play"; a.onClickEvent = new FsmEvent("CLICK"); });
+            var waiting = new FsmState("Waiting") { Transitions = new[] { new FsmTransition("SET", "Set"), new FsmTransition("CLICK", "Clicked") } };
+            var machine = Machine(State("Show", "SET", "Set", show), State("Set", FsmEvent.FinishedName, "Waiting", set), waiting,
+                State("Clicked", "CLICK", "ClickedTwice"), new FsmState("ClickedTwice"));
+
+            Frames(15);
+            for (int entry = 0; entry < 2; entry++)
+            {
+                machine.SendEvent("SET");
+                Frames(1);
+            }
+            Tap(show.UIObject.transform.Find("Button").gameObject);
+
+            Assert.Equal("Clicked", machine.Fsm.ActiveStateName);
+        }
+
+        [Fact]
         public void UIObjectsAndTheirGroupShowHideAndClose()
         {
             var prefab = Prefab("Panel");
@@ -156,6 +179,30 @@ namespace PRIVARA.Tests
             Assert.Equal(new[] { new[] { true, true }, new[] { false, true }, new[] { true, true }, new[] { false, false }, new[] { true, true } }, seen);
             Assert.True(first.Value != null);
             Assert.True(second.Value == null);
+        }
+
+        [Fact]
+        public void AnObjectIsPlacedByTheCameraThatTakesItsLayersTouches()
+        {
+            UnityEngine.Object.FindObjectOfType<UICamera>().eventReceiverMask = -1;
+            new GameObject("Overlay Camera").AddComponent<Camera>();
+
+            var panel = UIManager.CreateUIObject(Prefab("Panel"), ObjectState.Enabled);
+            Assert.Equal(3 * 100000, panel.GetComponent<UIPanel>().depth);
+        }
+
+        [Fact]
+        public void ClosingAnObjectTellsItsListenersOnce()
+        {
+            var panel = UIManager.CreateUIObject(Prefab("Panel"), ObjectState.Enabled);
+            int closed = 0;
+            panel.OnUISystemObjectClosed += uiObject => closed++;
+            Frames(15);
+            panel.SetState(ObjectState.Closed);
+            Frames(15);
+
+            Assert.True(panel == null);
+            Assert.Equal(1, closed);
         }
 
         [Fact]
@@ -281,6 +328,25 @@ namespace PRIVARA.Tests
             Assert.Equal("0.27", shown);
             Assert.Equal("Counting", state);
             Assert.Equal("Expired", machine.Fsm.ActiveStateName);
+        }
+
+        [Fact]
+        public void ATimerShownAgainIsStoppedAgain()
+        {
+            var view = new FsmObject { Name = "timer" };
+            var show = Action<ShowUITimerAction>(a => { a.uiObjectPrefab = Prefab("Timer"); a.destroyOnExit = false; a.uiView = view; a.duration = 0.5f; a.onExpiredEvent = new FsmEvent("EXPIRED"); });
+            var stopped = new FsmState("Stopped", Action<StopUITimer>(a => a.uiTimerView = view)) { Transitions = new[] { new FsmTransition("AGAIN", "Counting"), new FsmTransition("EXPIRED", "Expired") } };
+            var machine = Machine(State("Counting", "STOP", "Stopped", show), stopped, new FsmState("Expired"));
+
+            Frames(3);
+            machine.SendEvent("STOP");
+            Frames(1);
+            machine.SendEvent("AGAIN");
+            Frames(3);
+            machine.SendEvent("STOP");
+            Frames(30);
+
+            Assert.Equal("Stopped", machine.Fsm.ActiveStateName);
         }
 
         [Fact]
