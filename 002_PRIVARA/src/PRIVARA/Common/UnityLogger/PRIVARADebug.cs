@@ -474,12 +474,12 @@ namespace PRIVARA.Common.UnityLogger
 
         private static bool CanGetStackTraceForServerLogging(LogLevel logLevel)
         {
-            return (LogLevel)PRIVARASettings.Get<LogLevel>(KEY_SERVER_LOGGER_MINIMUM_STACKTRACE_LOG_LEVEL) >= logLevel;
+            return PRIVARASettings.Get<LogLevel>(KEY_SERVER_LOGGER_MINIMUM_STACKTRACE_LOG_LEVEL) >= logLevel;
         }
 
         private static bool CanGetStackTraceForEditorLogging(LogLevel logLevel)
         {
-            return (LogLevel)PRIVARASettings.Get<LogLevel>(KEY_EDITOR_LOGGER_MINIMUM_STACKTRACE_LOG_LEVEL) >= logLevel;
+            return PRIVARASettings.Get<LogLevel>(KEY_EDITOR_LOGGER_MINIMUM_STACKTRACE_LOG_LEVEL) >= logLevel;
         }
 
         private static bool CanLogEntryOnServer(LogEntry logEntry)
@@ -491,12 +491,12 @@ namespace PRIVARA.Common.UnityLogger
                 return false;
             }
 
-            return ((LogLevel)PRIVARASettings.Get<LogLevel>(KEY_SERVER_LOGGER_MINIMUM_LOG_LEVEL) >= logEntry.level) && HasPassedLogFiltering(logEntry);
+            return (PRIVARASettings.Get<LogLevel>(KEY_SERVER_LOGGER_MINIMUM_LOG_LEVEL) >= logEntry.level) && HasPassedLogFiltering(logEntry);
         }
 
         private static bool CanLogEntryOnEditor(LogEntry logEntry)
         {
-            return ((LogLevel)PRIVARASettings.Get<LogLevel>(KEY_EDITOR_LOGGER_MINIMUM_LOG_LEVEL) >= logEntry.level) && HasPassedLogFiltering(logEntry);
+            return (PRIVARASettings.Get<LogLevel>(KEY_EDITOR_LOGGER_MINIMUM_LOG_LEVEL) >= logEntry.level) && HasPassedLogFiltering(logEntry);
         }
 
         private static bool HasPassedLogFiltering(LogEntry logEntry)
