@@ -103,7 +103,7 @@ public class SplitIntoLabelPerWord
 			else
 			{
 				// Centred and other pivots split the spare width equally on both sides.
-				currentWidth = (uiLabel.width - totalSentenceLength)/ (float)2;
+				currentWidth = (uiLabel.width - totalSentenceLength)/ 2f;
 			}
 			
 			foreach (var word in sentence)
