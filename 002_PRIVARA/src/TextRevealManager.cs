@@ -874,7 +874,7 @@ public class TextRevealManager
                 AudioController.GetAudioItem(pair.AudioFileClip.name).category.Name == "VoiceOver"
                 )
             {
-                AudioController.Stop(pair.AudioFileClip.name, 0.5f);
+                AudioController.Stop(pair.AudioFileClip.name, TEXTREAVEAL_FADETIME);
             }
 
             AudioController.RemoveAudioItem(pair.AudioFileClip.name);
