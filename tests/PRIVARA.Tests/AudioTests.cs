@@ -222,36 +222,20 @@ namespace PRIVARA.Tests
             prefab.AddComponent<AudioSideChainCategory>().categoriesToCompress = new[] { new CategoryToCompress { categoryName = Sounds.Category.Music, ratio = 0.5f } };
             AudioItem narration = AudioController.GetAudioItem("textToSpeech");
             narration.AudioObjectPrefab = prefab;
-            narration.subItems[0].Clip = Clip("speech", 1f, 0.05f);
-
-            AudioController.PlayMusic(Sounds.Music.IN_GAME_MUSIC);
-            AudioController.Play("textToSpeech");
-            Frames(10);
-            Assert.Equal(0.65f, AudioController.GetCategoryVolume(Sounds.Category.Music), 2);
-            Frames(30);
-            Assert.Equal(1f, AudioController.GetCategoryVolume(Sounds.Category.Music));
-        }
-
-        [Fact]
-        public void DuckingLetsTheMusicBackWhileDisabledAndDucksAgainWhenEnabled()
-        {
-            var prefab = new GameObject("Narration");
-            prefab.SetActive(false);
-            prefab.AddComponent<AudioObject>();
-            prefab.AddComponent<AudioSideChainCategory>().categoriesToCompress = new[] { new CategoryToCompress { categoryName = Sounds.Category.Music, ratio = 0.5f } };
-            AudioItem narration = AudioController.GetAudioItem("textToSpeech");
-            narration.AudioObjectPrefab = prefab;
             narration.subItems[0].Clip = Clip("speech", 3f, 0.05f);
 
             AudioController.PlayMusic(Sounds.Music.IN_GAME_MUSIC);
             var ducking = AudioController.Play("textToSpeech").GetComponent<AudioSideChainCategory>();
             Frames(10);
+            Assert.Equal(0.65f, AudioController.GetCategoryVolume(Sounds.Category.Music), 2);
             ducking.enabled = false;
             Frames(20);
             Assert.Equal(1f, AudioController.GetCategoryVolume(Sounds.Category.Music), 2);
             ducking.enabled = true;
             Frames(10);
             Assert.Equal(0.65f, AudioController.GetCategoryVolume(Sounds.Category.Music), 2);
+            Frames(80);
+            Assert.Equal(1f, AudioController.GetCategoryVolume(Sounds.Category.Music));
         }
 
         [Fact]
