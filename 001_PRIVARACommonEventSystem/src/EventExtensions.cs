@@ -48,7 +48,7 @@ namespace PRIVARA.Common.EventSystem
 
         public static void RemoveListener<T>(this object sender) where T : BaseEvent
         {
-            EventRouter.RemoveListener(sender);
+            EventRouter.RemoveListener(typeof(T), sender);
         }
     }
 }

@@ -80,6 +80,17 @@ namespace PRIVARA.Common.EventSystem
         }
 
         /// <summary>
+        /// This drops one event type registered for this target.
+        /// </summary>
+        public static void RemoveListener(Type eventType, object target)
+        {
+            if (eventHandlerByTarget.ContainsKey(target))
+            {
+                eventHandlerByTarget[target].Remove(eventType);
+            }
+        }
+
+        /// <summary>
         /// This drops every event type registered for this target in one call.
         /// </summary>
         public static void RemoveListener(object target)

@@ -54,6 +54,7 @@ public class AnimationController : MonoBehaviour {
     }
 
     public void PlayAnimation(string animationName, bool initialSuccessState = false, float timerInSeconds = -1, bool successStateAfterTimer = false) {
+		AnimateSuccessState(initialSuccessState);
 		SetAnimation(animationName, state: true);
 		// A timer of 0 or less leaves the bool on until StopAnimation is called.
 		if (timerInSeconds > 0) {

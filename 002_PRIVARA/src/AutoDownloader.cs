@@ -36,6 +36,10 @@ public class AutoDownloader : MonoBehaviour {
 
   private string _currentDownloadName = string.Empty;
 	private int _screenHeight;
+  /// <summary>
+  /// Seconds waited before a failed download is tried again.
+  /// </summary>
+  private const float RETRY_DELAY_SECONDS = 5f;
   #endregion
 ///////////////////////////////////////////////////////////////////////////////////////////////
 #region Private Methods	
@@ -180,10 +184,9 @@ public class AutoDownloader : MonoBehaviour {
   void DownloadSceneFail() {
     _inDownload = false;
 	  PRIVARADebug.Log("AutoDownloader.DownloadSceneFail", LogLevel.Debug, string.Format("Download Scene FAILED {0}.", _currentDownloadName));
-	  // A failure retries the same index at once with no delay or limit, downloading it again, so a
-	  // download that failed while the CDN was down goes on once it is back, and a bundle that
-	  // always fails loops for good.
-	  DownloadNext();
+	  // A failure retries the same index after RETRY_DELAY_SECONDS, with no limit, so a download
+	  // that failed while the CDN was down goes on once it is back.
+	  Invoke("DownloadNext", RETRY_DELAY_SECONDS);
   }
 
   void DownloadAssetSuccess() {
@@ -196,7 +199,7 @@ public class AutoDownloader : MonoBehaviour {
   void DownloadAssetFail() {
     _inDownload = false;
 	  PRIVARADebug.Log("AutoDownloader.DownloadAssetFail", LogLevel.Debug, string.Format("Download Asset bundle FAILED {0}.", _assetBundleNameList[_currentAssetIndex]));
-	  DownloadNext();
+	  Invoke("DownloadNext", RETRY_DELAY_SECONDS);
   	
   }
     

@@ -82,10 +82,15 @@ namespace PRIVARA.Tests
         public void AnimationControllerSetsTheSuccessStateWhenItsTimerEnds()
         {
             var animator = new GameObject("Pig").AddComponent<Animator>();
-            animator.gameObject.AddComponent<AnimationController>().PlayOneShotAnimation("Actions/Hug", true);
+            var controller = animator.gameObject.AddComponent<AnimationController>();
+            controller.PlayOneShotAnimation("Actions/Hug", true);
             Frames(10);
 
             Assert.False(animator.GetBool("Actions/Hug"));
+            Assert.True(animator.GetBool("Success"));
+            controller.PlayAnimation("Actions/Wave", 1f);
+            Assert.False(animator.GetBool("Success"));
+            controller.PlayAnimation("Actions/Wave", true);
             Assert.True(animator.GetBool("Success"));
         }
 

@@ -100,11 +100,14 @@ namespace PRIVARA.Tests
             _server.Dispose();
             var bootstrap = new GameObject("Bootstrap");
             bootstrap.AddComponent<AssetManager>();
-            bootstrap.AddComponent<AutoDownloader>();
-            FramesUntil(() => Output.ToString().Contains("Error downloading bundle"));
+            var downloader = bootstrap.AddComponent<AutoDownloader>();
+            FramesUntil(() => downloader.IsInvoking("DownloadNext"));
+            float failedAt = Time.time;
             using (var back = new StandInServer(_server.Port, _cdn))
             {
                 back.Start();
+                FramesUntil(() => _cdn.Served.Length > 0);
+                Assert.InRange(Time.time - failedAt, 4.9f, 6f);
                 FramesUntil(() => PlayerPrefs.GetInt("_currentAssetIndex") == 2);
             }
 
@@ -126,6 +129,11 @@ namespace PRIVARA.Tests
             Assert.NotNull(GameObject.Find("Page05Room"));
             Assert.True(leftBehind == null);
             Assert.True(assetManager != null);
+
+            bool prefetched = false;
+            assetManager.StartCoroutine(LoadSceneExtension.DownloadRoomBundleOnly("Page05", 2, () => prefetched = true, () => { }));
+            FramesUntil(() => prefetched);
+            Assert.True(prefetched);
         }
 
         [Theory]

@@ -23,8 +23,11 @@ namespace PRIVARA.Tests
             this.RemoveListener<OnLoadingSceneFinished>(targeted, target);
             this.PostEvent(new OnLoadingSceneFinished());
             this.PostEvent(new OnLoadingSceneFinished(), target);
+            this.AddListener<OnLoadingSceneStarting>(targeted, target);
+            target.RemoveListener<OnLoadingSceneFinished>();
+            this.PostEvent(new OnLoadingSceneStarting(), target);
 
-            Assert.Equal(new[] { "global", "targeted" }, heard);
+            Assert.Equal(new[] { "global", "targeted", "targeted" }, heard);
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace PRIVARA.Tests
     {
         private readonly GameObject _uiRoot;
         private PlayMakerFSM _fsm;
+        private float _flyOutDelay;
 
         public TextRevealTests()
         {
@@ -60,7 +61,7 @@ namespace PRIVARA.Tests
                 State("Progress", new[] { "Moved>Change", "Stay>Shown" }, Progress(true)),
                 State("Previous", new[] { "Moved>Change", "Stay>Shown" }, Progress(false)),
                 State("Change", new[] { "FINISHED>Play" },
-                    new FlyOutTextRevealAction { TextReveal = TemporalSelection.Previous, Direction = OutOfScreenDirection.Left, MoveBy = new FsmVector2(), time = 0.5f, delay = 0f, isMoveWordByWord = false, childMovementInterval = 0f },
+                    new FlyOutTextRevealAction { TextReveal = TemporalSelection.Previous, Direction = OutOfScreenDirection.Left, MoveBy = new FsmVector2(), time = 0.5f, delay = _flyOutDelay, isMoveWordByWord = false, childMovementInterval = 0f },
                     new FadeTextRevealAction { duration = 0.5f, fadeType = FadeType.FadeIn, temporalSelection = TemporalSelection.Current }),
                 State("Play", new[] { "FINISHED>Shown" }, new PlayTextReveal { HighlightColor = new FsmColor { Value = Color.red } }),
             };
@@ -111,6 +112,29 @@ namespace PRIVARA.Tests
             Assert.True(Group(page, 0).activeSelf);
             Assert.False(Group(page, 1).activeSelf);
             Assert.Equal(2, TextRevealManager.Instance.TextRevealProgress);
+        }
+
+        [Fact]
+        public void FlyOutWaitsItsDelayAndFinishesAtOnceWhenNoGroupWasLeft()
+        {
+            _flyOutDelay = 0.5f;
+            var page = Page();
+            _fsm.Fsm.GlobalTransitions = new[] { new FsmTransition("FlyOut", "Change") };
+            Frames(3);
+            _fsm.SendEvent("Next");
+            Frames(9);
+            Assert.Equal(new Vector3(0, 200, 0), Group(page, 0).transform.localPosition);
+            Frames(15);
+            Assert.InRange(Group(page, 0).transform.localPosition.x, -900f, -100f);
+            Frames(20);
+            Assert.Equal("Shown", _fsm.Fsm.ActiveStateName);
+            Assert.Equal(new Vector3(0, 200, 0), Group(page, 0).transform.localPosition);
+
+            TextRevealManager.Instance.Instantiate();
+            TextRevealManager.Instance.NextTextReveal();
+            _fsm.SendEvent("FlyOut");
+            Frames(16);
+            Assert.NotEqual("Change", _fsm.Fsm.ActiveStateName);
         }
 
         [Fact]

@@ -468,6 +468,9 @@ namespace PRIVARA.Tests
             Assert.Equal(new[] { 2, 3, 4 }, second);
             Assert.Equal(new[] { 3, 1, 7, 3 }, new[] { pages.PageIndex, pages.VisiblePage.Count, pages.ItemIndex, pages.PagesCount });
             Assert.Same(pages.GetItem(6), pages.VisiblePage.GetItem(0));
+            pages.Remove(6);
+            Assert.Equal(new[] { 2, 3, 4, 2 }, new[] { pages.PageIndex, pages.VisiblePage.Count, pages.ItemIndex, pages.PagesCount });
+            Assert.Same(pages.GetItem(5), pages.VisiblePage.GetItem(2));
         }
 
         [Fact]

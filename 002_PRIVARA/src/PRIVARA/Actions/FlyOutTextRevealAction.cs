@@ -50,14 +50,18 @@ namespace PRIVARA.Actions
     #region Actions Events
     public override void OnEnter()
     {
-      if(!StartMovement()) return;
+      if(!StartMovement())
+      {
+        Finish();
+        return;
+      }
       _elapsedTime = 0f;
       float offset = isMoveWordByWord.Value? childMovementInterval.Value : 0f;
       int childrenCount = _originalPositions.Count;
       float offsetChild = childrenCount * offset;
-      // Total motion time, counting the word delays. For example, time 1, interval 0.25 and 4
-      // words give 1 + 4 * 0.25 = 2 seconds, so the restore happens at 2.2 seconds.
-      _finishIn = time.Value + offsetChild;
+      // Total motion time, counting the delays. For example, delay 0.5, time 1, interval 0.25 and
+      // 4 words give 0.5 + 1 + 4 * 0.25 = 2.5 seconds, so the restore happens at 2.7 seconds.
+      _finishIn = delay.Value + time.Value + offsetChild;
       
       if(_retrievedTextReveal == null && _children == null)
       {
@@ -126,9 +130,9 @@ namespace PRIVARA.Actions
           
           moveTo = GetMoveTo(child.transform.localPosition);
           UpdateiTweenValue(defaultItweenMoveValue, "position", moveTo);
-          // Word i starts after interval * (i + 1), so the last word starts at count * interval,
-          // which matches the offset added in OnEnter.
-          UpdateiTweenValue(defaultItweenMoveValue, "delay", (childMovementInterval.Value * (i+1)));
+          // Word i starts after delay + interval * (i + 1), so the last word starts at delay +
+          // count * interval, which matches the offset added in OnEnter.
+          UpdateiTweenValue(defaultItweenMoveValue, "delay", delay.Value + (childMovementInterval.Value * (i+1)));
           
           iTween.MoveTo(child.gameObject, defaultItweenMoveValue);
         }
@@ -192,6 +196,7 @@ namespace PRIVARA.Actions
       defaultItween.Add("islocal", true);
       defaultItween.Add("orienttopath", false);
       defaultItween.Add("time", time.Value);
+      defaultItween.Add("delay", delay.Value);
       
       return defaultItween;
     }

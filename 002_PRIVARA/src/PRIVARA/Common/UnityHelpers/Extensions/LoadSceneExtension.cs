@@ -350,6 +350,8 @@ namespace PRIVARA.Common.UnityHelpers.Extensions
             if (_downloadedBundles.ContainsKey(sceneBundlePath))
             {
                 PRIVARADebug.Log("LoadSceneExtension.DownloadRoomBundleOnly", LogLevel.Debug, string.Format("Page {0} is already downloaded from {1}", pageName, sceneBundlePath));
+                onSceneDownloadingSuccess();
+                yield break;
             }
 
             PRIVARADebug.Log("LoadSceneExtension.DownloadAndCacheAssetBundle", LogLevel.Debug, string.Format("Downloading scene {0} in advance from {1}.  (Added to dictionary)", sceneBundlePath, sceneVersion));

@@ -176,10 +176,11 @@ namespace PRIVARA.Common.UnityUISystem.NDataExtensions
 
         private void OnItemRemoveDelegate(int position)
         {
-            // Set before any window maths so CountUpdated already excludes the removed item.
+            // The slot is found while the item is still counted, and the delta is set before the
+            // rest of the window maths so CountUpdated then excludes the removed item.
+            var visiblePagePosition = ConvertItemIndexToVisiblePageIndex(position);
             _countUpdatedDelta = -1;
 
-            var visiblePagePosition = ConvertItemIndexToVisiblePageIndex(position);
             if (visiblePagePosition != -1)
             {
                 VisiblePage.Remove(visiblePagePosition);
@@ -209,10 +210,15 @@ namespace PRIVARA.Common.UnityUISystem.NDataExtensions
                     }
 
                     // Removing the item the cursor sits on, at the end of the list, steps the
-                    // cursor back so the window does not start past the last item.
+                    // cursor back so the window does not start past the last item, and fills the
+                    // window again from there.
                     if (_cursorItemIndex == position)
                     {
                         DecreaseCursorItemIndex();
+                        for (var i = _cursorItemIndex; i <= LastItemIndexInVisiblePage() && i < CountUpdated; ++i)
+                        {
+                            VisiblePage.Add(GetItem(i));
+                        }
                     }
                 }
             }
